@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class OptionsMenuScript : MonoBehaviour {
+
+    public float mainGameVolume;
+    public GameObject mainVolumeSlider;
+
+    // Use this for initialization
+    void Start () {
+        mainVolumeSlider = GameObject.Find("mainVolumeSlider");
+        // GetFloat returns 0 when no volume has been saved yet.
+        mainGameVolume = PlayerPrefs.GetFloat("Main Game Volume");
+        mainVolumeSlider.GetComponent<Slider>().value = mainGameVolume;
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    /// <summary>
+    /// Reads the slider, applies it to AudioListener.volume and stores it in PlayerPrefs.
+    /// </summary>
+    public void ApplySettings()
+    {
+        mainGameVolume = mainVolumeSlider.GetComponent<Slider>().value;
+        AudioListener.volume = mainGameVolume;
+        PlayerPrefs.SetFloat("Main Game Volume", mainGameVolume);
+    }
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class SettlerNames : MonoBehaviour {
+
+	SettlerCore mySettlerCoreScript;
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	public string ReturnMaleName(){
+		
+		string[] NamesGoodMale = {"Paulo","Johne","Talos","Todd","Raul","Apostolos","Esteban","Richardos","Ethan"};
+
+		
+		string[] NamesEvilMale = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer","Westeen"};
+		
+		
+		
+		// Reseeds Unity's shared Random from the current millisecond (0–999). This also resets
+		// every other Random user. Two calls within the same millisecond return the same name.
+		Random.InitState(System.DateTime.Now.Millisecond);
+		
+		string name = NamesGoodMale[Random.Range(0,NamesGoodMale.Length)];
+		// The male surname list has 9 entries and the female one has 8. The result is "first
+		// surname" joined by a single space.
+		string surname = NamesEvilMale[Random.Range(0,NamesEvilMale.Length)];
+		
+		string combined =  name + " " + surname; 
+		
+		return combined;
+		
+	}
+	
+	public string ReturnFemaleName(){
+		
+		string[] NamesGoodFemale = {"Stephania","Herodita","Rose","Rut","Balshi","Jannifer","Kortne","Benta"};
+
+		
+		string[] NamesEvilFemale = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer"};
+		
+		
+		
+		Random.InitState(System.DateTime.Now.Millisecond);
+		
+		string name = NamesGoodFemale[Random.Range(0,NamesGoodFemale.Length)];
+		string surname = NamesEvilFemale[Random.Range(0,NamesEvilFemale.Length)];
+		
+		string combined =  name + " " + surname; 
+		
+		return combined;
+		
+	}
+	
+
+}
