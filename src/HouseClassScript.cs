@@ -118,9 +118,6 @@ public class HouseClassScript : MonoBehaviour
         bool toCreatePuff = true;
         while (hp > -10000)
         {
-            // hp is forced to 0 each step, so the loop condition always holds and only destroying
-            // the object ends the coroutine.
-            hp = 0;
             if (timer > 0)
             {
                 // The first step alone removes the icon, spawns the puff, plays the sound and

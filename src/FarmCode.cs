@@ -1,0 +1,328 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Farm building: shows its info panel while selected, lets the player open or close up to three
+/// jobs with E and Q, fills open jobs with farmers and each second grows the crop by workRate × 10
+/// percent, harvesting food into the global stockpile when it reaches 100.
+/// </summary>
+public class FarmCode : FarmClassScript
+
+{
+    // Private Custom Variables
+    [Multiline(12)]
+    [Tooltip("Building Info")]
+
+    public string buildingInfo;
+    public bool hasBeenSelected;
+
+    // Gameplay Start
+    void Start()
+    {
+        // The list has no initializer in FarmClassScript, so it is created here.
+        workers = new List<GameObject>();
+        // Upper bound for JobsOpen; E stops opening jobs once JobsOpen reaches this value.
+        JobsTotal = 3;
+        isSelected = false;
+
+        // Initializing Canvas Text Boxes
+        mainInfoTitleTextBox = GameObject.Find("globalInfoMainText").GetComponent<Text>();
+        mainInfoSubTextBox = GameObject.Find("globalInfoSubText").GetComponent<Text>();
+        jobCreationInfoText = GameObject.Find("jobCreationText").GetComponent<Text>();
+        displayingBuildingInfo = false;
+
+        // Running Aysnc. Coroutines
+        StartCoroutine(CheckForDestruction());
+        // Each coroutine loops on its own interval; they share the job, selection and growth
+        // fields.
+        StartCoroutine(CheckIfSelected());
+        StartCoroutine(JobManager());
+        StartCoroutine(JobChangeInput());
+        StartCoroutine(GrowCrop());
+    }
+
+    /// <summary>
+    /// Polls every 0.01 s while hp is above zero; a right-button release or left-button press
+    /// clears the selection, and isSelected going true builds or re-shows the panel and icon.
+    /// </summary>
+    IEnumerator CheckIfSelected()
+    {
+
+        // Setting Bool Default Values
+        hasBeenSelected = false;
+        // Running While Loop Until Farm Hit Points = 0
+        while (hp > 0)
+        {
+
+            // Check if the Farm has been selected and has not been selected yet
+            if (hasBeenSelected == true)
+            {
+
+                // Checking if User has Hovered Off
+                if (Input.GetMouseButtonUp(1) || Input.GetMouseButtonDown(0))
+                {
+                    // Both flags are cleared together so the isSelected branch below does not
+                    // redraw the panel in the same pass.
+                    isSelected = false;
+                    hasBeenSelected = false;
+
+                    mainInfoTitleTextBox.text = string.Empty;
+                    mainInfoSubTextBox.text = string.Empty;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 0);
+                    GlobalResources.canInteractUI = true;
+
+                    // The icon is hidden rather than destroyed, so a later selection reuses it.
+                    if (createdSelectionIcon == true)
+                    {
+
+                        if (selectionIconVisible == true)
+                        {
+                            GameObject selectionIconTEMP;
+                            selectionIconTEMP = selectionIcon;
+                            SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+
+                            Selectior.enabled = false;
+                            selectionIconVisible = false;
+
+                        }
+                    }
+                }
+            }
+            // This runs right after the deselect check, so when isSelected is set again the
+            // panel comes back in the same pass.
+            if (isSelected == true)
+            {
+
+                hasBeenSelected = true;
+                mainInfoTitleTextBox.text = buildingName;
+                mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\tTOTAL WORKERS: " + JobsFull + "\nCROP GROWN: " + Mathf.Round(percentGrown) + "%";
+                // The first selection clones the icon prefab; after that the field holds the
+                // clone, not the prefab.
+                if (createdSelectionIcon == false)
+                {
+
+                    createdSelectionIcon = true;
+                    selectionIconVisible = true;
+
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+
+                    // The marker is placed 15 units above the building.
+                    selectionIcon = Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 15, gameObject.transform.position.z), gameObject.transform.rotation);
+
+                }
+
+                // On later selections only the renderer is switched back on.
+                if (createdSelectionIcon == true && selectionIconVisible == false)
+                {
+
+                    GameObject selectionIconTEMP;
+                    selectionIconTEMP = selectionIcon;
+                    SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                    Selectior.enabled = true;
+
+                    selectionIconVisible = true;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+                }
+            }
+
+            // Refreshes the counts and the crop every pass, so changes from E, Q, the job manager
+            // and growth show up while the panel is open.
+            if (isSelected == true && hasBeenSelected == true)
+            {
+                mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\t TOTAL WORKERS: " + JobsFull + "\nCROP GROWN: " + Mathf.Round(percentGrown) + "%";
+                jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+            }
+
+            yield return new WaitForSeconds(0.01f);
+        }
+    }
+
+    // Checks for Farm Destruction
+    IEnumerator CheckForDestruction()
+    {
+
+        // Checks hp every 0.1 s; at zero or below it clears the panel if this building was
+        // selected, starts the demolition and stops.
+        while (hp > -100000)
+        {
+            if (hp <= 0)
+            {
+                if (isSelected == true)
+                {
+                    GlobalResources.canInteractUI = true;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 0);
+                    mainInfoTitleTextBox.text = string.Empty;
+                    mainInfoSubTextBox.text = string.Empty;
+                }
+                StartCoroutine(DemolishBuilding());
+                yield break;
+
+            }
+
+            yield return new WaitForSeconds(0.1f);
+        }
+    }
+
+    /// <summary>
+    /// Every 0.3 s fills open jobs. A settler already marked Farmer is hired only if it has no
+    /// workplace, while an idle Villager is always hired, up to JobsOpen. Each hire adds 0.1 to
+    /// workRate, so three farmers grow the crop 3 percent a second.
+    /// </summary>
+    IEnumerator JobManager()
+    {
+
+        while (hp > -10000)
+        {
+            globalSettlers = GameObject.FindGameObjectsWithTag("Person");
+
+            if (JobsOpen > 0)
+            {
+                // Searches all settlers tagged Person on every pass, so newly spawned settlers are
+                // picked up within 0.3 s.
+                for (int i = 0; i < (globalSettlers.Length); i++)
+                {
+                    if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Farmer")
+                    {
+                        if (JobsFull < JobsOpen)
+                        {
+                            if (globalSettlers[i].GetComponent<SettlerCore>().workPlace == null)
+                            {
+                                globalSettlers[i].GetComponent<SettlerCore>().currentJob = "Farmer";
+                                globalSettlers[i].GetComponent<SettlerCore>().ChangeMeshFarmer();
+                                globalSettlers[i].GetComponent<SettlerCore>().workPlace = gameObject;
+                                workers.Add(globalSettlers[i]);
+                                workRate = workRate + 0.1f;
+                                JobsFull++;
+                            }
+                        }
+                    }
+                    else if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Villager")
+                    {
+                        if (JobsFull < JobsOpen)
+                        {
+                            globalSettlers[i].GetComponent<SettlerCore>().currentJob = "Farmer";
+                            globalSettlers[i].GetComponent<SettlerCore>().ChangeMeshFarmer();
+                            globalSettlers[i].GetComponent<SettlerCore>().workPlace = gameObject;
+                            workers.Add(globalSettlers[i]);
+                            workRate = workRate + 0.1f;
+                            JobsFull++;
+                        }
+                    }
+
+
+                }
+
+            }
+
+            // Releases at most one worker per pass, the one hired most recently; closing two jobs
+            // frees workers over two passes, 0.6 s.
+            if (JobsFull > JobsOpen)
+            {
+
+                // JobsFull - 1 is the last index only while JobsFull equals workers.Count; both
+                // are changed together at every hire and release.
+                workers[JobsFull - 1].GetComponent<SettlerCore>().currentJob = "Villager";
+                workers[JobsFull - 1].GetComponent<SettlerCore>().workPlace = null;
+                workers[JobsFull - 1].GetComponent<SettlerCore>().ChangeMeshVillager();
+                workers.RemoveAt((JobsFull - 1));
+                // Undoes the 0.1 added at hire, so workRate tracks the number of workers.
+                workRate = workRate - 0.1f;
+                JobsFull--;
+
+
+            }
+
+            yield return new WaitForSeconds(0.3f);
+        }
+    }
+
+    /// <summary>
+    /// Reads E and Q only while the panel is shown. After a change it pauses 0.1 s for the color
+    /// flash, so only one change is made per flash.
+    /// </summary>
+    IEnumerator JobChangeInput()
+    {
+
+        while (hp > -10000)
+        {
+            if (hasBeenSelected == true)
+            {
+                GameObject inGameSoundController;
+                inGameSoundController = GameObject.Find("inGameSoundController");
+
+                // The bounds keep JobsOpen between 0 and JobsTotal.
+                if (Input.GetKeyUp(KeyCode.E) && JobsOpen < JobsTotal)
+                {
+                    JobsOpen++;
+
+                    inGameSoundController.GetComponent<inGameSoundControllerScript>().JobsOpenedSoundEffect();
+
+                    mainInfoSubTextBox.color = Color.green;
+
+                    yield return new WaitForSeconds(0.1f);
+
+                    mainInfoSubTextBox.color = Color.white;
+                }
+
+                if (Input.GetKeyUp(KeyCode.Q) && JobsOpen > 0)
+                {
+
+                    JobsOpen--;
+
+                    inGameSoundController.GetComponent<inGameSoundControllerScript>().JobsClosedSoundEffect();
+
+                    mainInfoSubTextBox.color = Color.yellow;
+
+                    yield return new WaitForSeconds(0.1f);
+
+                    mainInfoSubTextBox.color = Color.white;
+                }
+            }
+            yield return new WaitForSeconds(0.01f);
+        }
+
+    }
+
+    /// <summary>
+    /// Runs once a second: percentGrown rises by workRate × 10 (1 per farmer), the plant scales
+    /// toward targetPlantScaleSize in proportion, and at 100 the crop is harvested.
+    /// </summary>
+    IEnumerator GrowCrop()
+    {
+
+
+        while (hp > -1000)
+        {
+
+            percentGrown += workRate * 10;
+
+            // Rain can push percentGrown past 100 and locusts below 0, so the plant scale is
+            // clamped to the 0 to 100 range.
+            if (childPlantObject != null)
+            {
+                float plantScale = targetPlantScaleSize * Mathf.Clamp(percentGrown, 0, 100) / 100;
+                childPlantObject.transform.localScale = new Vector3(plantScale, plantScale, plantScale);
+            }
+
+            if (percentGrown >= 100)
+            {
+                HarvestCrop();
+            }
+
+            yield return new WaitForSeconds(1);
+        }
+    }
+
+    /// <summary>
+    /// Adds 100 × harvestYieldPercent food, 50 to 110, and starts the crop again from 0.
+    /// </summary>
+    void HarvestCrop()
+    {
+        harvestYieldPercent = CalcHarvestYieldPercent();
+        GlobalResources.globalFood += 100 * harvestYieldPercent;
+        percentGrown = 0;
+    }
+}

@@ -1,0 +1,321 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Well building: shows its info panel while selected, lets the player open or close up to three
+/// jobs with E and Q and fills open jobs with well workers, who go out to fight fires.
+/// </summary>
+public class wellCode : WellClassScript
+
+{
+    // Private Custom Variables
+    [Multiline(12)]
+    [Tooltip("Building Info")]
+
+    public string buildingInfo;
+    public bool hasBeenSelected;
+
+    // Gameplay Start
+    void Start()
+    {
+        // The list has no initializer in WellClassScript, so it is created here.
+        workers = new List<GameObject>();
+        // Upper bound for JobsOpen; E stops opening jobs once JobsOpen reaches this value.
+        JobsTotal = 3;
+        isSelected = false;
+
+        // Initializing Canvas Text Boxes
+        mainInfoTitleTextBox = GameObject.Find("globalInfoMainText").GetComponent<Text>();
+        mainInfoSubTextBox = GameObject.Find("globalInfoSubText").GetComponent<Text>();
+        jobCreationInfoText = GameObject.Find("jobCreationText").GetComponent<Text>();
+        displayingBuildingInfo = false;
+
+        // Running Aysnc. Coroutines
+        StartCoroutine(CheckForDestruction());
+        // Each coroutine loops on its own interval; they share the job and selection fields.
+        StartCoroutine(CheckIfSelected());
+        StartCoroutine(JobManager());
+        StartCoroutine(JobChangeInput());
+    }
+
+    /// <summary>
+    /// Polls every 0.01 s while hp is above zero; a right-button release or left-button press
+    /// clears the selection, and isSelected going true builds or re-shows the panel and markers.
+    /// </summary>
+    IEnumerator CheckIfSelected()
+    {
+
+        // Setting Bool Default Values
+        hasBeenSelected = false;
+        // Running While Loop Until Well Hit Points = 0
+        while (hp > 0)
+        {
+
+            // Check if the Well has been selected and has not been selected yet
+            if (hasBeenSelected == true)
+            {
+
+                // Checking if User has Hovered Off
+                if (Input.GetMouseButtonUp(1) || Input.GetMouseButtonDown(0))
+                {
+                    // Both flags are cleared together so the isSelected branch below does not
+                    // redraw the panel in the same pass.
+                    isSelected = false;
+                    hasBeenSelected = false;
+
+                    mainInfoTitleTextBox.text = string.Empty;
+                    mainInfoSubTextBox.text = string.Empty;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 0);
+                    GlobalResources.canInteractUI = true;
+
+                    // The icon and radius objects are hidden rather than destroyed, so a later
+                    // selection reuses them.
+                    if (createdSelectionIcon == true)
+                    {
+
+                        if (selectionIconVisible == true)
+                        {
+                            GameObject selectionIconTEMP;
+                            selectionIconTEMP = selectionIcon;
+                            SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+
+                            if (workRadiusAnimation != null)
+                            {
+
+                                GameObject animationTemp;
+
+                                animationTemp = workRadiusAnimation;
+
+
+                                SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+
+
+                                workRadiusAnimator.enabled = false;
+                            }
+
+
+                            Selectior.enabled = false;
+                            selectionIconVisible = false;
+
+                        }
+                    }
+                }
+            }
+            // This runs right after the deselect check, so when isSelected is set again the
+            // panel comes back in the same pass.
+            if (isSelected == true)
+            {
+
+                hasBeenSelected = true;
+                mainInfoTitleTextBox.text = buildingName;
+                mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\tTOTAL WORKERS: " + JobsFull;
+                // The first selection clones the marker prefabs; after that the fields hold the
+                // clones, not the prefabs.
+                if (createdSelectionIcon == false)
+                {
+
+                    createdSelectionIcon = true;
+                    selectionIconVisible = true;
+
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+
+                    // The marker is placed 15 units above the building.
+                    selectionIcon = Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 15, gameObject.transform.position.z), gameObject.transform.rotation);
+
+
+                    if (workRadiusAnimation != null)
+                    {
+                        // The radius marker is parented to the building, so it moves with it. The
+                        // well has no scale corrector, so the marker keeps its own scale.
+                        workRadiusAnimation = Instantiate(workRadiusAnimation, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2, gameObject.transform.position.z), gameObject.transform.rotation);
+                        workRadiusAnimation.transform.parent = gameObject.transform;
+
+                    }
+
+                }
+
+                // On later selections only the renderers are switched back on.
+                if (createdSelectionIcon == true && selectionIconVisible == false)
+                {
+
+                    GameObject selectionIconTEMP;
+                    selectionIconTEMP = selectionIcon;
+                    SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                    Selectior.enabled = true;
+
+                    if (workRadiusAnimation != null)
+                    {
+                        GameObject animationTemp;
+
+                        animationTemp = workRadiusAnimation;
+
+
+                        SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+
+
+                        workRadiusAnimator.enabled = true;
+                    }
+
+                    selectionIconVisible = true;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+                }
+            }
+
+            // Refreshes the counts every pass, so changes from E, Q and the job manager show up
+            // while the panel is open.
+            if (isSelected == true && hasBeenSelected == true)
+            {
+                mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\t TOTAL WORKERS: " + JobsFull;
+                jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
+            }
+
+            yield return new WaitForSeconds(0.01f);
+        }
+    }
+
+    // Checks for Well Destruction
+    IEnumerator CheckForDestruction()
+    {
+
+        // Checks hp every 0.1 s; at zero or below it clears the panel if this building was
+        // selected, starts the demolition and stops.
+        while (hp > -100000)
+        {
+            if (hp <= 0)
+            {
+                if (isSelected == true)
+                {
+                    GlobalResources.canInteractUI = true;
+                    jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 0);
+                    mainInfoTitleTextBox.text = string.Empty;
+                    mainInfoSubTextBox.text = string.Empty;
+                }
+                StartCoroutine(DemolishBuilding());
+                yield break;
+
+            }
+
+            yield return new WaitForSeconds(0.1f);
+        }
+    }
+
+    /// <summary>
+    /// Every 0.3 s fills open jobs. A settler already marked Well Worker is hired only if it has
+    /// no workplace, while an idle Villager is always hired, up to JobsOpen. Each hire adds 0.1 to
+    /// workRate. Well workers keep the villager mesh.
+    /// </summary>
+    IEnumerator JobManager()
+    {
+
+        while (hp > -10000)
+        {
+            globalSettlers = GameObject.FindGameObjectsWithTag("Person");
+
+            if (JobsOpen > 0)
+            {
+                // Searches all settlers tagged Person on every pass, so newly spawned settlers are
+                // picked up within 0.3 s.
+                for (int i = 0; i < (globalSettlers.Length); i++)
+                {
+                    if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Well Worker")
+                    {
+                        if (JobsFull < JobsOpen)
+                        {
+                            if (globalSettlers[i].GetComponent<SettlerCore>().workPlace == null)
+                            {
+                                globalSettlers[i].GetComponent<SettlerCore>().currentJob = "Well Worker";
+                                globalSettlers[i].GetComponent<SettlerCore>().workPlace = gameObject;
+                                workers.Add(globalSettlers[i]);
+                                workRate = workRate + 0.1f;
+                                JobsFull++;
+                            }
+                        }
+                    }
+                    else if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Villager")
+                    {
+                        if (JobsFull < JobsOpen)
+                        {
+                            globalSettlers[i].GetComponent<SettlerCore>().currentJob = "Well Worker";
+                            globalSettlers[i].GetComponent<SettlerCore>().workPlace = gameObject;
+                            workers.Add(globalSettlers[i]);
+                            workRate = workRate + 0.1f;
+                            JobsFull++;
+                        }
+                    }
+
+
+                }
+
+            }
+
+            // Releases at most one worker per pass, the one hired most recently; closing two jobs
+            // frees workers over two passes, 0.6 s.
+            if (JobsFull > JobsOpen)
+            {
+
+                // JobsFull - 1 is the last index only while JobsFull equals workers.Count; both
+                // are changed together at every hire and release.
+                workers[JobsFull - 1].GetComponent<SettlerCore>().currentJob = "Villager";
+                workers[JobsFull - 1].GetComponent<SettlerCore>().workPlace = null;
+                workers.RemoveAt((JobsFull - 1));
+                // Undoes the 0.1 added at hire, so workRate tracks the number of workers.
+                workRate = workRate - 0.1f;
+                JobsFull--;
+
+
+            }
+
+            yield return new WaitForSeconds(0.3f);
+        }
+    }
+
+    /// <summary>
+    /// Reads E and Q only while the panel is shown. After a change it pauses 0.1 s for the color
+    /// flash, so only one change is made per flash.
+    /// </summary>
+    IEnumerator JobChangeInput()
+    {
+
+        while (hp > -10000)
+        {
+            if (hasBeenSelected == true)
+            {
+                GameObject inGameSoundController;
+                inGameSoundController = GameObject.Find("inGameSoundController");
+
+                // The bounds keep JobsOpen between 0 and JobsTotal.
+                if (Input.GetKeyUp(KeyCode.E) && JobsOpen < JobsTotal)
+                {
+                    JobsOpen++;
+
+                    inGameSoundController.GetComponent<inGameSoundControllerScript>().JobsOpenedSoundEffect();
+
+                    mainInfoSubTextBox.color = Color.green;
+
+                    yield return new WaitForSeconds(0.1f);
+
+                    mainInfoSubTextBox.color = Color.white;
+                }
+
+                if (Input.GetKeyUp(KeyCode.Q) && JobsOpen > 0)
+                {
+
+                    JobsOpen--;
+
+                    inGameSoundController.GetComponent<inGameSoundControllerScript>().JobsClosedSoundEffect();
+
+                    mainInfoSubTextBox.color = Color.yellow;
+
+                    yield return new WaitForSeconds(0.1f);
+
+                    mainInfoSubTextBox.color = Color.white;
+                }
+            }
+            yield return new WaitForSeconds(0.01f);
+        }
+
+    }
+}
