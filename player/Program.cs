@@ -41,7 +41,7 @@ static class Program
             Console.WriteLine("> " + command);
             if (command == "quit") break;
             try { Run(command.Split(' ', 2)[0], command.Contains(' ') ? command.Substring(command.IndexOf(' ') + 1).Trim() : ""); }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException || e is UnityException)
             {
                 Console.WriteLine("? " + e.Message);
             }
@@ -197,7 +197,8 @@ static class Program
 
     static void Inspect(GameObject go)
     {
-        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>().Where(s => s.GetType().Assembly != typeof(Engine).Assembly))
+        Console.WriteLine("Transform.position = " + go.transform.position + ", eulerAngles = " + go.transform.eulerAngles);
+        foreach (Behaviour script in go.GetComponents<Behaviour>())
         {
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -46,12 +45,12 @@ namespace Game.Tests
         public void SlotOfAnotherVersionWarnsOnHoverAndDeleteRemovesIt()
         {
             string data = PlayerRun.NewDataDir();
-            Engine.dataPath = data;
-            using (ES2Writer w = ES2Writer.Create("0/Game Data Manager"))
+            PlayerRun.Seed(data, () =>
             {
+                using ES2Writer w = ES2Writer.Create("0/Game Data Manager");
                 foreach (string value in new[] { "Zed", "Zedism", "The Dale", "Zedton", "Hard", "0.9" }) w.Write(value);
                 w.Save();
-            }
+            });
             string output = PlayerRun.Run(
                 "click LoadGameButton\nwait 0.5\nshow\nenter loadSlotButton(Clone)\nshow\nexit loadSlotButton(Clone)\nshow\n" +
                 "click DeleteButton\nwait 0.1\nshow\n", data);

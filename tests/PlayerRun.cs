@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 
 namespace Game.Tests
 {
@@ -26,6 +27,18 @@ namespace Game.Tests
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             return output;
+        }
+
+        static readonly object seeding = new object();
+
+        /// <summary>Writes files into a data folder through the ES2 replacement, as an earlier game would have.</summary>
+        public static void Seed(string dataDir, Action write)
+        {
+            lock (seeding)
+            {
+                Engine.dataPath = dataDir;
+                write();
+            }
         }
 
         public static string NewDataDir()

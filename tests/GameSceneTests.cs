@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Numerics;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A new game typed into the player: the generated map, the start ring and the plaza, and the
+    /// town that grows around it (houses, settlers, the HUD, the clock, food and followers).
+    /// </summary>
+    public class GameSceneTests
+    {
+        const string NewGame = "click NewGameButton\nwait 0.5\nclick RandomizeButton\nclick StartButton\nwait 2\n";
+
+        /// <summary>
+        /// Moves the start ring along two lines in small steps, releasing the button at each: the
+        /// map is random and often forest, and the ring places the plaza at the first free step.
+        /// </summary>
+        static string PlacePlaza()
+        {
+            StringBuilder s = new StringBuilder();
+            foreach (int y in new[] { 360, 300 })
+            {
+                for (int x = 640; x < 1120; x += 12) s.Append($"mouse {x} {y}\npress 0\n");
+            }
+            return s.ToString();
+        }
+
+        /// <summary>Moves a build ghost over a grid of spots, pressing at each, until one is free.</summary>
+        static string PlaceGhost()
+        {
+            StringBuilder s = new StringBuilder();
+            foreach (int y in new[] { 200, 520, 440, 280, 600, 160 })
+            {
+                for (int x = 200; x < 1100; x += 60) s.Append($"mouse {x} {y}\npress 0\n");
+            }
+            return s.ToString();
+        }
+
+        /// <summary>The output of the command that starts with the given text, up to the next command.</summary>
+        static string Section(string output, string command, int occurrence = 0)
+        {
+            string[] parts = output.Replace("\r", "").Split("\n> ");
+            return parts.Where(p => p.StartsWith(command)).ElementAt(occurrence);
+        }
+
+        static int ListCount(string inspect, string field)
+        {
+            string list = Regex.Match(inspect, field + @" = \[(.*)\]").Groups[1].Value;
+            return list.Length == 0 ? 0 : list.Split(", ").Length;
+        }
+
+        /// <summary>The x and z of the Transform.position line of an inspect.</summary>
+        static Vector2 Position(string inspect)
+        {
+            Match m = Regex.Match(inspect, @"Transform.position = \(([-\d.]+), [-\d.]+, ([-\d.]+)\)");
+            return new Vector2(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture));
+        }
+
+        static float Number(string show, string name) =>
+            float.Parse(Regex.Match(show, name + @": ([\d,.]+)").Groups[1].Value.Replace(",", ""), CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void NewMapRegistersItsPiecesAndTheRingPlacesThePlazaOnlyOnFreeGroundInsideTheMap()
+        {
+            string output = PlayerRun.Run(NewGame +
+                "list Tree\nlist Stone\nlist Ore\nlist Mountain\ninspect EntityManager\n" +
+                "inspect mainPlazaCollisionChecker(Clone)\nshow\n" +
+                // Zoomed out over the whole map, the camera a little down and left so that no spot
+                // inside the map is at a screen edge (which would pan and slide the ring): over a
+                // tree, then past the map edge, the ring is red and nothing lands.
+                "hold S 0.5\nscroll -0.75\ninspect trees1\npoint trees1\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\n" +
+                "mouse 1260 360\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
+                PlacePlaza() + "wait 0.5\nlist Building\ninspect EntityManager\ninspect mainPlazaCollisionChecker(Clone)\nshow\n");
+
+            Assert.DoesNotContain("Exception", output);
+            string entities = Section(output, "inspect EntityManager");
+            foreach ((string tag, string field) in new[] { ("Tree", "AllTrees"), ("Stone", "AllStone"), ("Ore", "AllOre"), ("Mountain", "AllMountains") })
+            {
+                int listed = Section(output, "list " + tag).Split('\n').Count(l => Regex.IsMatch(l, @"^\w+\d \("));
+                Assert.True(listed > 0, tag + ": " + output);
+                Assert.Equal(listed, ListCount(entities, field));
+            }
+            Assert.InRange(ListCount(entities, "AllGroundTextures"), 40, 80);
+            Assert.Equal(0, ListCount(entities, "AllPlazas"));
+            Assert.Contains("landerIndicatorCode.startingBuilding = mainPlaza", output);
+            Assert.Contains("showWillpowerGain: 0.0", Section(output, "show"));
+
+            // The ring follows the mouse onto the tree, and turns red there and past the edge.
+            Vector2 tree = Position(Section(output, "inspect trees1"));
+            string overTree = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1);
+            Assert.True(Vector2.Distance(tree, Position(overTree)) < 0.05f, overTree + "\n" + tree);
+            Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", overTree);
+            string pastEdge = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 2);
+            Assert.True(Position(pastEdge).X > 78, pastEdge);
+            Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", pastEdge);
+            Assert.DoesNotContain("mainPlaza", Section(output, "list Building"));
+            Assert.Contains("\nmainPlaza (", Section(output, "list Building", 1));
+            Assert.Equal(1, ListCount(Section(output, "inspect EntityManager", 1), "AllPlazas"));
+            Assert.Contains("? no active object named mainPlazaCollisionChecker(Clone)", output);
+            // The plaza's CityCore adds one willpower a second (followers may already add theirs).
+            Assert.True(Number(Section(output, "show", 1), "showWillpowerGain") >= 1, output);
+        }
+
+        [Fact]
+        public void TownGrowsAndItsSettlersWanderChatEatBelieveWhileTheClockRuns()
+        {
+            string output = PlayerRun.Run(NewGame + "show\n" + PlacePlaza() + "press 1\n" +
+                "click HousingButton\nclick HouseButton\n" + PlaceGhost() +
+                "wait 70\nlist Building\nlist Person\nshow\ninspect settler1\nenter showFood\nshow\n" +
+                "wait 3\nlist Person\nshow\n");
+
+            Assert.DoesNotContain("Exception", output);
+            string start = Section(output, "show");
+            Assert.Contains("showFood: 2,000.0", start);
+            Assert.Contains("showDateAndTime: Morning — 1 of Floreo — Year 1", start);
+            Assert.Contains("[sound] buildingPoof", output);
+
+            // The placed house plus at least one structure of the plaza's own growth.
+            string buildings = Section(output, "list Building");
+            Assert.True(Regex.Matches(buildings, @"\n(home[123]|shop[12]|smallTemple1) \(").Count >= 2, buildings);
+
+            // Two or three settlers per house, counted on the HUD; they eat, and the clock has run a minute.
+            string people = Section(output, "list Person");
+            List<string> before = people.Split('\n').Where(l => l.StartsWith("settler1 (")).ToList();
+            Assert.True(before.Count >= 2, people);
+            string later = Section(output, "show", 1);
+            Assert.Contains($"showGlobalPop: {before.Count} SOULS", later);
+            Assert.True(Number(later, "showFood") < 2000, later);
+            Assert.Contains("showDateAndTime: Daytime — 1 of Floreo — Year 1", later);
+            Match rate = Regex.Match(Section(output, "show", 2), @"globalInfoSubText: Consuming ([\d.]+) Food/Sec");
+            Assert.True(rate.Success && float.Parse(rate.Groups[1].Value, CultureInfo.InvariantCulture) > 0, output);
+            Assert.True(Number(Section(output, "show", 3), "showFood") < Number(later, "showFood"), output);
+
+            // Believers of the player's god are followers and add their faith to the willpower gain.
+            Match followers = Regex.Match(later, @"showFollowers: (\d*) FOLLOWERS");
+            int count = followers.Groups[1].Value.Length == 0 ? 0 : int.Parse(followers.Groups[1].Value);
+            float gain = Number(later, "showWillpowerGain");
+            if (count == 0) Assert.Equal(1.0f, gain);
+            else Assert.InRange(gain, 0.95f + 0.1f * count, 1.05f + 0.9f * count);
+            Assert.True(Number(later, "showInfluenceNumber") >= Number(start, "showInfluenceNumber") + 50, output);
+
+            // A settler: a name, a god, a home and clothes; it has chatted and it wanders.
+            string settler = Section(output, "inspect settler1");
+            Assert.Matches(@"SettlerCore.settlerName = \S+ \S+", settler);
+            Assert.Matches(@"SettlerCore.whichGod = (The Main God|Inim|Neutras)\n", settler);
+            Assert.Matches(@"SettlerCore.myHome = home[123]\n", settler);
+            Assert.Matches(@"SettlerCore.startClothes = \[(settlerShirt \(Instance\)|shirtRed|shirtBlue|shirtGreen), settlerSkin \(Instance\), (settlerPants \(Instance\)|pantsBrown|pantsGrey|pantsBlack)\]", settler);
+            Assert.Contains("ChattingCode.chatIcon = chatIcon(Clone)", settler);
+            List<string> after = Section(output, "list Person", 1).Split('\n').Where(l => l.StartsWith("settler1 (")).ToList();
+            Assert.Contains(before.Zip(after), p => p.First != p.Second);
+        }
+    }
+}
