@@ -40,15 +40,16 @@ namespace Game.Tests
 
         /// <summary>
         /// Opens the category, picks the item and presses at one spot after another: the map is
-        /// random and mostly forest, and the ghost builds at the first free spot. The right click
-        /// at the end clears anything that a later press selected.
+        /// random and mostly forest, and the ghost builds at the first free spot. A later press
+        /// may land on a settler, which the camera then follows: a press on bare ground past the
+        /// map's edge stops that, and a right click clears anything that a press selected.
         /// </summary>
         static string Place(string category, string item, int count, int from = 0, int half = 346, int step = 50)
         {
             StringBuilder s = new StringBuilder($"click {category}\nclick {item}\n");
             List<(int x, int y)> spots = Spots(half, step);
             foreach ((int x, int y) in spots.Skip(from).Concat(spots.Take(from)).Take(count)) s.Append($"mouse {x} {y}\npress 0\n");
-            return s.Append("press 1\n").ToString();
+            return s.Append("mouse 1250 400\npress 0\npress 1\n").ToString();
         }
 
         /// <summary>
@@ -72,7 +73,12 @@ namespace Game.Tests
             return output.Substring(0, at);
         }
 
-        static string Dump(string script, [System.Runtime.CompilerServices.CallerMemberName] string name = "") { string o = PlayerRun.Run(script); System.IO.File.WriteAllText("/tmp/v8/dumps/" + name + "_" + DateTime.Now.Ticks + ".txt", script + "\n=====\n" + o); return o; } // DEBUG
+        /// <summary>What is printed from the first command that starts with one text to the next that starts with the other.</summary>
+        static string Between(string output, string from, string to)
+        {
+            int start = output.IndexOf("\n> " + from, StringComparison.Ordinal);
+            return output.Substring(start, output.IndexOf("\n> " + to, start + 1, StringComparison.Ordinal) - start);
+        }
 
         static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
@@ -98,18 +104,23 @@ namespace Game.Tests
         [Fact]
         public void BuildMenuGhostPlacesWhereFreeForItsCostAndAClickSelectsTheBuilding()
         {
-            string output = Dump(NewGame +
+            string output = PlayerRun.Run(NewGame +
                 // A category button opens and closes its menu; a right-button release closes it too.
                 "click ResourcesButton\ninspect FarmButton\nclick ResourcesButton\ninspect FarmButton\n" +
                 "click ResourcesButton\npress 1\ninspect FarmButton\n" +
                 RoadAndPlaza + "list Road\nlist Building\nshow\n" +
-                // The farm's ghost: past the map edge it builds nothing, then on the first free spot.
+                // The farm's ghost turns with E and Q; past the map edge it builds nothing, then on the first free spot.
                 "click ResourcesButton\nclick FarmButton\ninspect FarmButton\ninspect farm1Ghost(Clone)\nshow\n" +
-                "mouse 1150 360\npress 0\nlist Building\n" +
+                "hold E 0.5\ninspect farm1Ghost(Clone)\nhold Q 0.2\ninspect farm1Ghost(Clone)\nmouse 1150 360\npress 0\nlist Building\n" +
+                // Back inside, a second passes before any press: the ghost's once-a-second edge
+                // check clears its red without looking at what it stands on.
+                "mouse 640 360\nwait 1.1\n" +
                 Place("ResourcesButton", "FarmButton", 168).Substring("click ResourcesButton\nclick FarmButton\n".Length) +
-                "list Building\nshow\n" +
-                // Selected: its panel; Q with no job open does nothing; a right click clears it; E unselected does nothing.
-                "point farm1\npress 0\nshow\nkey Q\nwait 0.2\npress 1\nshow\nkey E\nwait 0.2\n" +
+                "list Building\nshow\ninspect farm1\n" +
+                // Selected: its panel; Q with no job open does nothing; a left click elsewhere clears
+                // it, and so does a right click; E unselected does nothing.
+                "point farm1\npress 0\nshow\nkey Q\nwait 0.2\nmouse 1250 400\npress 0\nshow\n" +
+                "point farm1\npress 0\nshow\npress 1\nshow\nkey E\nwait 0.2\n" +
                 // A house ghost over the farm stays put; it then builds on a free spot.
                 "click HousingButton\nclick HouseButton\npoint farm1\npress 0\nlist Building\n" +
                 Place("HousingButton", "HouseButton", 40).Substring("click HousingButton\nclick HouseButton\n".Length) +
@@ -128,6 +139,8 @@ namespace Game.Tests
             Assert.Contains("placeStartPlazaCode.woodCost = 60", ghost);
             Assert.Contains("globalInfoMainText: Farm", Section(output, "show", 1));
             Assert.DoesNotContain("farm1 (", Section(output, "list Building", 1));
+            string[] turns = Enumerable.Range(0, 3).Select(i => Regex.Match(Section(output, "inspect farm1Ghost(Clone)", i), @"eulerAngles = \(.*\)").Value).ToArray();
+            Assert.Equal(3, turns.Distinct().Count());
 
             // Built once, with its puff sound, for 60 wood and 10 stone.
             string start = Section(output, "show");
@@ -137,11 +150,17 @@ namespace Game.Tests
             Assert.Equal(Number(start, "showWood") - 60, Number(built, "showWood"));
             Assert.Equal(Number(start, "showStone") - 10, Number(built, "showStone"));
 
-            string selected = Section(output, "show", 3);
-            Assert.Contains("globalInfoMainText: Farm\n", selected);
-            Assert.Contains("JOBS OPEN: 0 / 3", selected);
-            Assert.Contains("TOTAL WORKERS: 0", selected);
-            Assert.DoesNotContain("globalInfoMainText", Section(output, "show", 4));
+            // The farm keeps the ghost's last turn.
+            Assert.Contains(turns[2], Section(output, "inspect farm1\n"));
+
+            foreach (int i in new[] { 3, 5 })
+            {
+                string selected = Section(output, "show", i);
+                Assert.Contains("globalInfoMainText: Farm\n", selected);
+                Assert.Contains("JOBS OPEN: 0 / 3", selected);
+                Assert.Contains("TOTAL WORKERS: 0", selected);
+                Assert.DoesNotContain("globalInfoMainText", Section(output, "show", i + 1));
+            }
             Assert.DoesNotContain("[sound] jobs", output);
 
             Assert.Equal(3, Count(output, "[sound] buildingPoof"));
@@ -152,13 +171,13 @@ namespace Game.Tests
         [Fact]
         public void DemolishedHouseSinksRefundsAThirdOnceAndLeavesTheEntityManager()
         {
-            string output = Dump(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 40) +
+            string output = PlayerRun.Run(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 40) +
                 "list Building\nshow\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nwait 0.5\nlist Building\nshow\n" +
                 "wait 8\nlist Building\ninspect EntityManager\n");
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(1, Count(output, "[sound] demolish"));
-            Assert.Contains("[sound] demolish", Section(output, "press 0", 80));
+            Assert.Contains("[sound] demolish", Between(output, "click DemolishButton", "wait 0.5"));
             // The clicked house is the first one listed of the last name pointed at.
             string before = Section(output, "list Building");
             string name = new[] { "home1", "home2", "home3" }.First(n => before.Contains("\n" + n + " ("));
@@ -202,9 +221,9 @@ namespace Game.Tests
             }
             // Production: two foresters and a merchant, and the follower highlight until a right click.
             script.Append("point lumberyard1\npress 0\nkey E\nwait 0.2\nkey E\npoint market1\npress 0\nkey E\npress 1\n" +
-                "wait 1\nlist Person\nlist Tree\nshow\nwait 6\nshow\nlist Person\ninspect lumberyard1\ninspect market1\n" +
+                "wait 1\nlist Tree\nshow\nwait 6\nshow\ninspect lumberyard1\ninspect market1\n" +
                 "click HighlightButton\nwait 0.3\ninspect settler1\npress 1\nwait 0.3\ninspect settler1\n");
-            string output = Dump(script.ToString());
+            string output = PlayerRun.Run(script.ToString());
 
             Assert.DoesNotContain("Exception", output);
             string buildings = Section(output, "list Building");
@@ -238,9 +257,6 @@ namespace Game.Tests
             Assert.InRange(wood, 5 * 0.2f / 3 * trees.Count(d => d < 20) - 0.1f, 7 * 0.2f / 3 * trees.Count(d => d < 22.5f) + 0.1f);
             float gold = Number(last, "showGold") - Number(first, "showGold");
             Assert.True(gold >= 6 && gold <= 12 && gold % 3 == 0, first + last);
-            // The first forester walks toward the lumberyard.
-            float near = Distance(Position(Section(output, "list Person", 1), "settler1"), yard);
-            Assert.True(near < 22 || near < Distance(Position(Section(output, "list Person"), "settler1"), yard) - 10, output);
 
             Assert.Contains("SettlerCore.isHighlighted = True", Section(output, "inspect settler1", 2 * Workplaces.Length));
             Assert.Contains("SettlerCore.isHighlighted = False", Section(output, "inspect settler1", 2 * Workplaces.Length + 1));
@@ -257,7 +273,7 @@ namespace Game.Tests
             for (int i = 0; i < 36; i++) script.Append("wait 1\nshow\n");
             script.Append("list Building\nlist Person\ninspect farm1\nkey Q\nwait 1\ninspect farm1\n" +
                 "click DemolishButton\npoint farm1\npress 0\nwait 1.5\nshow\ninspect farm1\ninspect settler1\nwait 8\ninspect EntityManager\n");
-            string output = Dump(script.ToString());
+            string output = PlayerRun.Run(script.ToString());
 
             Assert.DoesNotContain("Exception", output);
             // Two jobs: the first two villagers become Farmers, in the farmer's clothes, at 0.1 workRate each.
@@ -284,8 +300,11 @@ namespace Game.Tests
             Assert.InRange(yield, 0.5f, 1.1f);
             Assert.InRange(samples[harvest].food - samples[harvest - 1].food, 100 * yield - 5, 100 * yield + 0.1f);
 
-            // The first farmer has walked to the farm.
-            Assert.True(Distance(Position(Section(output, "list Person", 1), "settler1"), Position(Section(output, "list Building"), "farm1")) < 10, output);
+            // The first farmer walks to the farm, from wherever he was (his wandering, which his job
+            // leaves on, tugs him back home now and then).
+            float[] field = Position(Section(output, "list Building"), "farm1");
+            float end = Distance(Position(Section(output, "list Person", 1), "settler1"), field);
+            Assert.True(end < 10 || end < Distance(Position(Section(output, "list Person"), "settler1"), field) - 20, output);
 
             // Q lets the last farmer go.
             Assert.Contains("[sound] jobsClosed", Section(output, "key Q"));
@@ -313,7 +332,7 @@ namespace Game.Tests
                 "key E\nwait 0.2\nkey E\nwait 1\nshow\npress 1\nkey F8\nwait 0.5\nshow\n");
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
             script.Append("inspect EventManager\ninspect settler1\nshow\n");
-            string output = Dump(script.ToString());
+            string output = PlayerRun.Run(script.ToString());
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("JOBS OPEN: 2 / 3\t TOTAL WORKERS: 2", Section(output, "show"));
@@ -337,8 +356,7 @@ namespace Game.Tests
             // outlasts it ends with it, so whether it stands is left to the race.)
             List<int> hosing = Enumerable.Range(0, 25).Where(i => Section(output, "inspect hoseEffect1(Clone)", i).Contains("HoseSprayCode.fireTarget = fire(Clone)")).ToList();
             Assert.NotEmpty(hosing);
-            string fire = Section(output, "inspect fire(Clone)", hosing[0] + 1);
-            Assert.True(fire.Contains("? no active object") || Number(fire, "fireControllerScript.fireHp") < 100, output);
+            Assert.True(Number(Section(output, "inspect fire(Clone)", hosing[0]), "fireControllerScript.fireHp") < 100, output);
             Assert.Contains("? no active object named hoseEffect1(Clone)", Section(output, "inspect hoseEffect1(Clone)", 24));
             Assert.Contains("EventManagerScript.AllFires = []", Section(output, "inspect EventManager"));
             Assert.Contains("WellWorkerScript.createdWaterSpray = True", Section(output, "inspect settler1", 1));

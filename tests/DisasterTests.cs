@@ -33,10 +33,11 @@ namespace Game.Tests
 
         /// <summary>
         /// Opens the category, picks the item and presses on one spot of a grid over the whole map
-        /// after another (in a fixed shuffled order; rows where the camera pans are left out): the
-        /// ghost builds on the first free one. The right clicks clear anything a press selected.
+        /// after another, the ghost building on the first free one (rows where the camera pans are
+        /// left out). The spots go in a fixed shuffled order, or nearest the middle first. The
+        /// right clicks clear anything a press selected.
         /// </summary>
-        static string Place(string category, string item)
+        static string Place(string category, string item, bool nearestFirst = false)
         {
             List<(int x, int y)> spots = new List<(int x, int y)>();
             for (int x = 294; x <= 986; x += 50)
@@ -44,9 +45,24 @@ namespace Game.Tests
                 for (int y = 114; y <= 606; y += 50) spots.Add((x, y));
             }
             System.Random order = new System.Random(3);
+            spots = nearestFirst ? spots.OrderBy(p => (p.x - 640) * (p.x - 640) + (p.y - 360) * (p.y - 360)).ToList() : spots.OrderBy(p => order.Next()).ToList();
             StringBuilder s = new StringBuilder($"press 1\nclick {category}\nclick {item}\n");
-            foreach ((int x, int y) in spots.OrderBy(p => order.Next()).Take(120)) s.Append($"mouse {x} {y}\npress 0\n");
+            foreach ((int x, int y) in spots.Take(120)) s.Append($"mouse {x} {y}\npress 0\n");
             return s.Append("press 1\n").ToString();
+        }
+
+        /// <summary>
+        /// Runs the script. A random map may have no free spot left for a building that the script
+        /// places (fewer build sounds before its first `list Building`): then it runs on a second map.
+        /// </summary>
+        static string Run(string script, int placed)
+        {
+            string output = PlayerRun.Run(script);
+            if (Count(output.Substring(0, output.IndexOf("\n> list Building", StringComparison.Ordinal)), "[sound] buildingPoof") < placed)
+            {
+                output = PlayerRun.Run(script);
+            }
+            return output;
         }
 
         /// <summary>
@@ -55,22 +71,30 @@ namespace Game.Tests
         /// </summary>
         static string Power(string button) => $"mouse 640 360\nclick {button}\n";
 
-        /// <summary>The output of the n-th command that starts with the given text, up to the next command.</summary>
-        static string Section(string output, string command, int occurrence = 0)
-        {
-            string[] parts = output.Replace("\r", "").Split("\n> ");
-            return parts.Where(p => p.StartsWith(command)).ElementAt(occurrence);
-        }
+        /// <summary>The output of each command that starts with the given text, up to the next command.</summary>
+        static IEnumerable<string> Sections(string output, string command) =>
+            output.Replace("\r", "").Split("\n> ").Where(p => p.StartsWith(command));
+
+        static string Section(string output, string command, int occurrence = 0) => Sections(output, command).ElementAt(occurrence);
 
         /// <summary>Everything printed after the first command that starts with the given text.</summary>
         static string After(string output, string command) => output.Substring(output.IndexOf("\n> " + command, StringComparison.Ordinal));
-
-        static string Dump(string script, [System.Runtime.CompilerServices.CallerMemberName] string name = "") { string o = PlayerRun.Run(script); System.IO.File.WriteAllText("/tmp/v10/dump_" + name + "_" + DateTime.Now.Ticks + ".txt", script + "\n=====\n" + o); return o; } // DEBUG
 
         static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
         static float Number(string text, string name) =>
             float.Parse(Regex.Match(text, Regex.Escape(name) + @" ?[:=] (-?[\d,.E-]+)").Groups[1].Value.Replace(",", ""), CultureInfo.InvariantCulture);
+
+        /// <summary>The position printed after the text (an inspected transform, or a listed object): x, y, z.</summary>
+        static float[] Position(string text, string before)
+        {
+            Match m = Regex.Match(text, Regex.Escape(before) + @"\((-?[\d.]+), (-?[\d.]+), (-?[\d.]+)\)");
+            Assert.True(m.Success, before + " not in: " + text);
+            return new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        /// <summary>Distance on the ground (x and z).</summary>
+        static float Apart(float[] a, float[] b) => MathF.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[2] - b[2]) * (a[2] - b[2]));
 
         /// <summary>The objects of a `list` section as "name (x, z)", height left out (a demolished building sinks).</summary>
         static HashSet<string> Listed(string list) =>
@@ -79,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void TheRandomDisasterTimerTakesItsIntervalFromTheDifficultyAndCountsSeconds()
         {
-            string output = Dump("click NewGameButton\nwait 0.5\nchoose DifficultyDropdown 3\nclick RandomizeButton\nclick StartButton\n" +
+            string output = PlayerRun.Run("click NewGameButton\nwait 0.5\nchoose DifficultyDropdown 3\nclick RandomizeButton\nclick StartButton\n" +
                 "wait 1.5\ninspect Core Controller\nwait 2\ninspect Core Controller\n");
 
             Assert.DoesNotContain("Exception", output);
@@ -95,12 +119,12 @@ namespace Game.Tests
         [Fact]
         public void FireLandsOnABuildingWithWarningTextIconAndSound_RainPutsItOutTheWarningClearsAndTheRainFades()
         {
-            string output = Dump(NewGame + PlacePlaza() +
+            string output = PlayerRun.Run(NewGame + PlacePlaza() +
                 "show\ninspect warningIcon\n" +
                 // Swarms with no farm to fly to die at once: no warning.
                 "key F9\nwait 0.5\nshow\ninspect EventManager\ninspect locustSwarm(Clone)\n" +
                 "list Building\nkey F8\nwait 0.5\nshow\ninspect warningIcon\ninspect fire(Clone)\n" +
-                // Two rains (800 willpower each) on the fire.
+                // Two rains (800 willpower each) aimed at the fire.
                 Power("RainButton") + "point fire(Clone)\npress 0\n" + Power("RainButton") + "point fire(Clone)\npress 0\n" +
                 "show\nlist IgnoreOutsideCollisions\nwait 5\ninspect fire(Clone)\n" +
                 "wait 15.5\ninspect EventManager\nshow\ninspect warningIcon\ninspect rain(Clone)\nwait 3\ninspect rain(Clone)\n");
@@ -112,17 +136,22 @@ namespace Game.Tests
             Assert.Contains("AllLocusts = []", Section(output, "inspect EventManager"));
             Assert.Contains("? no active object named locustSwarm(Clone)", Section(output, "inspect locustSwarm(Clone)"));
 
-            // The fire burns one of the buildings; the warning shows, with its icon and one sound.
-            string target = Regex.Match(Section(output, "inspect fire(Clone)"), @"burnTarget = (\w+)").Groups[1].Value;
-            Assert.Contains("\n" + target + " (", Section(output, "list Building"));
+            // The fire burns one of the buildings, on top of it; the warning shows, with its icon and one sound.
+            string fire = Section(output, "inspect fire(Clone)");
+            string target = Regex.Match(fire, @"burnTarget = (\w+)").Groups[1].Value;
+            float[] at = Position(fire, "Transform.position = ");
+            Assert.True(Apart(at, Position(Section(output, "list Building"), "\n" + target + " ")) < 16, fire);
+            Assert.True(at[1] > 2, fire);
             Assert.Equal(1, Count(output, "[sound] warningNotification"));
             Assert.Equal(1, Count(After(output, "key F8"), "[sound] warningNotification"));
             Assert.Contains("showEvents: There's a fire on the map!", Section(output, "show", 2));
             Assert.DoesNotContain("no active object", Section(output, "inspect warningIcon", 1));
 
-            // Both rains were bought and fall; together they take 4 fire hp every 0.3 s.
+            // Both rains were bought and fall where aimed; together they take 4 fire hp every 0.3 s.
             Assert.Equal(Number(Section(output, "show", 2), "showInfluenceNumber") - 1600, Number(Section(output, "show", 3), "showInfluenceNumber"), 3f);
-            Assert.Equal(2, Count(Section(output, "list IgnoreOutsideCollisions"), "\nrain(Clone) ("));
+            string rains = Section(output, "list IgnoreOutsideCollisions");
+            Assert.Equal(2, Count(rains, "\nrain(Clone) ("));
+            Assert.True(Apart(at, Position(rains, "\nrain(Clone) ")) < 0.1f, rains);
             Assert.InRange(Number(Section(output, "inspect fire(Clone)", 1), "fireHp"), 1, 50);
 
             // Out, and the warning with it; after its 20 s the rain fades and removes itself.
@@ -134,28 +163,28 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A farm (burns) and a market (never burns, so its fires last), then fires on random
-        /// buildings, more every 5 s.
+        /// A farm (it burns) and a market (it never burns, so its fires last), then fires on random
+        /// buildings, two more every 5 s.
         /// </summary>
         static readonly string Fires = NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
             Place("CommerceButton", "MarketButton") + "list Building\n" + string.Concat(Enumerable.Repeat("key F8\nwait 0.3\n", 12)) +
-            string.Concat(Enumerable.Repeat("wait 5\ninspect EventManager\nkey F8\nkey F8\n", 9)) + "list Building\n";
+            string.Concat(Enumerable.Repeat("wait 5\ninspect EventManager\nlist Building\nkey F8\nkey F8\n", 9));
 
         [Fact]
         public void FireBurnsItsBuildingDownAndSpreadsToBuildingsAround()
         {
-            string output = Dump(Fires);
+            string output = Run(Fires, 2);
 
             Assert.DoesNotContain("Exception", output);
-            // Burnt to 0 hp, a building demolishes itself (nobody else demolishes here) and is gone.
+            // Burnt to 0 hp, a building demolishes itself (nobody else demolishes here), sinks and is gone.
             Assert.Contains("[sound] demolish", After(output, "key F8"));
-            HashSet<string> before = Listed(Section(output, "list Building"));
-            Assert.NotEmpty(before.Except(Listed(Section(output, "list Building", 1))));
+            List<string> lists = Sections(output, "list Building").ToList();
+            Assert.NotEmpty(lists.SelectMany(Listed).Except(Listed(lists.Last())));
 
             // A spread fire is a copy of a live fire: "fire(Clone)(Clone)". Every 3 s a fire has a
             // 2 in 9 chance to pick one collider around it, which must be a building: about one
             // spread in 20 s here, so a second town is tried when the first shows none.
-            if (!output.Contains("fire(Clone)(Clone)")) output = Dump(Fires);
+            if (!output.Contains("fire(Clone)(Clone)")) output = Run(Fires, 2);
             Assert.Contains("fire(Clone)(Clone)", output);
         }
 
@@ -164,37 +193,52 @@ namespace Game.Tests
         {
             // The swarms start up to 300 units out and fly about 4.4 units a second: of 40 starts,
             // one is near enough to arrive within the 30 s.
-            string output = Dump(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
+            string output = Run(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
                 "list Building\ninspect farm1\n" + string.Concat(Enumerable.Repeat("key F9\n", 40)) +
-                "wait 0.5\nshow\ninspect locustSwarm(Clone)\nwait 30\ninspect farm1\n" +
-                "key F8\nwait 0.5\nshow\n");
+                "wait 0.5\nshow\ninspect locustSwarm(Clone)\nwait 5\ninspect locustSwarm(Clone)\nwait 25\ninspect farm1\n" +
+                "key F8\nwait 0.5\nshow\n", 1);
 
             Assert.DoesNotContain("Exception", output);
-            Assert.Contains("\nfarm1 (", Section(output, "list Building"));
             Assert.Equal(0, Number(Section(output, "inspect farm1"), "percentGrown"));
             Assert.Equal(1, Count(After(output, "key F9"), "[sound] warningNotification"));
             Assert.Contains("showEvents: Swarms of Locusts are nearing your farms!", Section(output, "show"));
-            Assert.Contains("farmTarget = farm1", Section(output, "inspect locustSwarm(Clone)"));
+            // A swarm makes for the farm.
+            float[] farm = Position(Section(output, "list Building"), "\nfarm1 ");
+            string swarm = Section(output, "inspect locustSwarm(Clone)");
+            Assert.Contains("farmTarget = farm1", swarm);
+            float from = Apart(farm, Position(swarm, "Transform.position = "));
+            float later = Apart(farm, Position(Section(output, "inspect locustSwarm(Clone)", 1), "Transform.position = "));
+            Assert.True(later < 6 || later < from - 15, swarm);
             // No farmer grows this crop: only a bite takes it below 0.
             Assert.True(Number(Section(output, "inspect farm1", 1), "percentGrown") < 0);
             Assert.Contains("showEvents: There are multiple disasters on the map!", Section(output, "show", 1));
         }
 
         [Fact]
-        public void MeteorCosts2000AndFallsWhereTheMouseAims_ItsBlastDamagesTheBuilding_LeftWithLessNeitherPowerDoesAnything()
+        public void MeteorCosts2000AndFallsWhereItsTargetFollowsTheMouse_ItsBlastDamagesTheBuilding_WithLessNeitherPowerActs()
         {
-            string output = Dump(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
-                "mouse 640 360\nshow\nclick MeteorButton\nshow\ninspect meteorTarget(Clone)\n" +
-                "mouse 300 300\npoint farm1\npress 0\ninspect meteorTarget(Clone)\ninspect meteor(Clone)\n" +
+            string output = Run(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") + "list Building\n" +
+                "mouse 640 360\nshow\nclick MeteorButton\nshow\nmouse 400 300\ninspect meteorTarget(Clone)\n" +
+                "point farm1\ninspect meteorTarget(Clone)\npress 0\ninspect meteorTarget(Clone)\ninspect meteor(Clone)\n" +
                 "wait 8\ninspect meteorExplosion(Clone)\ninspect farm1\n" +
-                "mouse 640 360\nshow\nclick MeteorButton\nclick RainButton\nshow\ninspect meteorTarget(Clone)\ninspect rainTarget(Clone)\n");
+                "mouse 640 360\nshow\nclick MeteorButton\nclick RainButton\nshow\ninspect meteorTarget(Clone)\ninspect rainTarget(Clone)\n", 1);
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(Number(Section(output, "show"), "showInfluenceNumber") - 2000, Number(Section(output, "show", 1), "showInfluenceNumber"), 3f);
-            Assert.Contains("meteorTargetIndicator.meteorToSpawn = meteor", Section(output, "inspect meteorTarget(Clone)"));
-            // The release drops the meteor from the target, which is gone.
-            Assert.Contains("? no active object named meteorTarget(Clone)", Section(output, "inspect meteorTarget(Clone)", 1));
-            Assert.Contains("meteorScript.meteorExplosion = meteorExplosion", Section(output, "inspect meteor(Clone)"));
+            // The target follows the mouse over the ground (a pixel is 2/9 of a unit at this zoom).
+            string target = Section(output, "inspect meteorTarget(Clone)");
+            Assert.Contains("meteorTargetIndicator.meteorToSpawn = meteor", target);
+            float[] aim = Position(target, "Transform.position = ");
+            Assert.Equal(-240 * 2 / 9f, aim[0], 0.1f);
+            Assert.Equal(-60 * 2 / 9f, aim[2], 0.1f);
+            float[] farm = Position(Section(output, "list Building"), "\nfarm1 ");
+            Assert.True(Apart(farm, Position(Section(output, "inspect meteorTarget(Clone)", 1), "Transform.position = ")) < 0.1f);
+            // The release drops the meteor from high above the target, which is gone.
+            Assert.Contains("? no active object named meteorTarget(Clone)", Section(output, "inspect meteorTarget(Clone)", 2));
+            string meteor = Section(output, "inspect meteor(Clone)");
+            Assert.Contains("meteorScript.meteorExplosion = meteorExplosion", meteor);
+            float[] drop = Position(meteor, "Transform.position = ");
+            Assert.True(Apart(farm, drop) < 0.1f && drop[1] > 150, meteor);
             // It fell on the farm: 50 of its 100 hp.
             Assert.Contains("meteorExplosion.blastRadius = 15", Section(output, "inspect meteorExplosion(Clone)"));
             Assert.Equal(50, Number(Section(output, "inspect farm1"), "FarmCode.hp"));
@@ -203,34 +247,45 @@ namespace Game.Tests
             float left = Number(Section(output, "show", 2), "showInfluenceNumber");
             Assert.True(left < 800);
             Assert.Equal(left, Number(Section(output, "show", 3), "showInfluenceNumber"), 3f);
-            Assert.Contains("? no active object named meteorTarget(Clone)", Section(output, "inspect meteorTarget(Clone)", 2));
+            Assert.Contains("? no active object named meteorTarget(Clone)", Section(output, "inspect meteorTarget(Clone)", 3));
             Assert.Contains("? no active object named rainTarget(Clone)", Section(output, "inspect rainTarget(Clone)"));
         }
 
+        /// <summary>
+        /// The house is built first, before the town can build any (the start ring, which follows the
+        /// mouse too, may land the plaza on it), so its settlers make it their home and stay around
+        /// it: when the meteor lands, about 6.4 s after the release, the first of them is still near
+        /// where it was aimed. A meteor that touches two colliders in the same step (the ground and
+        /// the settler) explodes twice, and the settler then dies: it is looked at before its death
+        /// clip ends.
+        /// </summary>
         [Fact]
         public void MeteorBlastHurtsTheSettlerItFallsOn()
         {
-            string output = Dump(NewGame + PlacePlaza() + Place("HousingButton", "HouseButton") +
-                "wait 6\ninspect settler1\n" + Power("MeteorButton") + "point settler1\npress 0\nwait 8\ninspect settler1\n");
+            string output = Run(NewGame + Place("HousingButton", "HouseButton", nearestFirst: true) + PlacePlaza() + "list Building\n" +
+                "wait 3\ninspect settler1\n" + Power("MeteorButton") + "point settler1\npress 0\nwait 7\ninspect settler1\n", 1);
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(100, Number(Section(output, "inspect settler1"), "SettlerCore.hp"));
-            Assert.Equal(50, Number(Section(output, "inspect settler1", 1), "SettlerCore.hp"));
+            Assert.InRange(Number(Section(output, "inspect settler1", 1), "SettlerCore.hp"), -100, 50);
         }
 
         [Fact]
         public void RainCosts800AndGrowsTheFarmBeneathIt_TheMeteorThenCostsMoreThanIsLeft()
         {
-            string output = Dump(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
+            string output = Run(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") + "list Building\n" +
                 "inspect farm1\nmouse 640 360\nshow\nclick RainButton\nshow\ninspect rainTarget(Clone)\n" +
-                "point farm1\npress 0\ninspect rainTarget(Clone)\nwait 3\ninspect farm1\n" +
-                "mouse 640 360\nshow\nclick MeteorButton\nshow\ninspect meteorTarget(Clone)\n");
+                "point farm1\npress 0\ninspect rainTarget(Clone)\nlist IgnoreOutsideCollisions\nwait 3\ninspect farm1\n" +
+                "mouse 640 360\nshow\nclick MeteorButton\nshow\ninspect meteorTarget(Clone)\n", 1);
 
             Assert.DoesNotContain("Exception", output);
             float willpower = Number(Section(output, "show"), "showInfluenceNumber");
             Assert.Equal(willpower - 800, Number(Section(output, "show", 1), "showInfluenceNumber"), 3f);
             Assert.Contains("rainTargetIndicator.rainToSpawn = rain", Section(output, "inspect rainTarget(Clone)"));
+            // The rain falls over the farm, where it was aimed.
             Assert.Contains("? no active object named rainTarget(Clone)", Section(output, "inspect rainTarget(Clone)", 1));
+            float[] farm = Position(Section(output, "list Building"), "\nfarm1 ");
+            Assert.True(Apart(farm, Position(Section(output, "list IgnoreOutsideCollisions"), "\nrain(Clone) ")) < 0.1f);
             // No farmer works it: the crop grows only under the rain, 0.7 every 0.3 s.
             Assert.Equal(0, Number(Section(output, "inspect farm1"), "percentGrown"));
             Assert.InRange(Number(Section(output, "inspect farm1", 1), "percentGrown"), 4, 10);

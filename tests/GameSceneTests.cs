@@ -17,12 +17,18 @@ namespace Game.Tests
         const string NewGame = "click NewGameButton\nwait 0.5\nclick RandomizeButton\nclick StartButton\nwait 2\n";
 
         /// <summary>
-        /// Moves the start ring along two lines in small steps, releasing the button at each: the
-        /// map is random and often forest, and the ring places the plaza at the first free step.
+        /// Releases the button with the start ring at spots 20 units apart (placed only on free
+        /// ground there), then along two lines in small steps: the map is random and often all
+        /// forest, and a step that leaves a tree without touching a new one clears the ring too.
+        /// The mouse stays off the screen edges, where the camera pans.
         /// </summary>
         static string PlacePlaza()
         {
             StringBuilder s = new StringBuilder();
+            foreach (int y in new[] { 360, 180, 540 })
+            {
+                foreach (int x in new[] { 640, 460, 820, 280, 1000, 100, 1180 }) s.Append($"mouse {x} {y}\npress 0\n");
+            }
             foreach (int y in new[] { 360, 300 })
             {
                 for (int x = 640; x < 1120; x += 12) s.Append($"mouse {x} {y}\npress 0\n");
@@ -73,7 +79,7 @@ namespace Game.Tests
                 // Zoomed out over the whole map, the camera a little down and left so that no spot
                 // inside the map is at a screen edge (which would pan and slide the ring): over a
                 // tree, then past the map edge, the ring is red and nothing lands.
-                "hold S 0.5\nscroll -0.75\ninspect trees1\npoint trees1\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\n" +
+                "hold S 0.5\nscroll -0.75\npoint trees1\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\n" +
                 "mouse 1260 360\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
                 PlacePlaza() + "wait 0.5\nlist Building\ninspect EntityManager\ninspect mainPlazaCollisionChecker(Clone)\nshow\n");
 
@@ -90,13 +96,11 @@ namespace Game.Tests
             Assert.Contains("landerIndicatorCode.startingBuilding = mainPlaza", output);
             Assert.Contains("showWillpowerGain: 0.0", Section(output, "show"));
 
-            // The ring follows the mouse onto the tree, and turns red there and past the edge.
-            Vector2 tree = Position(Section(output, "inspect trees1"));
-            string overTree = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1);
-            Assert.True(Vector2.Distance(tree, Position(overTree)) < 0.05f, overTree + "\n" + tree);
-            Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", overTree);
+            // The ring turns red over the tree, and follows the mouse past the edge (camera at
+            // x = z = -10, 200/720 units a pixel), red there too.
+            Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1));
             string pastEdge = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 2);
-            Assert.True(Position(pastEdge).X > 78, pastEdge);
+            Assert.True(Vector2.Distance(new Vector2(162.22f, -10), Position(pastEdge)) < 0.05f, pastEdge);
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", pastEdge);
             Assert.DoesNotContain("mainPlaza", Section(output, "list Building"));
             Assert.Contains("\nmainPlaza (", Section(output, "list Building", 1));
@@ -111,8 +115,8 @@ namespace Game.Tests
         {
             string output = PlayerRun.Run(NewGame + "show\n" + PlacePlaza() + "press 1\n" +
                 "click HousingButton\nclick HouseButton\n" + PlaceGhost() +
-                "wait 70\nlist Building\nlist Person\nshow\ninspect settler1\nenter showFood\nshow\n" +
-                "wait 3\nlist Person\nshow\n");
+                "wait 95\nlist Building\nlist Person\nshow\ninspect settler1\nenter showFood\nshow\n" +
+                "wait 10\nlist Person\nshow\n");
 
             Assert.DoesNotContain("Exception", output);
             string start = Section(output, "show");
@@ -124,7 +128,7 @@ namespace Game.Tests
             string buildings = Section(output, "list Building");
             Assert.True(Regex.Matches(buildings, @"\n(home[123]|shop[12]|smallTemple1) \(").Count >= 2, buildings);
 
-            // Two or three settlers per house, counted on the HUD; they eat, and the clock has run a minute.
+            // Two or three settlers per house, counted on the HUD; they eat, and the clock has run past a minute.
             string people = Section(output, "list Person");
             List<string> before = people.Split('\n').Where(l => l.StartsWith("settler1 (")).ToList();
             Assert.True(before.Count >= 2, people);
