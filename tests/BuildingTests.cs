@@ -21,21 +21,27 @@ namespace Game.Tests
         /// <summary>
         /// Screen spots on a square grid around the centre (at size 80 a pixel is 2/9 unit, so a
         /// half width of 346 pixels spans the ±77 units inside the build limit), in a fixed shuffled
-        /// order; rows near the screen's bottom and top edges are left out, since there the camera pans.
-        /// A test that builds several things starts each one at another place in the order.
+        /// order, then the same again on a grid shifted by half a step; rows near the screen's bottom
+        /// and top edges are left out, since there the camera pans. A test that builds several
+        /// things starts each one at another place in the order.
         /// </summary>
         static List<(int x, int y)> Spots(int half = 346, int step = 50)
         {
-            List<(int x, int y)> spots = new List<(int x, int y)>();
-            for (int x = 640 - half; x <= 640 + half; x += step)
-            {
-                for (int y = 360 - half; y <= 360 + half; y += step)
-                {
-                    if (y > 112 && y < 698) spots.Add((x, y));
-                }
-            }
             System.Random random = new System.Random(7);
-            return spots.OrderBy(s => random.Next()).ToList();
+            List<(int x, int y)> spots = new List<(int x, int y)>();
+            foreach (int shift in new[] { 0, step / 2 })
+            {
+                List<(int x, int y)> grid = new List<(int x, int y)>();
+                for (int x = 640 - half + shift; x <= 640 + half; x += step)
+                {
+                    for (int y = 360 - half + shift; y <= 360 + half; y += step)
+                    {
+                        if (y > 112 && y < 698) grid.Add((x, y));
+                    }
+                }
+                spots.AddRange(grid.OrderBy(s => random.Next()));
+            }
+            return spots;
         }
 
         /// <summary>
@@ -109,20 +115,20 @@ namespace Game.Tests
                 "click ResourcesButton\ninspect FarmButton\nclick ResourcesButton\ninspect FarmButton\n" +
                 "click ResourcesButton\npress 1\ninspect FarmButton\n" +
                 RoadAndPlaza + "list Road\nlist Building\nshow\n" +
-                // The farm's ghost turns with E and Q; past the map edge it builds nothing, then on the first free spot.
-                "click ResourcesButton\nclick FarmButton\ninspect FarmButton\ninspect farm1Ghost(Clone)\nshow\n" +
-                "hold E 0.5\ninspect farm1Ghost(Clone)\nhold Q 0.2\ninspect farm1Ghost(Clone)\nmouse 1150 360\npress 0\nlist Building\n" +
+                // The well's ghost turns with E and Q; past the map edge it builds nothing, then on the first free spot.
+                "click ServicesButton\nclick WellButton\ninspect WellButton\ninspect smallWell1Ghost(Clone)\nshow\n" +
+                "hold E 0.5\ninspect smallWell1Ghost(Clone)\nhold Q 0.2\ninspect smallWell1Ghost(Clone)\nmouse 1150 360\npress 0\nlist Building\n" +
                 // Back inside, a second passes before any press: the ghost's once-a-second edge
                 // check clears its red without looking at what it stands on.
                 "mouse 640 360\nwait 1.1\n" +
-                Place("ResourcesButton", "FarmButton", 168).Substring("click ResourcesButton\nclick FarmButton\n".Length) +
-                "list Building\nshow\ninspect farm1\n" +
+                Place("ServicesButton", "WellButton", 100).Substring("click ServicesButton\nclick WellButton\n".Length) +
+                "list Building\nshow\ninspect smallWell1\n" +
                 // Selected: its panel; Q with no job open does nothing; a left click elsewhere clears
                 // it, and so does a right click; E unselected does nothing.
-                "point farm1\npress 0\nshow\nkey Q\nwait 0.2\nmouse 1250 400\npress 0\nshow\n" +
-                "point farm1\npress 0\nshow\npress 1\nshow\nkey E\nwait 0.2\n" +
-                // A house ghost over the farm stays put; it then builds on a free spot.
-                "click HousingButton\nclick HouseButton\npoint farm1\npress 0\nlist Building\n" +
+                "point smallWell1\npress 0\nshow\nkey Q\nwait 0.2\nmouse 1250 400\npress 0\nshow\n" +
+                "point smallWell1\npress 0\nshow\npress 1\nshow\nkey E\nwait 0.2\n" +
+                // A house ghost over the well stays put; it then builds on a free spot.
+                "click HousingButton\nclick HouseButton\npoint smallWell1\npress 0\nlist Building\n" +
                 Place("HousingButton", "HouseButton", 40).Substring("click HousingButton\nclick HouseButton\n".Length) +
                 "list Building\n");
 
@@ -132,31 +138,31 @@ namespace Game.Tests
             Assert.Contains("? no active object named FarmButton", Section(output, "inspect FarmButton", 2));
             Assert.Contains("\nroadStraight (", Section(output, "list Road"));
 
-            // The ghost of the farm, with its costs and the panel; the menu closed behind it.
-            Assert.Contains("? no active object named FarmButton", Section(output, "inspect FarmButton", 3));
-            string ghost = Section(output, "inspect farm1Ghost(Clone)");
-            Assert.Contains("placeStartPlazaCode.buildingToPlace = farm1", ghost);
-            Assert.Contains("placeStartPlazaCode.woodCost = 60", ghost);
-            Assert.Contains("globalInfoMainText: Farm", Section(output, "show", 1));
-            Assert.DoesNotContain("farm1 (", Section(output, "list Building", 1));
-            string[] turns = Enumerable.Range(0, 3).Select(i => Regex.Match(Section(output, "inspect farm1Ghost(Clone)", i), @"eulerAngles = \(.*\)").Value).ToArray();
+            // The ghost of the well, with its costs and the panel; the menu closed behind it.
+            Assert.Contains("? no active object named WellButton", Section(output, "inspect WellButton"));
+            string ghost = Section(output, "inspect smallWell1Ghost(Clone)");
+            Assert.Contains("placeStartPlazaCode.buildingToPlace = smallWell1", ghost);
+            Assert.Contains("placeStartPlazaCode.woodCost = 40", ghost);
+            Assert.Matches("globalInfoMainText: .*Well", Section(output, "show", 1));
+            Assert.DoesNotContain("smallWell1 (", Section(output, "list Building", 1));
+            string[] turns = Enumerable.Range(0, 3).Select(i => Regex.Match(Section(output, "inspect smallWell1Ghost(Clone)", i), @"eulerAngles = \(.*\)").Value).ToArray();
             Assert.Equal(3, turns.Distinct().Count());
 
-            // Built once, with its puff sound, for 60 wood and 10 stone.
+            // Built once, with its puff sound, for 40 wood and 60 stone.
             string start = Section(output, "show");
             string built = Section(output, "show", 2);
-            Assert.Equal(1, Count(Section(output, "list Building", 2), "\nfarm1 ("));
-            Assert.Equal(2, Count(Before(output, "point farm1"), "[sound] buildingPoof"));
-            Assert.Equal(Number(start, "showWood") - 60, Number(built, "showWood"));
-            Assert.Equal(Number(start, "showStone") - 10, Number(built, "showStone"));
+            Assert.Equal(1, Count(Section(output, "list Building", 2), "\nsmallWell1 ("));
+            Assert.Equal(2, Count(Before(output, "point smallWell1"), "[sound] buildingPoof"));
+            Assert.Equal(Number(start, "showWood") - 40, Number(built, "showWood"));
+            Assert.Equal(Number(start, "showStone") - 60, Number(built, "showStone"));
 
-            // The farm keeps the ghost's last turn.
-            Assert.Contains(turns[2], Section(output, "inspect farm1\n"));
+            // The well keeps the ghost's last turn.
+            Assert.Contains(turns[2], Section(output, "inspect smallWell1\n"));
 
             foreach (int i in new[] { 3, 5 })
             {
                 string selected = Section(output, "show", i);
-                Assert.Contains("globalInfoMainText: Farm\n", selected);
+                Assert.Contains("globalInfoMainText: Small Well\n", selected);
                 Assert.Contains("JOBS OPEN: 0 / 3", selected);
                 Assert.Contains("TOTAL WORKERS: 0", selected);
                 Assert.DoesNotContain("globalInfoMainText", Section(output, "show", i + 1));
@@ -200,9 +206,9 @@ namespace Game.Tests
         {
             ("ResourcesButton", "LumberyardButton", new[] { "lumberyard1" }, "Forester", 110),
             ("ResourcesButton", "MetalMineButton", new[] { "metalMine1" }, "Miner", 110),
-            ("ResourcesButton", "StoneQuarryButton", new[] { "StoneQuarry" }, "Stonemason", 168),
+            ("ResourcesButton", "StoneQuarryButton", new[] { "StoneQuarry" }, "Stonemason", 300),
             ("CommerceButton", "ShopButton", new[] { "shop2", "shop1" }, "Shopkeeper", 60),
-            ("CommerceButton", "MarketButton", new[] { "market1" }, "Merchant", 168),
+            ("CommerceButton", "MarketButton", new[] { "market1" }, "Merchant", 300),
             ("ReligionButton", "TempleButton", new[] { "smallTemple1" }, "Priest", 110),
         };
 
@@ -266,7 +272,7 @@ namespace Game.Tests
         public void FarmHiresFarmersWhoseCropGrowsThreePercentASecondAndIsHarvestedIntoFood()
         {
             StringBuilder script = new StringBuilder(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 40, 14) +
-                Place("HousingButton", "HouseButton", 40, 70) + Place("ResourcesButton", "FarmButton", 168, 28) +
+                Place("HousingButton", "HouseButton", 40, 70) + Place("ResourcesButton", "FarmButton", 300, 28) +
                 "point farm1\npress 0\nkey E\nwait 0.2\nkey E\nwait 1\nshow\ninspect farm1\ninspect settler1\nlist Person\n" +
                 // A third job, and a fourth E that finds them all open.
                 "key E\nwait 0.2\nkey E\nwait 0.5\n");
