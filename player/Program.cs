@@ -197,7 +197,8 @@ static class Program
 
     static void Inspect(GameObject go)
     {
-        Console.WriteLine("Transform.position = " + go.transform.position + ", eulerAngles = " + go.transform.eulerAngles);
+        Console.WriteLine("Transform.position = " + go.transform.position + ", eulerAngles = " + go.transform.eulerAngles
+            + ", localScale = " + go.transform.localScale);
         foreach (Behaviour script in go.GetComponents<Behaviour>())
         {
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))

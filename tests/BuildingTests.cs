@@ -129,7 +129,7 @@ namespace Game.Tests
                 "point smallWell1\npress 0\nshow\npress 1\nshow\nkey E\nwait 0.2\n" +
                 // A house ghost over the well stays put; it then builds on a free spot.
                 "click HousingButton\nclick HouseButton\npoint smallWell1\npress 0\nlist Building\n" +
-                Place("HousingButton", "HouseButton", 40).Substring("click HousingButton\nclick HouseButton\n".Length) +
+                Place("HousingButton", "HouseButton", 60).Substring("click HousingButton\nclick HouseButton\n".Length) +
                 "list Building\n");
 
             Assert.DoesNotContain("Exception", output);
@@ -145,7 +145,7 @@ namespace Game.Tests
             Assert.Contains("placeStartPlazaCode.woodCost = 40", ghost);
             Assert.Matches("globalInfoMainText: .*Well", Section(output, "show", 1));
             Assert.DoesNotContain("smallWell1 (", Section(output, "list Building", 1));
-            string[] turns = Enumerable.Range(0, 3).Select(i => Regex.Match(Section(output, "inspect smallWell1Ghost(Clone)", i), @"eulerAngles = \(.*\)").Value).ToArray();
+            string[] turns = Enumerable.Range(0, 3).Select(i => Regex.Match(Section(output, "inspect smallWell1Ghost(Clone)", i), @"eulerAngles = \([^)]*\)").Value).ToArray();
             Assert.Equal(3, turns.Distinct().Count());
 
             // Built once, with its puff sound, for 40 wood and 60 stone.
@@ -177,7 +177,7 @@ namespace Game.Tests
         [Fact]
         public void DemolishedHouseSinksRefundsAThirdOnceAndLeavesTheEntityManager()
         {
-            string output = PlayerRun.Run(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 40) +
+            string output = PlayerRun.Run(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 60) +
                 "list Building\nshow\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nwait 0.5\nlist Building\nshow\n" +
                 "wait 8\nlist Building\ninspect EntityManager\n");
 
