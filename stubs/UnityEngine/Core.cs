@@ -148,8 +148,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName) { Engine.Send(this, methodName); }
-        public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value); }
 
         public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -157,8 +155,6 @@ namespace UnityEngine
             Engine.CheckTag(tag);
             return Engine.LiveObjects().Where(g => g.tagName == tag && g.activeInHierarchy).ToArray();
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -181,8 +177,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => owner.GetComponentsInParent<T>();
         public bool CompareTag(string t) => owner.CompareTag(t);
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -210,7 +204,6 @@ namespace UnityEngine
             StartCoroutine((IEnumerator)Engine.FindMessage(GetType(), methodName).Invoke(this, null));
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
         public void Invoke(string methodName, float time) { Engine.Schedule(owner, time, () => Engine.Call(this, methodName)); }
         public static void print(object message) { Debug.Log(message); }
     }
@@ -265,7 +258,6 @@ namespace UnityEngine
         }
         public Vector3 TransformPoint(Vector3 p) => parentField == null ? ToParent(p) : parentField.TransformPoint(ToParent(p));
         public Vector3 InverseTransformPoint(Vector3 p) => FromParent(parentField == null ? p : parentField.InverseTransformPoint(p));
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public Vector3 position
         {
@@ -290,7 +282,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(Vector3 v) { position += rotation * v; }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
