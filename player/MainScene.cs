@@ -56,8 +56,8 @@ static class MainScene
         demolish.normalCursor = new Texture2D { name = "normalCursor" };
         demolish.demoCursor = new Texture2D { name = "demoCursor" };
         highlight.allBelievers = new GameObject[0];
-        // Selects settlers and buildings under a click: the settlers' layer plus the building layer 11.
-        LayerMask clickable = (1 << Prefabs.Get("People/settler1").layer) | (1 << 11);
+        // Selects settlers under a click; buildings select themselves through their own OnMouseDown.
+        LayerMask clickable = 1 << Prefabs.Get("People/settler1").layer;
         typeof(ObjectClickCode).GetField("peopleClickableLayer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(clicks, clickable);
 
         GameObject entityManager = global::Build.Obj("EntityManager");

@@ -14,7 +14,7 @@ static class Prefabs
 {
     /// <summary>Layer of every Building-tagged template (EventGenerator's fire linecast mask).</summary>
     const int BuildingLayer = 11;
-    /// <summary>Layer of the settlers; ObjectClickCode.peopleClickableLayer should hold it and 11.</summary>
+    /// <summary>Layer of the settlers, the one layer of ObjectClickCode.peopleClickableLayer.</summary>
     public const int PeopleLayer = 8;
     /// <summary>Radius of the lumberyard, mine and quarry, and the radius sprite's scale for it (a 1-unit sprite).</summary>
     const float WorkRadius = 20f;
@@ -163,13 +163,8 @@ static class Prefabs
         NavMeshAgent agent = settler.AddComponent<NavMeshAgent>();
         agent.speed = 3.5f;
         agent.enabled = false;
-        // The clip's events: DisableThis at its start and DeleteSettler at its end; the stand-in
-        // runs one action when the clip ends, so both run there.
-        settler.AddComponent<Animation>().AddClip("settlerDeath", 1f, go =>
-        {
-            Engine.Send(go, "DisableThis");
-            Engine.Send(go, "DeleteSettler");
-        });
+        // The clip's events: DisableThis at its start and DeleteSettler at its end.
+        settler.AddComponent<Animation>().AddClip("settlerDeath", 1f, go => Engine.Send(go, "DeleteSettler"), go => Engine.Send(go, "DisableThis"));
         settler.AddComponent<SettlerNames>();
 
         SettlerCore core = settler.AddComponent<SettlerCore>();
@@ -342,10 +337,14 @@ static class Prefabs
         code.defaultSubHoverText = info + "\nCost: " + wood + " wood, " + stone + " stone";
     }
 
-    /// <summary>A city checker: a Y-up probe that builds its structure if nothing is in the way after 0.5 s.</summary>
+    /// <summary>
+    /// A city checker: a Y-up probe that builds its structure if nothing is in the way after 0.5 s.
+    /// It collides but sits on the "Ignore Raycast" layer 2, so clicks go through it.
+    /// </summary>
     static GameObject Checker(GameObject structure, float footprint)
     {
         GameObject checker = Make(structure.name + "Checker");
+        checker.layer = 2;
         Box(checker, new Vector3(footprint, 10, footprint));
         Body(checker);
         CollisionCheckerCode code = checker.AddComponent<CollisionCheckerCode>();

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -152,9 +153,12 @@ static class Program
     static bool Visible(Text text) =>
         text.color.a > 0 && text.GetComponentsInParent<CanvasGroup>().All(g => !g.enabled || g.alpha > 0);
 
+    /// <summary>The first active object of that name; NAME[N] is the N-th of them (from 1), in the order they were made.</summary>
     static GameObject Named(string name)
     {
-        GameObject go = GameObject.Find(name);
+        Match nth = Regex.Match(name, @"^(.+)\[(\d+)\]$");
+        GameObject go = !nth.Success ? GameObject.Find(name) : Engine.Live<Transform>().Select(t => t.gameObject)
+            .Where(g => g.name == nth.Groups[1].Value).ElementAtOrDefault(int.Parse(nth.Groups[2].Value) - 1);
         if (go == null) throw new ArgumentException("no active object named " + name);
         return go;
     }

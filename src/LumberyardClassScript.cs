@@ -162,7 +162,7 @@ public class LumberyardClassScript : MonoBehaviour
 
         JobsTotal = reader.Read<int>();
         JobsOpen = reader.Read<int>();
-        workRate = reader.Read<float>();
+        reader.Read<float>(); // workRate: the JobManager adds it back as it hires the loaded workers again
         lumberyardRadius = reader.Read<float>();
     }
 }

@@ -154,6 +154,7 @@ public class MainMenuController : MonoBehaviour
     public void StartLoadGame(string saveSlotNum)
     {
         persDataScript.genNewMap = false;
+        persDataScript.currentGameVersion = gameVersion;
 
         //Set the players current save slot, so we know where to save the game.
         persDataScript.saveSlot = saveSlotNum;

@@ -530,7 +530,7 @@ public class MarketClassScript : MonoBehaviour
 
         JobsTotal = reader.Read<int>();
         JobsOpen = reader.Read<int>();
-        workRate = reader.Read<float>();
+        reader.Read<float>(); // workRate: the JobManager adds it back as it hires the loaded workers again
 
         marketFoodStored = reader.Read<int>();
         marketWoodStored = reader.Read<int>();

@@ -182,7 +182,7 @@ public class MetalMineClassScript : MonoBehaviour {
 
         JobsTotal = reader.Read<int>();
         JobsOpen = reader.Read<int>();
-        workRate = reader.Read<float>();
+        reader.Read<float>(); // workRate: the JobManager adds it back as it hires the loaded workers again
         metalMineRadius = reader.Read<float>();
     }
 }

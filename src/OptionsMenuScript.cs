@@ -9,8 +9,8 @@ public class OptionsMenuScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
         mainVolumeSlider = GameObject.Find("mainVolumeSlider");
-        // GetFloat returns 0 when no volume has been saved yet.
-        mainGameVolume = PlayerPrefs.GetFloat("Main Game Volume");
+        // With no volume saved yet the game plays at 0.7 (MainMenuController), so the slider shows that.
+        mainGameVolume = PlayerPrefs.GetFloat("Main Game Volume", 0.7f);
         mainVolumeSlider.GetComponent<Slider>().value = mainGameVolume;
     }
 	

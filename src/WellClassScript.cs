@@ -177,6 +177,6 @@ public class WellClassScript : MonoBehaviour
 
         JobsTotal = reader.Read<int>();
         JobsOpen = reader.Read<int>();
-        workRate = reader.Read<float>();
+        reader.Read<float>(); // workRate: the JobManager adds it back as it hires the loaded workers again
     }
 }

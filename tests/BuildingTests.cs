@@ -48,14 +48,18 @@ namespace Game.Tests
         /// Opens the category, picks the item and presses at one spot after another: the map is
         /// random and mostly forest, and the ghost builds at the first free spot. A later press
         /// may land on a settler, which the camera then follows: a press on bare ground past the
-        /// map's edge stops that, and a right click clears anything that a press selected.
+        /// map's edge stops that, and a right click clears anything that a press selected. The
+        /// camera stays where the settler took it: W up to the pan limits (100, 100), then S for
+        /// 5 s bring it back to the centre. The ghost appears past the edge, where the last
+        /// press left the mouse: a second passes inside before any press, since its
+        /// once-a-second edge check clears its red without looking at what it stands on.
         /// </summary>
         static string Place(string category, string item, int count, int from = 0, int half = 346, int step = 50)
         {
-            StringBuilder s = new StringBuilder($"click {category}\nclick {item}\n");
+            StringBuilder s = new StringBuilder($"click {category}\nclick {item}\nmouse 640 360\nwait 1.1\n");
             List<(int x, int y)> spots = Spots(half, step);
             foreach ((int x, int y) in spots.Skip(from).Concat(spots.Take(from)).Take(count)) s.Append($"mouse {x} {y}\npress 0\n");
-            return s.Append("mouse 1250 400\npress 0\npress 1\n").ToString();
+            return s.Append("mouse 1250 400\npress 0\npress 1\nhold W 10.1\nhold S 5\n").ToString();
         }
 
         /// <summary>
@@ -178,10 +182,16 @@ namespace Game.Tests
         public void DemolishedHouseSinksRefundsAThirdOnceAndLeavesTheEntityManager()
         {
             string output = PlayerRun.Run(NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 60) +
-                "list Building\nshow\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nwait 0.5\nlist Building\nshow\n" +
-                "wait 8\nlist Building\ninspect EntityManager\n");
+                // At the start's zoom, where the clicks' ray 25 pixels below the cursor still meets the house.
+                "list Building\nshow\nscroll 0.5\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nmouse 640 360\nwait 0.5\nlist Building\nshow\n" +
+                // Then the build menu gives a ghost again, and behind the pause menu a click on a house selects nothing.
+                "wait 8\nlist Building\ninspect EntityManager\nscroll -0.5\n" + Place("HousingButton", "HouseButton", 60, 30) +
+                "scroll 0.5\nkey Escape\npoint home3\npoint home2\npoint home1\npress 0\ninspect home1\ninspect home2\ninspect home3\n");
 
             Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("Clicked onhome", output);
+            Assert.Equal(1, Count(output.Substring(output.IndexOf("\n> inspect EntityManager", StringComparison.Ordinal)), "[sound] buildingPoof"));
+            Assert.DoesNotContain("isSelected = True", output.Substring(output.IndexOf("\n> key Escape", StringComparison.Ordinal)));
             Assert.Equal(1, Count(output, "[sound] demolish"));
             Assert.Contains("[sound] demolish", Between(output, "click DemolishButton", "wait 0.5"));
             // The clicked house is the first one listed of the last name pointed at.

@@ -137,8 +137,9 @@ namespace Game.Tests
         public void PitchButtonsZoomLimitsTooltipAndIconsFollowTheCameraAndMouse()
         {
             string output = PlayerRun.Run(NewGame() + Plaza(360) + House(80, 1184, 130, 610, 24, 60) +
-                // A selected house shows its icon, turned toward the camera.
-                "point home1\npoint home2\npoint home3\npress 0\nwait 0.1\ninspect selectionIcon(Clone)\n" +
+                // A selected house shows its icon, turned toward the camera, which W up to the pan limits
+                // and S for 5 s bring back over the map centre, wherever a press on a settler took it.
+                "point home1\npoint home2\npoint home3\npress 0\nmouse 640 360\nhold W 10.1\nhold S 5\nwait 0.1\ninspect selectionIcon(Clone)\n" +
                 "inspect Main Camera\nscroll -1\nscroll -1\ninspect Main Camera\nscroll 1\nscroll 1\ninspect Main Camera\n" +
                 "click Pitch45Button\ninspect Main Camera\nclick Pitch90Button\ninspect Main Camera\n" +
                 "mouse 300 200\ninspect mouseHoverInfo\nmouse 700 400\ninspect mouseHoverInfo\n");

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -64,9 +65,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SecondOfTwoSlotsIsReachedByItsNumberAndDeletedAlone()
+        {
+            string data = PlayerRun.NewDataDir();
+            PlayerRun.Seed(data, () =>
+            {
+                foreach (string slot in new[] { "0", "1" })
+                {
+                    using ES2Writer w = ES2Writer.Create(slot + "/Game Data Manager");
+                    foreach (string value in new[] { "Zed", "Zedism", "The Dale", "Town" + slot, "Hard", "1.0" }) w.Write(value);
+                    w.Save();
+                }
+            });
+            string output = PlayerRun.Run("click LoadGameButton\nwait 0.5\ninspect loadSlotButton(Clone)[2]\nclick DeleteButton[2]\nwait 0.1\nshow\n", data);
+            Assert.Contains("LoadSlotScript.cityName = Town1\n", output);
+            Assert.Contains("City: Town0", output.Split("> show")[1]);
+            Assert.DoesNotContain("City: Town1", output.Split("> show")[1]);
+            Assert.Equal(new[] { "0" }, Directory.GetDirectories(data).Select(Path.GetFileName));
+        }
+
+        [Fact]
         public void AppliedVolumeIsReadBackOnTheNextStart()
         {
             string data = PlayerRun.NewDataDir();
+            // On a first start the slider shows the 0.7 that the game plays at: Apply, untouched, keeps it.
+            PlayerRun.Run("click OptionsButton\nwait 0.5\nclick ApplyButton\n", data);
+            Assert.Contains("OptionsMenuScript.mainGameVolume = 0.7\n", PlayerRun.Run("wait 0.1\ninspect OptionsMenuBack\n", data));
             PlayerRun.Run("click OptionsButton\nwait 0.5\nslide mainVolumeSlider 0.4\nclick ApplyButton\n", data);
             string output = PlayerRun.Run("wait 0.1\ninspect OptionsMenuBack\n", data);
             Assert.Contains("OptionsMenuScript.mainGameVolume = 0.4", output);

@@ -142,7 +142,8 @@ namespace Game.Tests
                 "click LoadGameButton\nwait 0.5\nclick loadSlotButton(Clone)\nwait 1\nenter showFood\nwait 0.3\n" +
                 "show\nlist MainCamera\nlist Building\ninspect PersistentDataManager(Clone)\ninspect EntityManager\n" +
                 "inspect home2\ninspect farm1\ninspect lumberyard1\ninspect settler1\n" +
-                "key Escape\nclick SaveGameButton\nwait 2\nclick MainMenuButton\nwait 0.5\nclick LoadGameButton\nwait 0.5\nshow\n", data);
+                "key Escape\nclick SaveGameButton\nwait 2\nclick MainMenuButton\nwait 0.5\nclick LoadGameButton\nwait 0.5\nshow\n" +
+                "enter loadSlotButton(Clone)\nshow\n", data);
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("showGold: 4,321", output);
             Assert.Contains("showWood: 876.0", output);
@@ -165,6 +166,9 @@ namespace Game.Tests
             Assert.Contains("LumberyardCode.JobsOpen = 1", output);
             Assert.Contains("LumberyardCode.JobsFull = 1", output);
             Assert.Contains("FarmCode.JobsFull = 1", output);
+            // Each loaded worker is hired again: the work rates are what one worker gives, as saved.
+            Assert.Contains("LumberyardCode.workRate = 0.1\n", output);
+            Assert.Contains("FarmCode.workRate = 0.1\n", output);
             Assert.InRange(float.Parse(Field(output, "FarmCode.percentGrown"), CultureInfo.InvariantCulture), 40f, 50f);
             Assert.Contains("SettlerCore.settlerName = Ada Stone", output);
             Assert.Contains("SettlerCore.currentJob = Forester", output);
@@ -176,9 +180,11 @@ namespace Game.Tests
             Assert.Contains("showWillpowerGain: 0.5", output);
             Assert.Contains("globalInfoSubText: Consuming 0.3 Food/Sec", output);
 
-            // Saving again writes the same slot: still one slot, its file rewritten.
+            // Saving again writes the same slot, with the running version: still one slot, its file rewritten.
             Assert.Contains("TO SAVE WAS TRUE, SO SAVING", output);
-            string list = output.Split("> show").Last();
+            string[] shows = output.Split("> show");
+            string list = shows[^2];
+            Assert.DoesNotContain("VERSION IS DIFFERENT", shows[^1]);
             Assert.Single(Regex.Matches(list, "SlotText: "));
             Assert.Contains("SlotText: Zed and Zedism\\nRegion: The Dale | City: Zedton | Hard", list);
             Assert.Equal(new[] { "0" }, Directory.GetDirectories(data).Select(Path.GetFileName));

@@ -1,13 +1,14 @@
 // Stand-in for Unity's Animation and Animator: no curves are sampled; the player gives each clip or state a length
-// and what it leaves behind when it ends.
+// and what it leaves behind when it ends (and a clip what it does when it starts).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// Legacy animation: Play(name) starts a clip the player added; when the clip ends its end action runs on
-    /// the object. Playing another clip cuts the current one short; playing the running clip again does not restart it.
+    /// Legacy animation: Play(name) starts a clip the player added, running its start action on the object;
+    /// when the clip ends its end action runs. Playing another clip cuts the current one short; playing the
+    /// running clip again does not restart it.
     /// </summary>
     public class Animation : Behaviour
     {
@@ -15,10 +16,13 @@ namespace UnityEngine
         internal string playing;
         internal int plays;
 
-        /// <summary>For the player: a clip of that length whose end runs atEnd on this object (atEnd may be null).</summary>
-        public void AddClip(string name, float length, Action<GameObject> atEnd)
+        /// <summary>
+        /// For the player: a clip of that length whose start runs atStart and whose end runs atEnd on this object
+        /// (either may be null).
+        /// </summary>
+        public void AddClip(string name, float length, Action<GameObject> atEnd, Action<GameObject> atStart = null)
         {
-            clips.Add(new Clip(name, length, atEnd));
+            clips.Add(new Clip(name, length, atEnd, atStart));
         }
 
         public bool Play(string animation)
@@ -32,6 +36,7 @@ namespace UnityEngine
             if (playing == animation) return true;
             playing = animation;
             int play = ++plays;
+            clip.atStart?.Invoke(gameObject);
             Engine.Schedule(gameObject, clip.length, () =>
             {
                 if (plays != play) return;
@@ -45,13 +50,14 @@ namespace UnityEngine
         {
             internal readonly string name;
             internal readonly float length;
-            internal readonly Action<GameObject> atEnd;
+            internal readonly Action<GameObject> atEnd, atStart;
 
-            internal Clip(string name, float length, Action<GameObject> atEnd)
+            internal Clip(string name, float length, Action<GameObject> atEnd, Action<GameObject> atStart)
             {
                 this.name = name;
                 this.length = length;
                 this.atEnd = atEnd;
+                this.atStart = atStart;
             }
         }
     }
