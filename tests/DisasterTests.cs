@@ -173,7 +173,10 @@ namespace Game.Tests
         [Fact]
         public void FireBurnsItsBuildingDownAndSpreadsToBuildingsAround()
         {
+            // Fires on the plaza or the market, or touching one of them, never burn out: on a town
+            // where none of the others burns down in time, a second town is tried.
             string output = Run(Fires, 2);
+            if (!After(output, "key F8").Contains("[sound] demolish")) output = Run(Fires, 2);
 
             Assert.DoesNotContain("Exception", output);
             // Burnt to 0 hp, a building demolishes itself (nobody else demolishes here), sinks and is gone.
