@@ -173,8 +173,8 @@ namespace Game.Tests
         [Fact]
         public void FireBurnsItsBuildingDownAndSpreadsToBuildingsAround()
         {
-            // Fires on the plaza or the market, or touching one of them, never burn out: on a town
-            // where none of the others burns down in time, a second town is tried.
+            // A fire on the farm whose sphere also meets the market or the plaza next to it may burn
+            // that one instead, which never burns out: where no building burns down, a second town is tried.
             string output = Run(Fires, 2);
             if (!After(output, "key F8").Contains("[sound] demolish")) output = Run(Fires, 2);
 
