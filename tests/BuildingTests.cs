@@ -349,6 +349,8 @@ namespace Game.Tests
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
             script.Append("inspect EventManager\ninspect settler1\nshow\n");
             string output = PlayerRun.Run(script.ToString());
+            // Trees or the plaza may leave too little free ground there for both houses and the well: then again on a new map.
+            for (int i = 0; i < 2 && Count(Before(output, "point smallWell1"), "[sound] buildingPoof") < 3; i++) output = PlayerRun.Run(script.ToString());
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("JOBS OPEN: 2 / 3\t TOTAL WORKERS: 2", Section(output, "show"));
