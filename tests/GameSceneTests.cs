@@ -84,7 +84,7 @@ namespace Game.Tests
                 // inside the map is at a screen edge (which would pan and slide the ring): over a
                 // tree, then past the map edge, the ring is red and nothing lands.
                 "hold S 0.5\nscroll -0.75\npoint trees1\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\n" +
-                "mouse 1260 360\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
+                "mouse 1260 360\nwait 0.1\nlist MainCamera\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
                 PlacePlaza() + "wait 0.5\nlist Building\ninspect EntityManager\ninspect mainPlazaCollisionChecker(Clone)\nshow\n");
 
             Assert.DoesNotContain("Exception", output);
@@ -100,11 +100,14 @@ namespace Game.Tests
             Assert.Contains("landerIndicatorCode.startingBuilding = mainPlaza", output);
             Assert.Contains("showWillpowerGain: 0.0", Section(output, "show"));
 
-            // The ring turns red over the tree, and follows the mouse past the edge (camera at
-            // x = z = -10, 200/720 units a pixel), red there too.
+            // The ring turns red over the tree, and follows the mouse past the edge (620 pixels right
+            // of the camera at 200/720 units a pixel; a tree in the bottom 100 pixels, where the
+            // camera pans, may have moved it off x = z = -10), red there too.
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1));
             string pastEdge = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 2);
-            Assert.True(Vector2.Distance(new Vector2(162.22f, -10), Position(pastEdge)) < 0.05f, pastEdge);
+            Match camera = Regex.Match(Section(output, "list MainCamera"), @"\(([-\d.]+), [-\d.]+, ([-\d.]+)\)");
+            Vector2 centre = new Vector2(float.Parse(camera.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(camera.Groups[2].Value, CultureInfo.InvariantCulture));
+            Assert.True(Vector2.Distance(centre + new Vector2(172.22f, 0), Position(pastEdge)) < 0.05f, pastEdge);
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", pastEdge);
             Assert.DoesNotContain("mainPlaza", Section(output, "list Building"));
             Assert.Contains("\nmainPlaza (", Section(output, "list Building", 1));
