@@ -374,7 +374,7 @@ namespace Game.Tests
             // outlasts it ends with it, so whether it stands is left to the race.)
             List<int> hosing = Enumerable.Range(0, 25).Where(i => Section(output, "inspect hoseEffect1(Clone)", i).Contains("HoseSprayCode.fireTarget = fire(Clone)")).ToList();
             Assert.NotEmpty(hosing);
-            Assert.True(hosing.Any(i => Section(output, "inspect fire(Clone)", i).Contains("fireHp") && Number(Section(output, "inspect fire(Clone)", i), "fireControllerScript.fireHp") < 100), output);
+            Assert.True(hosing.Select(i => Section(output, "inspect fire(Clone)", i)).Any(f => f.Contains("fireHp") && Number(f, "fireControllerScript.fireHp") < 100), output);
             Assert.Contains("? no active object named hoseEffect1(Clone)", Section(output, "inspect hoseEffect1(Clone)", 24));
             Assert.Contains("EventManagerScript.AllFires = []", Section(output, "inspect EventManager"));
             Assert.Contains("WellWorkerScript.createdWaterSpray = True", Section(output, "inspect settler1", 1));

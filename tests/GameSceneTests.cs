@@ -84,7 +84,7 @@ namespace Game.Tests
                 // inside the map is at a screen edge (which would pan and slide the ring): over a
                 // tree, then past the map edge, the ring is red and nothing lands.
                 "hold S 0.5\nscroll -0.75\npoint trees1\nwait 0.1\ninspect mainPlazaCollisionChecker(Clone)\npress 0\n" +
-                "mouse 1260 360\nwait 0.1\nlist MainCamera\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
+                "mouse 1260 360\nwait 0.1\ninspect Main Camera\ninspect mainPlazaCollisionChecker(Clone)\npress 0\nlist Building\nscroll 0.75\n" +
                 PlacePlaza() + "wait 0.5\nlist Building\ninspect EntityManager\ninspect mainPlazaCollisionChecker(Clone)\nshow\n");
 
             Assert.DoesNotContain("Exception", output);
@@ -105,9 +105,7 @@ namespace Game.Tests
             // camera pans, may have moved it off x = z = -10), red there too.
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1));
             string pastEdge = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 2);
-            Match camera = Regex.Match(Section(output, "list MainCamera"), @"\(([-\d.]+), [-\d.]+, ([-\d.]+)\)");
-            Vector2 centre = new Vector2(float.Parse(camera.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(camera.Groups[2].Value, CultureInfo.InvariantCulture));
-            Assert.True(Vector2.Distance(centre + new Vector2(172.22f, 0), Position(pastEdge)) < 0.05f, pastEdge);
+            Assert.True(Vector2.Distance(Position(Section(output, "inspect Main Camera")) + new Vector2(172.22f, 0), Position(pastEdge)) < 0.05f, pastEdge);
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", pastEdge);
             Assert.DoesNotContain("mainPlaza", Section(output, "list Building"));
             Assert.Contains("\nmainPlaza (", Section(output, "list Building", 1));
