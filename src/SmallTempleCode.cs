@@ -159,9 +159,8 @@ public class SmallTempleCode : TempleClassScript {
                         // below does not set this back.
                         tempCore.toTalk = false;
                         tempCore.ChangeMeshPriest();
-                        // Faith is multiplied at hire and divided at release, so both must use the
-                        // same faithModifier.
-                        tempCore.faith *= faithModifier;
+                        // A priest taken back was saved with his faith already multiplied at his
+                        // hire, so it is kept; the release below still divides it back.
 
                         workers.Add(globalSettlers[i]);
 

@@ -127,12 +127,17 @@ namespace Game.Tests
                     w.Write(1);
                     w.Write("lumberyard1"); w.Write(new Vector3(-25, 0, -20)); w.Write(standing); w.Write(Vector3.one);
                     w.Write(3); w.Write(1); w.Write(0.1f); w.Write(20f);
-                    for (int i = 0; i < 5; i++) w.Write(0); // mines, quarries, shops, markets, temples
-                    w.Write(2);
+                    for (int i = 0; i < 4; i++) w.Write(0); // mines, quarries, shops, markets
+                    w.Write(1);
+                    w.Write("smallTemple1"); w.Write(new Vector3(25, 0, -25)); w.Write(standing); w.Write(Vector3.one);
+                    w.Write(3); w.Write(1); w.Write(0.1f);
+                    w.Write(3);
                     w.Write(new Vector3(-20, 0, -18)); w.Write(Quaternion.identity); w.Write("Ada Stone"); w.Write("Forester");
                     w.Write(0.5f); w.Write("The Main God"); w.Write(0.07f);
                     w.Write(new Vector3(18, 0, 8)); w.Write(Quaternion.identity); w.Write("Bo Field"); w.Write("Farmer");
                     w.Write(0.3f); w.Write("Neutras"); w.Write(0.08f);
+                    w.Write(new Vector3(23, 0, -23)); w.Write(Quaternion.identity); w.Write("Cy Hymn"); w.Write("Priest");
+                    w.Write(0.6f); w.Write("Neutras"); w.Write(0.07f);
                     w.Save();
                 }
             });
@@ -141,7 +146,7 @@ namespace Game.Tests
             string output = PlayerRun.Run(
                 "click LoadGameButton\nwait 0.5\nclick loadSlotButton(Clone)\nwait 1\nenter showFood\nwait 0.3\n" +
                 "show\nlist MainCamera\nlist Building\ninspect PersistentDataManager(Clone)\ninspect EntityManager\n" +
-                "inspect home2\ninspect farm1\ninspect lumberyard1\ninspect settler1\n" +
+                "inspect home2\ninspect farm1\ninspect lumberyard1\ninspect settler1\ninspect settler1[3]\n" +
                 "key Escape\nclick SaveGameButton\nwait 2\nclick MainMenuButton\nwait 0.5\nclick LoadGameButton\nwait 0.5\nshow\n" +
                 "enter loadSlotButton(Clone)\nshow\n", data);
             Assert.DoesNotContain("Exception", output);
@@ -161,7 +166,7 @@ namespace Game.Tests
             Assert.Contains("home2 (-10.00, 0.00, 15.00)", output);
             Assert.Contains("farm1 (20.00, 0.00, 10.00)", output);
             Assert.Contains("lumberyard1 (-25.00, 0.00, -20.00)", output);
-            Assert.Contains("EntityManagementScript.AllSettlers = [settler1, settler1]", output);
+            Assert.Contains("EntityManagementScript.AllSettlers = [settler1, settler1, settler1]", output);
             Assert.Contains("HouseCode.settlersSpawned = 2", output);
             Assert.Contains("LumberyardCode.JobsOpen = 1", output);
             Assert.Contains("LumberyardCode.JobsFull = 1", output);
@@ -175,6 +180,9 @@ namespace Game.Tests
             Assert.Contains("SettlerCore.workPlace = lumberyard1", output);
             Assert.Contains("SettlerCore.whichGod = The Main God", output);
             Assert.Contains("SettlerCore.faith = 0.5", output);
+            // The loaded priest is taken back with the faith he was saved with, already multiplied at his hire.
+            Assert.Contains("SettlerCore.currentJob = Priest", output);
+            Assert.Contains("SettlerCore.faith = 0.6\n", output);
             // Only Ada follows the player's god; the loaded settlers' appetite is not added to the saved rate again.
             Assert.Contains("showFollowers: 1 FOLLOWERS", output);
             Assert.Contains("showWillpowerGain: 0.5", output);
