@@ -152,8 +152,9 @@ namespace Game.Tests
             // Upright, facing the camera above the map centre.
             Assert.Equal(0, v[2], 1);
             Assert.Equal(0, v[4], 1);
+            // x and z print to two decimals, which alone turns the angle by up to 0.41 / distance degrees.
             double toCamera = Math.Atan2(-v[0], -v[1]) * 180 / Math.PI;
-            Assert.Equal(0, Math.IEEERemainder(v[3] - toCamera, 360), 1);
+            Assert.InRange(Math.Abs(Math.IEEERemainder(v[3] - toCamera, 360)), 0, 0.05 + 0.41 / Math.Sqrt(v[0] * v[0] + v[1] * v[1]));
 
             // The wheel zooms between 10 and 100; the two buttons set the pitch.
             Assert.Contains("Camera.orthographicSize = 40\n", Section(output, "inspect Main Camera"));

@@ -164,11 +164,19 @@ namespace Game.Tests
 
         /// <summary>
         /// A farm (it burns) and a market (it never burns, so its fires last), then fires on random
-        /// buildings, two more every 5 s.
+        /// buildings, two more every 5 s; then 9 s more, so that a building that burnt down while
+        /// they were set has sunk (8 s) and is gone at the last list.
         /// </summary>
         static readonly string Fires = NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
             Place("CommerceButton", "MarketButton") + "list Building\n" + string.Concat(Enumerable.Repeat("key F8\nwait 0.3\n", 12)) +
-            string.Concat(Enumerable.Repeat("wait 5\ninspect EventManager\nlist Building\nkey F8\nkey F8\n", 9));
+            string.Concat(Enumerable.Repeat("wait 5\ninspect EventManager\nlist Building\nkey F8\nkey F8\n", 9)) + "wait 9\nlist Building\n";
+
+        /// <summary>Whether a building burnt down while the fires were set, before the last 9 s.</summary>
+        static bool BurntDown(string output)
+        {
+            string fires = After(output, "key F8");
+            return fires.Substring(0, fires.LastIndexOf("\n> wait 9", StringComparison.Ordinal)).Contains("[sound] demolish");
+        }
 
         [Fact]
         public void FireBurnsItsBuildingDownAndSpreadsToBuildingsAround()
@@ -176,7 +184,7 @@ namespace Game.Tests
             // A fire on the farm whose sphere also meets the market or the plaza next to it may burn
             // that one instead, which never burns out: where no building burns down, a second town is tried.
             string output = Run(Fires, 2);
-            if (!After(output, "key F8").Contains("[sound] demolish")) output = Run(Fires, 2);
+            if (!BurntDown(output)) output = Run(Fires, 2);
 
             Assert.DoesNotContain("Exception", output);
             // Burnt to 0 hp, a building demolishes itself (nobody else demolishes here), sinks and is gone.
