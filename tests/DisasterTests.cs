@@ -53,12 +53,13 @@ namespace Game.Tests
 
         /// <summary>
         /// Runs the script. A random map may have no free spot left for a building that the script
-        /// places (fewer build sounds before its first `list Building`): then it runs on a second map.
+        /// places (fewer build sounds before its first `list Building`): then it runs on another map,
+        /// up to three in all.
         /// </summary>
         static string Run(string script, int placed)
         {
             string output = PlayerRun.Run(script);
-            if (Count(output.Substring(0, output.IndexOf("\n> list Building", StringComparison.Ordinal)), "[sound] buildingPoof") < placed)
+            for (int i = 0; i < 2 && Count(output.Substring(0, output.IndexOf("\n> list Building", StringComparison.Ordinal)), "[sound] buildingPoof") < placed; i++)
             {
                 output = PlayerRun.Run(script);
             }
