@@ -369,8 +369,10 @@ namespace Game.Tests
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
             script.Append("inspect EventManager\ninspect settler1\nshow\n");
             string output = PlayerRun.Run(script.ToString());
-            // Trees or the plaza may leave too little free ground there for both houses and the well: then again on a new map.
-            for (int i = 0; i < 2 && Count(Before(output, "point smallWell1"), "[sound] buildingPoof") < 3; i++) output = PlayerRun.Run(script.ToString());
+            // Trees or the plaza may leave too little free ground there for both houses and the well, and
+            // fires spread onto a far building may burn it down before the workers arrive: then again on a new map.
+            Func<string, List<int>> hosed = o => Enumerable.Range(0, 25).Where(i => Section(o, "inspect hoseEffect1(Clone)", i).Contains("HoseSprayCode.fireTarget = fire(Clone)")).ToList();
+            for (int i = 0; i < 2 && (Count(Before(output, "point smallWell1"), "[sound] buildingPoof") < 3 || hosed(output).Count == 0); i++) output = PlayerRun.Run(script.ToString());
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("JOBS OPEN: 2 / 3\t TOTAL WORKERS: 2", Section(output, "show"));
@@ -392,7 +394,7 @@ namespace Game.Tests
             // The workers reach it: the hose shows, aimed at the fire, whose hp only they take
             // down, and the fire goes out. (A building burns down in 10 to 25 s; a fire that
             // outlasts it ends with it, so whether it stands is left to the race.)
-            List<int> hosing = Enumerable.Range(0, 25).Where(i => Section(output, "inspect hoseEffect1(Clone)", i).Contains("HoseSprayCode.fireTarget = fire(Clone)")).ToList();
+            List<int> hosing = hosed(output);
             Assert.NotEmpty(hosing);
             Assert.True(hosing.Select(i => Section(output, "inspect fire(Clone)", i)).Any(f => f.Contains("fireHp") && Number(f, "fireControllerScript.fireHp") < 100), output);
             Assert.Contains("? no active object named hoseEffect1(Clone)", Section(output, "inspect hoseEffect1(Clone)", 24));
