@@ -87,7 +87,7 @@ namespace Game.Tests
                 "mouse 1260 650\npress 0\nwait 0.1\nshow\nlist MainCamera\nhold W 0.5\nlist MainCamera\n";
             // A settler standing in its house or by a rock is not the first thing under the mouse: then again on a new map.
             string output = "";
-            for (int i = 0; i < 4 && !output.Contains("| Believer of "); i++) output = PlayerRun.Run(script);
+            for (int i = 0; i < 4 && !Section(output, "show").Contains("| Believer of "); i++) output = PlayerRun.Run(script);
 
             Assert.DoesNotContain("Exception", output);
             string selected = Section(output, "show");
