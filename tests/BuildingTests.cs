@@ -367,7 +367,7 @@ namespace Game.Tests
                 "point smallWell1\npress 0\nkey E\nwait 0.2\nkey E\nwait 1\nshow\ninspect smallWell1\ninspect settler1\n" +
                 "key E\nwait 0.2\nkey E\nwait 1\nshow\npress 1\nkey F8\nwait 0.5\nshow\n");
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
-            script.Append("inspect EventManager\ninspect settler1\nshow\n");
+            script.Append("inspect EventManager\ninspect settler1\ninspect settler1[2]\ninspect settler1[3]\nshow\n");
             string output = PlayerRun.Run(script.ToString());
             // Trees or the plaza may leave too little free ground there for both houses and the well, and
             // fires spread onto a far building may burn it down before the workers arrive: then again on a new map.
@@ -399,7 +399,8 @@ namespace Game.Tests
             Assert.True(hosing.Select(i => Section(output, "inspect fire(Clone)", i)).Any(f => f.Contains("fireHp") && Number(f, "fireControllerScript.fireHp") < 100), output);
             Assert.Contains("? no active object named hoseEffect1(Clone)", Section(output, "inspect hoseEffect1(Clone)", 24));
             Assert.Contains("EventManagerScript.AllFires = []", Section(output, "inspect EventManager"));
-            Assert.Contains("WellWorkerScript.createdWaterSpray = True", Section(output, "inspect settler1", 1));
+            // One of the three workers, the first three settlers: the nearer ones may put the fire out before the others arrive.
+            Assert.Contains(Enumerable.Range(1, 3), i => Section(output, "inspect settler1", i).Contains("WellWorkerScript.createdWaterSpray = True"));
             Assert.DoesNotContain("showEvents", Section(output, "show", 3));
         }
     }
