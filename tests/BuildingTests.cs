@@ -362,8 +362,8 @@ namespace Game.Tests
         public void WellWorkersWalkToAFireAndHoseItOut()
         {
             // Everything within 20 units of the centre, so that the workers are never far from the fire.
-            StringBuilder script = new StringBuilder(NewGame + Place("HousingButton", "HouseButton", 60, 0, 90, 20) +
-                Place("HousingButton", "HouseButton", 60, 50, 90, 20) + Place("ServicesButton", "WellButton", 60, 25, 90, 20) +
+            StringBuilder script = new StringBuilder(NewGame + Place("HousingButton", "HouseButton", 120, 0, 90, 20) +
+                Place("HousingButton", "HouseButton", 120, 50, 90, 20) + Place("ServicesButton", "WellButton", 120, 25, 90, 20) +
                 "point smallWell1\npress 0\nkey E\nwait 0.2\nkey E\nwait 1\nshow\ninspect smallWell1\ninspect settler1\n" +
                 "key E\nwait 0.2\nkey E\nwait 1\nshow\npress 1\nkey F8\nwait 0.5\nshow\n");
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
