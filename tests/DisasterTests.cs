@@ -274,8 +274,12 @@ namespace Game.Tests
         [Fact]
         public void MeteorBlastHurtsTheSettlerItFallsOn()
         {
-            string output = Run(NewGame + Place("HousingButton", "HouseButton", nearestFirst: true) + PlacePlaza() + "list Building\n" +
-                "wait 3\ninspect settler1\n" + Power("MeteorButton") + "point settler1\npress 0\nwait 7\ninspect settler1\n", 1);
+            string script = NewGame + Place("HousingButton", "HouseButton", nearestFirst: true) + PlacePlaza() + "list Building\n" +
+                "wait 3\ninspect settler1\n" + Power("MeteorButton") + "point settler1\npress 0\nwait 7\ninspect settler1\n";
+            string output = Run(script, 1);
+            // A settler that wanders past the blast's 15 units before the meteor lands is not hurt: then again on a new map.
+            for (int i = 0; i < 2 && Apart(Position(Section(output, "inspect settler1"), "Transform.position = "),
+                Position(Section(output, "inspect settler1", 1), "Transform.position = ")) > 14; i++) output = Run(script, 1);
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(100, Number(Section(output, "inspect settler1"), "SettlerCore.hp"));
