@@ -92,6 +92,14 @@ namespace Game.Tests
 
         static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 
+        /// <summary>Runs the script, and again on a new map (up to three in all) while that map leaves it unfit.</summary>
+        static string Run(string script, Func<string, bool> unfit)
+        {
+            string output = PlayerRun.Run(script);
+            for (int i = 0; i < 2 && unfit(output); i++) output = PlayerRun.Run(script);
+            return output;
+        }
+
         static float Number(string text, string name) =>
             float.Parse(Regex.Match(text, Regex.Escape(name) + @" ?[:=] (-?[\d,.E-]+)").Groups[1].Value.Replace(",", ""), CultureInfo.InvariantCulture);
 
@@ -201,8 +209,7 @@ namespace Game.Tests
                 "scroll 0.5\nkey Escape\npoint home3\npoint home2\npoint home1\npress 0\ninspect home1\ninspect home2\ninspect home3\n";
             // Two of the city's probes that test the same ground at once both build there, and the click
             // on a house that an earlier building overlaps reaches that one: such a town is tried again.
-            string output = PlayerRun.Run(script);
-            for (int i = 0; i < 2 && Overlapped(Section(output, "list Building")); i++) output = PlayerRun.Run(script);
+            string output = Run(script, o => Overlapped(Section(o, "list Building")));
 
             Assert.DoesNotContain("Exception", output);
             Assert.DoesNotContain("Clicked onhome", output);
@@ -254,10 +261,9 @@ namespace Game.Tests
             script.Append("point lumberyard1\npress 0\nkey E\nwait 0.2\nkey E\npoint market1\npress 0\nkey E\npress 1\n" +
                 "wait 1\nlist Tree\nshow\nwait 6\nshow\ninspect lumberyard1\ninspect market1\n" +
                 "click HighlightButton\nwait 0.3\ninspect settler1\npress 1\nwait 0.3\ninspect settler1\n");
-            string output = PlayerRun.Run(script.ToString());
             // Forests may leave no room for a workplace, whose ghost then stays and takes every later
             // click: then again on a new map.
-            for (int i = 0; i < 2 && Count(Before(output, "list Building"), "[sound] buildingPoof") < Workplaces.Length + 3; i++) output = PlayerRun.Run(script.ToString());
+            string output = Run(script.ToString(), o => Count(Before(o, "list Building"), "[sound] buildingPoof") < Workplaces.Length + 3);
 
             Assert.DoesNotContain("Exception", output);
             string buildings = Section(output, "list Building");
@@ -307,9 +313,8 @@ namespace Game.Tests
             for (int i = 0; i < 36; i++) script.Append("wait 1\nshow\n");
             script.Append("list Building\nlist Person\ninspect farm1\nkey Q\nwait 1\ninspect farm1\n" +
                 "click DemolishButton\npoint farm1\npress 0\nwait 1.5\nshow\ninspect farm1\ninspect settler1\nwait 8\ninspect EntityManager\n");
-            string output = PlayerRun.Run(script.ToString());
             // Forests may leave no room for the farm: then again on a new map.
-            for (int i = 0; i < 2 && Count(Before(output, "point farm1"), "[sound] buildingPoof") < 4; i++) output = PlayerRun.Run(script.ToString());
+            string output = Run(script.ToString(), o => Count(Before(o, "point farm1"), "[sound] buildingPoof") < 4);
 
             Assert.DoesNotContain("Exception", output);
             // Two jobs: the first two villagers become Farmers, in the farmer's clothes, at 0.1 workRate each.
@@ -368,11 +373,10 @@ namespace Game.Tests
                 "key E\nwait 0.2\nkey E\nwait 1\nshow\npress 1\nkey F8\nwait 0.5\nshow\n");
             for (int i = 0; i < 25; i++) script.Append("wait 1\ninspect fire(Clone)\ninspect hoseEffect1(Clone)\n");
             script.Append("inspect EventManager\ninspect settler1\ninspect settler1[2]\ninspect settler1[3]\nshow\n");
-            string output = PlayerRun.Run(script.ToString());
             // Trees or the plaza may leave too little free ground there for both houses and the well, and
             // fires spread onto a far building may burn it down before the workers arrive: then again on a new map.
             Func<string, List<int>> hosed = o => Enumerable.Range(0, 25).Where(i => Section(o, "inspect hoseEffect1(Clone)", i).Contains("HoseSprayCode.fireTarget = fire(Clone)")).ToList();
-            for (int i = 0; i < 2 && (Count(Before(output, "point smallWell1"), "[sound] buildingPoof") < 3 || hosed(output).Count == 0); i++) output = PlayerRun.Run(script.ToString());
+            string output = Run(script.ToString(), o => Count(Before(o, "point smallWell1"), "[sound] buildingPoof") < 3 || hosed(o).Count == 0);
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("JOBS OPEN: 2 / 3\t TOTAL WORKERS: 2", Section(output, "show"));
