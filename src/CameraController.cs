@@ -50,8 +50,7 @@ public class CameraController : MonoBehaviour
             transform.position = Vector3.Lerp(transform.position, targetPos, percentageComplete);
 		}
 		
-		// The bottom edge trigger is a fixed 100 pixels rather than panBorderThickness.
-		if(Input.GetKey("s") || Input.mousePosition.y <= 100)
+		if(Input.GetKey("s") || Input.mousePosition.y <= panBorderThickness)
 		{
 		    float timeSinceStarted = (Time.time - startTime) * panSpeed;
             float percentageComplete = timeSinceStarted / panSpeed;

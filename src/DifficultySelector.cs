@@ -19,18 +19,17 @@ public class DifficultySelector : MonoBehaviour {
   // Update is called once per frame
   void Update() {
 
+    // returns the persist data object gracefully if it doesnt exist at runtime
+    if (persDataManager == null) {
+      // Looked up before AssignDifficulty, which writes to it.
+      persDataManager = GameObject.Find("PersistentDataManager(Clone)");
+    }
+
     // if we are on this canvas, then we select a difficulty
     if (GetComponentInParent<CanvasGroup>().alpha == 1) {
       // Called every frame while the canvas is fully visible, so the stored difficulty keeps
       // following the dropdown until the canvas fades out.
       AssignDifficulty();
-    }
-
-    // returns the persist data object gracefully if it doesnt exist at runtime
-    if (persDataManager == null) {
-      // This lookup runs after AssignDifficulty in the same frame, so on a frame where
-      // persDataManager is still null the call above throws before it is found.
-      persDataManager = GameObject.Find("PersistentDataManager(Clone)");
     }
   }
 

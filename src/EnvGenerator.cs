@@ -65,8 +65,8 @@ public class EnvGenerator : MonoBehaviour {
 
         spawnEdgeOffset = 0.65f;
         // Spawn extents are 65% of the camera pan limits; e.g. a pan limit of 100 gives 65 units.
-        spawnHeight = GameCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
-        spawnWidth = GameCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnHeight = GameCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnWidth = GameCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
     }
 
     // Update is called once per frame
@@ -94,11 +94,11 @@ public class EnvGenerator : MonoBehaviour {
             // and later calls skip the loop.
             for(int i = 0; i < forestsToSpawn; i++)
             {
-                // The range runs from -spawnWidth*1.2 to spawnHeight*1.2; e.g. extents of 65 and
-                // 52 give -78 to 62.4 on both axes.
-                xPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                // x runs over plus or minus spawnWidth*1.2 and z over plus or minus
+                // spawnHeight*1.2; e.g. extents of 65 and 52 give -78 to 78 and -62.4 to 62.4.
+                xPos = Random.Range(-spawnWidth * 1.2f, spawnWidth * 1.2f);
                 yPos = 0.1f;
-                zPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                zPos = Random.Range(-spawnHeight * 1.2f, spawnHeight * 1.2f);
                 Instantiate(forest, new Vector3(xPos, yPos, zPos), Quaternion.identity);
                 forestsSpawned++;
             }
@@ -111,9 +111,9 @@ public class EnvGenerator : MonoBehaviour {
         {
             for(int i = 0; i < oreToSpawn; i++)
             {
-                xPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                xPos = Random.Range(-spawnWidth * 1.2f, spawnWidth * 1.2f);
                 yPos = 0.1f;
-                zPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                zPos = Random.Range(-spawnHeight * 1.2f, spawnHeight * 1.2f);
                 Instantiate(oreSpawner, new Vector3(xPos, yPos, zPos), Quaternion.identity);
                 oreSpawned++;
             }
@@ -126,9 +126,9 @@ public class EnvGenerator : MonoBehaviour {
         {
             for(int i = 0; i < stoneToSpawn; i++)
             {
-                xPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                xPos = Random.Range(-spawnWidth * 1.2f, spawnWidth * 1.2f);
                 yPos = 0.1f;
-                zPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                zPos = Random.Range(-spawnHeight * 1.2f, spawnHeight * 1.2f);
                 Instantiate(stoneSpawner, new Vector3(xPos, yPos, zPos), Quaternion.identity);
                 stoneSpawned++;
             }
@@ -142,9 +142,9 @@ public class EnvGenerator : MonoBehaviour {
             GameObject[] toChooseFrom = new GameObject[] { mountain1, mountain2, mountain3 };
             for(int i = 0; i < mountainsToSpawn; i++)
             {
-                xPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                xPos = Random.Range(-spawnWidth * 1.2f, spawnWidth * 1.2f);
                 yPos = 0.1f;
-                zPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                zPos = Random.Range(-spawnHeight * 1.2f, spawnHeight * 1.2f);
                 // Random.Range with ints excludes the upper bound, so the index stays within the
                 // array.
                 Instantiate(toChooseFrom[Random.Range(0, toChooseFrom.Length)], new Vector3(xPos, yPos, zPos), Quaternion.identity);
@@ -160,10 +160,10 @@ public class EnvGenerator : MonoBehaviour {
             GameObject[] toChooseFrom = new GameObject[] { groundTexture1, groundTexture2, groundTexture3, groundTexture4 };
             for(int i = 0; i < groundTexturesToSpawn; i++)
             {
-                xPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                xPos = Random.Range(-spawnWidth * 1.2f, spawnWidth * 1.2f);
                 // Each patch gets a small random height, from 0.01 to 0.06.
                 yPos = Random.Range(0.01f, 0.06f);
-                zPos = Random.Range(-spawnWidth * 1.2f, spawnHeight * 1.2f);
+                zPos = Random.Range(-spawnHeight * 1.2f, spawnHeight * 1.2f);
                 Instantiate(toChooseFrom[Random.Range(0, toChooseFrom.Length)], new Vector3(xPos, yPos, zPos), Quaternion.identity);
                 groundTexturesSpawned++;
             }

@@ -114,8 +114,6 @@ public class EventGenerator : MonoBehaviour
 
             }
 
-            // Reseeding from the millisecond part of the clock gives only 1000 possible seeds.
-            Random.InitState(System.DateTime.Now.Millisecond);
             // The int overload of Random.Range excludes the max, so the wait is min through max
             // minus 1.
             secondsToWait = Random.Range(minSecondsToWait, maxSecondsToWait);

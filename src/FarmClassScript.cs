@@ -13,6 +13,7 @@ public class FarmClassScript : MonoBehaviour {
 
     //Building specific attributes
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected;
     public string buildingName;
 
@@ -109,6 +110,9 @@ public class FarmClassScript : MonoBehaviour {
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer = 400;
         bool toCreatePuff = true;
         // The hp check never ends the loop here; the loop stops when Destroy removes this object.

@@ -45,7 +45,7 @@ public class FarmCode : FarmClassScript
     }
 
     /// <summary>
-    /// Polls every 0.01 s while hp is above zero; a right-button release or left-button press
+    /// Polls every frame while hp is above zero; a right-button release or left-button press
     /// clears the selection, and isSelected going true builds or re-shows the panel and icon.
     /// </summary>
     IEnumerator CheckIfSelected()
@@ -136,7 +136,7 @@ public class FarmCode : FarmClassScript
                 jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 
@@ -281,7 +281,7 @@ public class FarmCode : FarmClassScript
                     mainInfoSubTextBox.color = Color.white;
                 }
             }
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
 
     }

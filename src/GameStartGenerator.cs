@@ -40,10 +40,6 @@ public class GameStartGenerator : MonoBehaviour {
     namesDatabase.InitializeLists();
 
     string regionName = "";
-    // DateTime.Now.Millisecond only ranges 0 to 999, so at most 1000 distinct seeds exist and
-    // calls within the same millisecond pick the same entries. Reseeding also resets Unity's
-    // shared random state for all other callers.
-    UnityEngine.Random.InitState(DateTime.Now.Millisecond);
 
     // the main structure is as follows:
     // "The {Adjective} {Courage / Calamity / Chaos} of {(of) God / Virtue / Element}"
@@ -68,13 +64,8 @@ public class GameStartGenerator : MonoBehaviour {
   /// <returns>A full god name.</returns>
   public string GenerateGodName() {
 
-    // seed the random generator using the time of day
-    UnityEngine.Random.InitState(DateTime.Now.Millisecond);
-
     // setup the names database and initialzie all variables using godnames
     NamesDatabase namesDatabase = namesDatabaseObj.GetComponent<NamesDatabase>();
-    // Initialized again after seeding; the seed is set first here but after the database in
-    // CreateRegionName, and neither order affects which names are drawn.
     namesDatabase.InitializeLists();
 
     // here is our god name syntax: "{(possessor) God / Deity / Maker} the {adjective}"
@@ -99,9 +90,6 @@ public class GameStartGenerator : MonoBehaviour {
   /// <param name="godName">Name of the god to use for making the religion name.</param>
   public string GenerateReligionName(string godName) {
 
-    // seed the random generator using the time of day
-    UnityEngine.Random.InitState(DateTime.Now.Millisecond);
-
     // setup the names database and initialzie all variables
     NamesDatabase namesDatabase = namesDatabaseObj.GetComponent<NamesDatabase>();
     // The prefix is joined with no separator, so any space or "the" between prefix and god name
@@ -120,9 +108,6 @@ public class GameStartGenerator : MonoBehaviour {
   /// </summary>
   /// <returns>The town name.</returns>
   public string GenerateTownName() {
-
-    // seed random to the time
-    UnityEngine.Random.InitState(DateTime.Now.Millisecond);
 
     // setup the names database and initialzie all variables
     NamesDatabase namesDatabase = namesDatabaseObj.GetComponent<NamesDatabase>();

@@ -284,12 +284,11 @@ public class GlobalResources : MonoBehaviour {
     }
 
     // update the ui text boxes accordingly.
-    showGlobalPop.text = globalPop.Length.ToString("#,#" + citizensString);
+    showGlobalPop.text = globalPop.Length.ToString("#,0" + citizensString);
     // globalWillpower is shown on the influence number label, not a willpower label.
     showInfluenceNumber.text = globalWillpower.ToString("N1");
     showWPGrowthPerSec.text = willPowerGainPerSecond.ToString("N1");
-    // Zero followers also shows as just " FOLLOWERS" with no digit, because of the "#,#" format.
-    showFollowers.text = followers.ToString("#,# FOLLOWERS");
+    showFollowers.text = followers.ToString("#,0 FOLLOWERS");
 
     // upate resource text fields.
     showGold.text = globalGold.ToString("#,#");

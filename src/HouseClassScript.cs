@@ -15,6 +15,7 @@ public class HouseClassScript : MonoBehaviour
 
     //Building specific attributes
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected;
     public string buildingName;
 
@@ -114,6 +115,9 @@ public class HouseClassScript : MonoBehaviour
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer = 400;
         bool toCreatePuff = true;
         while (hp > -10000)

@@ -120,7 +120,7 @@ public class HouseCode : HouseClassScript {
                     selectionIconVisible = true;
                 }
             }
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 

@@ -15,6 +15,7 @@ public class LumberyardClassScript : MonoBehaviour
 
     //Building specific attributes
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected;
     public string buildingName;
 
@@ -104,6 +105,9 @@ public class LumberyardClassScript : MonoBehaviour
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer = 400;
         bool toCreatePuff = true;
         // hp is never lowered here; the loop ends only when Destroy removes this object.

@@ -46,7 +46,7 @@ public class LumberyardCode : LumberyardClassScript
     }
 
     /// <summary>
-    /// Polls every 0.01 s while hp is above zero; a right-button release or left-button press
+    /// Polls every frame while hp is above zero; a right-button release or left-button press
     /// clears the selection, and isSelected going true builds or re-shows the panel and markers.
     /// </summary>
     IEnumerator CheckIfSelected()
@@ -182,7 +182,7 @@ public class LumberyardCode : LumberyardClassScript
                 jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 
@@ -327,7 +327,7 @@ public class LumberyardCode : LumberyardClassScript
                     mainInfoSubTextBox.color = Color.white;
                 }
             }
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
 
     }

@@ -14,6 +14,7 @@ public class MarketClassScript : MonoBehaviour
     public GameObject mainEntityManager;
     public GameObject demolishPuff;
     public float hp;
+    bool isBeingDemolished;
 
     //Interaction Bools
     public bool isSelected;
@@ -120,9 +121,6 @@ public class MarketClassScript : MonoBehaviour
         tradeButton = GameObject.Find("tradeButton");
         tradeWindow = GameObject.Find("marketTradeBox");
 
-        // This reseeds Unity's shared generator, so every other script using UnityEngine.Random
-        // continues from this seed. The millisecond gives only 1000 possible seeds.
-        Random.InitState(System.DateTime.Now.Millisecond);
         if (transform.name == "market1")
         {
             marketFoodStored = Random.Range(15, 60);
@@ -213,6 +211,9 @@ public class MarketClassScript : MonoBehaviour
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer;
         bool toCreatePuff;
         timer = 400;
@@ -258,7 +259,6 @@ public class MarketClassScript : MonoBehaviour
     {
         while (!GlobalResources.isGameOver)
         {
-            Random.InitState(System.DateTime.Now.Millisecond);
             float resetTimer = Random.Range(4, 14);
             yield return new WaitForSeconds(resetTimer);
 

@@ -145,7 +145,7 @@ public class MarketCode : MarketClassScript {
 				jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
 			}
 
-			yield return new WaitForSeconds(.01f);
+			yield return null;
 		}
 	}
 
@@ -265,7 +265,7 @@ public class MarketCode : MarketClassScript {
 					mainInfoSubTextBox.color = Color.white;
 				}
 			}
-			yield return new WaitForSeconds(.01f);
+			yield return null;
 		}
 	}
 

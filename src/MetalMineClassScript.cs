@@ -13,6 +13,7 @@ public class MetalMineClassScript : MonoBehaviour {
     public GameObject mainEntityManager;
     public GameObject demolishPuff;
     public float hp;
+    bool isBeingDemolished;
 
     //Interaction Bools
     public bool isSelected;
@@ -124,6 +125,9 @@ public class MetalMineClassScript : MonoBehaviour {
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer;
         bool toCreatePuff;
         timer = 400;

@@ -27,8 +27,8 @@ public class ObjectSelection : MonoBehaviour
 		// The inverted mask makes the listed layers the ones the ray skips.
 		if (Physics.Raycast(mouseRay, out hit, 1000f, ~layersToIgnore))
 		{
-			// Logs the name for any hit, so each hit object needs a SettlerCore.
-			print(hit.collider.gameObject.GetComponent<SettlerCore>().settlerName);
+			// Logs the name of a hit person; nothing else carries a SettlerCore.
+			if (hit.collider.gameObject.tag == "Person") print(hit.collider.gameObject.GetComponent<SettlerCore>().settlerName);
 			if (Input.GetMouseButton(0))
 			{
 				if (hit.collider.gameObject.tag == "Person")

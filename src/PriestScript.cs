@@ -48,7 +48,7 @@ public class PriestScript : MonoBehaviour {
 				moveToWorkplace = false;
 				movingToWorkplace = true;
 				
-				// Each trip starts another arrival checker. Each checker runs until hp reaches 0.
+				// Each trip starts an arrival checker, which ends on arrival.
 				StartCoroutine (CheckDistanceToWork());
 				
 			}
@@ -70,6 +70,7 @@ public class PriestScript : MonoBehaviour {
 				arrivedAtWork = true;
 				moveToWorkplace = false;
 				movingToWorkplace = false;
+				yield break;
 			}
 			
 			yield return new WaitForSeconds(0.2f);

@@ -431,9 +431,8 @@ public class SettlerClassScript : MonoBehaviour {
                 mainInfoTitleTextBox.text = settlerName;
                 mainInfoSubTextBox.text = "HP: " + Mathf.Round(hp) + " | " + currentJob + " | Believer of " + godForUI;
             }
-            // A 0.01 s wait never runs more often than once a frame, so in practice this updates
-            // every frame.
-            yield return new WaitForSeconds(0.01f);
+            // Every frame, so a one-frame click is never missed.
+            yield return null;
         }
     }
 
@@ -470,8 +469,9 @@ public class SettlerClassScript : MonoBehaviour {
                     GlobalResources.followers -= 1;
                 }
 
-                // Every job except Villager expects workPlace to still exist and to carry the
-                // matching building component.
+                // Every job except Villager counts at its workPlace, while that still exists and
+                // carries the matching building component.
+                if (workPlace != null)
                 switch (currentJob) { //Decreases the number of people working there...
                     case "Priest":
                         workPlace.GetComponent<SmallTempleCode>().JobsFull -= 1;

@@ -4,9 +4,8 @@ public class SettlerCore : SettlerClassScript {
 
     void Update () {
 
-        // Runs every frame and accumulates, so the object turns a further -90 degrees about its
-        // local x axis each frame.
-        this.transform.Rotate(-90, 0, 0);
+        // Holds the model turned -90 degrees about x, as buildings are spawned.
+        this.transform.rotation = Quaternion.Euler(-90, 0, 0);
 
     }
 	

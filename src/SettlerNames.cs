@@ -18,10 +18,6 @@ public class SettlerNames : MonoBehaviour {
 		
 		
 		
-		// Reseeds Unity's shared Random from the current millisecond (0–999). This also resets
-		// every other Random user. Two calls within the same millisecond return the same name.
-		Random.InitState(System.DateTime.Now.Millisecond);
-		
 		string name = NamesGoodMale[Random.Range(0,NamesGoodMale.Length)];
 		// The male surname list has 9 entries and the female one has 8. The result is "first
 		// surname" joined by a single space.
@@ -41,8 +37,6 @@ public class SettlerNames : MonoBehaviour {
 		string[] NamesEvilFemale = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer"};
 		
 		
-		
-		Random.InitState(System.DateTime.Now.Millisecond);
 		
 		string name = NamesGoodFemale[Random.Range(0,NamesGoodFemale.Length)];
 		string surname = NamesEvilFemale[Random.Range(0,NamesEvilFemale.Length)];

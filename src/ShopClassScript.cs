@@ -13,6 +13,7 @@ public class ShopClassScript : MonoBehaviour {
     public GameObject mainEntityManager;
     public GameObject demolishPuff;
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected = false;
     public string buildingName = "";
 
@@ -113,10 +114,6 @@ public class ShopClassScript : MonoBehaviour {
         tradeButton = GameObject.Find("tradeButton");
         tradeWindow = GameObject.Find("marketTradeBox");
 
-        // Reseeds Unity's global generator from the current millisecond (0 to 999), which also
-        // changes random results for every other script that shares it.
-        Random.InitState(System.DateTime.Now.Millisecond);
-        
         //Different stocking amount for markets
         if(gameObject.transform.name == "market1")
         {
@@ -150,8 +147,8 @@ public class ShopClassScript : MonoBehaviour {
             
             IEnumerator demolishCoroutine;
 
-            // Each click in demolish mode starts another coroutine, so repeated clicks run several
-            // sinking loops and refunds at once.
+            // Each click in demolish mode starts the coroutine; only the first one sinks and
+            // refunds.
             demolishCoroutine = DemolishBuilding();
             StartCoroutine(demolishCoroutine);
 
@@ -243,6 +240,9 @@ public class ShopClassScript : MonoBehaviour {
 
      //Abstraction for destroying
     public IEnumerator DemolishBuilding () {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
 
         int timer = 400;
         bool toCreatePuff = true;
@@ -300,8 +300,6 @@ public class ShopClassScript : MonoBehaviour {
     IEnumerator MarketFlux () {
 
         while(GlobalResources.isGameOver == false) {
-
-            Random.InitState(System.DateTime.Now.Millisecond);
 
             // Int overload, so the wait is a whole number from 4 to 13 seconds.
             float resetTimer = Random.Range(4, 14);

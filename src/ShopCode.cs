@@ -131,7 +131,7 @@ public class ShopCode : ShopClassScript {
 				jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
 			}
 
-			yield return new WaitForSeconds(.01f);
+			yield return null;
 		}
 	}
 
@@ -241,7 +241,7 @@ public class ShopCode : ShopClassScript {
 					mainInfoSubTextBox.color = Color.white;
 				}
 			}
-			yield return new WaitForSeconds(.01f);
+			yield return null;
 		}
 	}
 

@@ -39,7 +39,7 @@ public class SmallTempleCode : TempleClassScript {
     }
 
     /// <summary>
-    /// Same selection loop as the quarry. It polls every 0.01 s and runs only while hp &gt; 0.
+    /// Same selection loop as the quarry. It polls every frame and runs only while hp &gt; 0.
     /// </summary>
     IEnumerator CheckIfSelected() {
         hasBeenSelected = false;
@@ -114,7 +114,7 @@ public class SmallTempleCode : TempleClassScript {
                 mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\t TOTAL WORKERS: " + JobsFull;
                 jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
             }
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 
@@ -234,7 +234,7 @@ public class SmallTempleCode : TempleClassScript {
                 }
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 }

@@ -15,6 +15,7 @@ public class StoneQuarryClassScript : MonoBehaviour {
     public GameObject demolishPuff;
 
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected = false;
     public string buildingName = "";
 
@@ -99,8 +100,8 @@ public class StoneQuarryClassScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Demolish mode takes priority over selection, and each click in demolish mode starts another
-    /// sinking coroutine.
+    /// Demolish mode takes priority over selection; only the first click in demolish mode starts
+    /// the sinking.
     /// </summary>
     void OnMouseDown () {
 
@@ -145,6 +146,9 @@ public class StoneQuarryClassScript : MonoBehaviour {
 
     //Abstraction for destroying
     public IEnumerator DemolishBuilding () {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
 
 
         Debug.Log("Started quarry demo building");

@@ -41,7 +41,7 @@ public class StoneQuarryCode : StoneQuarryClassScript {
     }
 
     /// <summary>
-    /// Selection loop, polled every 0.01 s. It keeps running only while hp &gt; 0, so after
+    /// Selection loop, polled every frame. It keeps running only while hp &gt; 0, so after
     /// destruction the panel is no longer refreshed or cleared here.
     /// </summary>
     IEnumerator CheckIfSelected() {
@@ -124,7 +124,7 @@ public class StoneQuarryCode : StoneQuarryClassScript {
                 mainInfoSubTextBox.text = buildingInfo + "\nJOBS OPEN: " + JobsOpen + " / " + JobsTotal + "\t TOTAL WORKERS: " + JobsFull;
                 jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
             }
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 
@@ -231,7 +231,7 @@ public class StoneQuarryCode : StoneQuarryClassScript {
                 }
             }
 
-            yield return new WaitForSeconds(0.01f);
+            yield return null;
         }
     }
 

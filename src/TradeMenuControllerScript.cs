@@ -316,8 +316,8 @@ public class TradeMenuControllerScript : MonoBehaviour
         stoneStoreAmount = marketStoneStored;
         metalStoreAmount = marketMetalStored;
 
-        // The labels are refreshed only here and not after a trade, so the displayed stock stays
-        // as it was when the panel was filled until AssignTradeValues runs again.
+        // The labels are refreshed here, which the selected building calls every frame, so they
+        // show the stock after a trade.
         ResetDisplayedValues();
     }
 
@@ -345,15 +345,13 @@ public class TradeMenuControllerScript : MonoBehaviour
         // branch and must carry a ShopCode component, or GetComponent returns null there.
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            // Convert.ToInt32 on the typed text throws on anything that is not a whole number and
-            // returns 0 for null; an empty field yields a format error rather than a zero
-            // quantity. The quantity must be above zero to pass the check below.
-            int foodTradeQty = System.Convert.ToInt32(foodInputText.GetComponentInChildren<InputField>().text);
+            // Text that is empty or not a whole number gives a quantity of 0. The quantity must be
+            // above zero to pass the check below.
+            int.TryParse(foodInputText.GetComponentInChildren<InputField>().text, out int foodTradeQty);
 
-            // The stock check uses the panel's cached foodStoreAmount, which only
-            // AssignTradeValues sets, while the sale adds to the building's own marketFoodStored.
-            // Repeated sales in one opening are checked against the amount cached when the panel
-            // was filled, not the running total.
+            // The stock check uses the panel's cached foodStoreAmount, while the sale adds to the
+            // building's own marketFoodStored; the selected building's CheckIfSelected passes the
+            // running total back through AssignTradeValues every frame.
             if (foodTradeQty > 0 && foodTradeQty <= GlobalResources.globalFood && foodStoreAmount + foodTradeQty <= foodStoreCap)
             {
                 // The sound plays before the three balance changes; all of them run only after the
@@ -376,7 +374,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int foodTradeQty = System.Convert.ToInt32(foodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(foodInputText.GetComponentInChildren<InputField>().text, out int foodTradeQty);
 
             if (foodTradeQty > 0 && foodTradeQty <= GlobalResources.globalFood && foodStoreAmount + foodTradeQty <= foodStoreCap)
             {
@@ -398,7 +396,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
             //Specific to Market
-            int woodTradeQty = System.Convert.ToInt32(woodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(woodInputText.GetComponentInChildren<InputField>().text, out int woodTradeQty);
 
             if (woodTradeQty > 0 && woodTradeQty <= GlobalResources.globalWood && woodStoreAmount + woodTradeQty <= woodStoreCap)
             {
@@ -416,7 +414,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         else
         {
             //Generic: Shop
-            int woodTradeQty = System.Convert.ToInt32(woodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(woodInputText.GetComponentInChildren<InputField>().text, out int woodTradeQty);
 
             if (woodTradeQty > 0 && woodTradeQty <= GlobalResources.globalWood && woodStoreAmount + woodTradeQty <= woodStoreCap)
             {
@@ -437,7 +435,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int stoneTradeQty = System.Convert.ToInt32(stoneInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(stoneInputText.GetComponentInChildren<InputField>().text, out int stoneTradeQty);
 
             if (stoneTradeQty > 0 && stoneTradeQty <= GlobalResources.globalStone && stoneStoreAmount + stoneTradeQty <= stoneStoreCap)
             {
@@ -454,7 +452,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int stoneTradeQty = System.Convert.ToInt32(stoneInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(stoneInputText.GetComponentInChildren<InputField>().text, out int stoneTradeQty);
 
             if (stoneTradeQty > 0 && stoneTradeQty <= GlobalResources.globalStone && stoneStoreAmount + stoneTradeQty <= stoneStoreCap)
             {
@@ -475,7 +473,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int metalTradeQty = System.Convert.ToInt32(metalInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(metalInputText.GetComponentInChildren<InputField>().text, out int metalTradeQty);
 
             if (metalTradeQty > 0 && metalTradeQty <= GlobalResources.globalMetal && metalStoreAmount + metalTradeQty <= metalStoreCap)
             {
@@ -492,7 +490,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int metalTradeQty = System.Convert.ToInt32(metalInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(metalInputText.GetComponentInChildren<InputField>().text, out int metalTradeQty);
 
             if (metalTradeQty > 0 && metalTradeQty <= GlobalResources.globalMetal && metalStoreAmount + metalTradeQty <= metalStoreCap)
             {
@@ -518,7 +516,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int foodTradeQty = System.Convert.ToInt32(foodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(foodInputText.GetComponentInChildren<InputField>().text, out int foodTradeQty);
 
             // Buying checks the building's live stored amount through MarketCode rather than the
             // cached foodStoreAmount that selling uses, so buys see the current stock.
@@ -552,7 +550,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int foodTradeQty = System.Convert.ToInt32(foodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(foodInputText.GetComponentInChildren<InputField>().text, out int foodTradeQty);
 
             if (foodTradeQty > 0 && foodTradeQty <= selectedBuilding.GetComponent<ShopCode>().marketFoodStored)
             {
@@ -582,7 +580,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int woodTradeQty = System.Convert.ToInt32(woodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(woodInputText.GetComponentInChildren<InputField>().text, out int woodTradeQty);
 
             if (woodTradeQty > 0 && woodTradeQty <= selectedBuilding.GetComponent<MarketCode>().marketWoodStored)
             {
@@ -608,7 +606,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int woodTradeQty = System.Convert.ToInt32(woodInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(woodInputText.GetComponentInChildren<InputField>().text, out int woodTradeQty);
 
             if (woodTradeQty > 0 && woodTradeQty <= selectedBuilding.GetComponent<ShopCode>().marketWoodStored)
             {
@@ -638,7 +636,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int stoneTradeQty = System.Convert.ToInt32(stoneInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(stoneInputText.GetComponentInChildren<InputField>().text, out int stoneTradeQty);
 
             if (stoneTradeQty > 0 && stoneTradeQty <= selectedBuilding.GetComponent<MarketCode>().marketStoneStored)
             {
@@ -664,7 +662,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int stoneTradeQty = System.Convert.ToInt32(stoneInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(stoneInputText.GetComponentInChildren<InputField>().text, out int stoneTradeQty);
 
             if (stoneTradeQty > 0 && stoneTradeQty <= selectedBuilding.GetComponent<ShopCode>().marketStoneStored)
             {
@@ -694,7 +692,7 @@ public class TradeMenuControllerScript : MonoBehaviour
     {
         if (selectedBuilding.gameObject.transform.name == "market1")
         {
-            int metalTradeQty = System.Convert.ToInt32(metalInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(metalInputText.GetComponentInChildren<InputField>().text, out int metalTradeQty);
 
             if (metalTradeQty > 0 && metalTradeQty <= selectedBuilding.GetComponent<MarketCode>().marketMetalStored)
             {
@@ -720,7 +718,7 @@ public class TradeMenuControllerScript : MonoBehaviour
         }
         else
         {
-            int metalTradeQty = System.Convert.ToInt32(metalInputText.GetComponentInChildren<InputField>().text);
+            int.TryParse(metalInputText.GetComponentInChildren<InputField>().text, out int metalTradeQty);
 
             if (metalTradeQty > 0 && metalTradeQty <= selectedBuilding.GetComponent<ShopCode>().marketMetalStored)
             {

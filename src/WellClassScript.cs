@@ -16,6 +16,7 @@ public class WellClassScript : MonoBehaviour
 
     public GameObject demolishPuff;
     public float hp;
+    bool isBeingDemolished;
 
     public bool isSelected;
 
@@ -114,6 +115,9 @@ public class WellClassScript : MonoBehaviour
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer = 400;
         bool toCreatePuff = true;
         while (hp > -100000)

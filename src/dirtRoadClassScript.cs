@@ -15,6 +15,7 @@ public class DirtRoadClassScript : MonoBehaviour
 	public GameObject dirtRoadLeftTurn;
 
     public float hp;
+    bool isBeingDemolished;
 
     public GameObject demolishPuff;
     public float stoneCost;
@@ -110,6 +111,9 @@ public class DirtRoadClassScript : MonoBehaviour
     /// </summary>
     public IEnumerator DemolishBuilding()
     {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
         int timer = 400;
         bool toCreatePuff = true;
         

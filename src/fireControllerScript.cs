@@ -208,7 +208,6 @@ public class fireControllerScript : MonoBehaviour {
         {
             //Detection is every 3 seconds
 
-            Random.InitState(System.DateTime.Now.Millisecond);
             // The int max is excluded, so the roll is 1 to 9, and 1 or 2 gives a 2 in 9 chance
             // every 3 seconds.
             int fireSpreadProb = Random.Range(1, 10);

@@ -29,10 +29,10 @@ public class landerIndicatorCode : MonoBehaviour
         gameObject.GetComponent<SpriteRenderer>().color = Color.cyan;
         
         spawnEdgeOffset = .78f;
-        // The x limit feeds the z bound and the y limit the x bound, each at 78 percent of the
-        // camera pan limit.
-        spawnHeight = mainCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
-        spawnWidth = mainCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        // The x limit feeds the x bound and the y limit the z bound, as the camera pans, each at
+        // 78 percent of the camera pan limit.
+        spawnHeight = mainCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnWidth = mainCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
         
         StartCoroutine(CheckIfWithinBounds());
         

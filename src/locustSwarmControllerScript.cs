@@ -58,9 +58,8 @@ public class locustSwarmControllerScript : MonoBehaviour {
 	IEnumerator MoveTowardsTarget () {
         while (swarmHp > 0)
         {
-            // Time.deltaTime is one frame's time while the loop waits 0.15 seconds, so the real
-            // speed is far below 35 units per second.
-            float step = swarmSpeed * Time.deltaTime;
+            // One step for each 0.15 seconds that the loop waits.
+            float step = swarmSpeed * 0.15f;
 
             if (farmTarget == null)
             {

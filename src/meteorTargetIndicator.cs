@@ -31,10 +31,10 @@ public class meteorTargetIndicator : MonoBehaviour {
         //dealing with map boundaries in order to check if the cursor is beyond them
         spawnEdgeOffset = 0.78f;
 
-        // panLimit.x bounds z and panLimit.y bounds x; with an offset of 0.78 a pan limit of 100
+        // panLimit.x bounds x and panLimit.y bounds z; with an offset of 0.78 a pan limit of 100
         // allows placement within plus or minus 78.
-        spawnHeight = mainCamera.gameObject.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
-        spawnWidth = mainCamera.gameObject.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnHeight = mainCamera.gameObject.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnWidth = mainCamera.gameObject.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
 
         // Hidden while aiming; made visible again only when a meteor is placed.
         Cursor.visible = false;
@@ -59,8 +59,10 @@ public class meteorTargetIndicator : MonoBehaviour {
             transform.position = new Vector3(hitPoint.x, transform.position.y, hitPoint.z);
         }
 
-        // canPlace is set false only by mapEdgeCheck, and only a collision exit sets it back to
-        // true.
+        // The edges are checked every frame: canPlace is set false only by mapEdgeCheck, past an
+        // edge.
+        canPlace = true;
+        mapEdgeCheck();
         if (Input.GetMouseButtonUp(0) && canPlace == true)
         {
             for (int i = 0; i < hideableUI.Length; i++)
@@ -94,8 +96,6 @@ public class meteorTargetIndicator : MonoBehaviour {
 
         canPlace = true;
 
-        // The edge check runs only when a collision ends, so moving past an edge without a
-        // collision exit leaves canPlace unchanged.
         mapEdgeCheck();
     }
     //to deal with placing stuff beyond map borders

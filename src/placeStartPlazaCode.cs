@@ -60,8 +60,8 @@ public class placeStartPlazaCode : MonoBehaviour
         oldMaterials = gameObject.GetComponent<Renderer>().materials;
         
         spawnEdgeOffset = .78f;
-        spawnHeight = mainCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
-        spawnWidth = mainCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnHeight = mainCamera.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnWidth = mainCamera.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
         
         if(workRadiusIfNecessary != null)
         {
@@ -324,6 +324,12 @@ public class placeStartPlazaCode : MonoBehaviour
 
             else
             {
+                // Unblocks once resources suffice again; an obstacle still touching blocks it again
+                // on the next physics step.
+                if(enoughResources == false)
+                {
+                    canPlace = true;
+                }
                 enoughResources = true;
 
                 mainInfoTitleTextBox.text = defaultTitleHoverText;

@@ -31,10 +31,10 @@ public class rainTargetIndicator : MonoBehaviour
         //dealing with map boundaries in order to check if the cursor is beyond them
         spawnEdgeOffset = 0.78f;
 
-        // As in the meteor indicator, panLimit.x bounds z and panLimit.y bounds x, both scaled by
+        // As in the meteor indicator, panLimit.x bounds x and panLimit.y bounds z, both scaled by
         // 0.78.
-        spawnHeight = mainCamera.gameObject.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
-        spawnWidth = mainCamera.gameObject.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnHeight = mainCamera.gameObject.GetComponent<CamController>().panLimit.y * spawnEdgeOffset;
+        spawnWidth = mainCamera.gameObject.GetComponent<CamController>().panLimit.x * spawnEdgeOffset;
 
         //to make the terrain markers point upwards
         transform.Rotate(90, 0, 0);
@@ -61,6 +61,9 @@ public class rainTargetIndicator : MonoBehaviour
         }
 
         //rain indcatortoggle
+        // As in the meteor indicator, the edges are checked every frame.
+        canPlace = true;
+        mapEdgeCheck();
         if (Input.GetMouseButtonUp(0) && canPlace == true)
         {
             for (int i = 0; i < hideableUI.Length; i++)

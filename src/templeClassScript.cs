@@ -14,6 +14,7 @@ public class TempleClassScript : MonoBehaviour {
     public GameObject demolishPuff;
 
     public float hp;
+    bool isBeingDemolished;
     public bool isSelected = false;
     public string buildingName = "";
 
@@ -85,8 +86,8 @@ public class TempleClassScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Demolish mode takes priority over selection, and each click in demolish mode starts another
-    /// sinking coroutine.
+    /// Demolish mode takes priority over selection; only the first click in demolish mode starts
+    /// the sinking.
     /// </summary>
     void OnMouseDown () {
 
@@ -135,6 +136,9 @@ public class TempleClassScript : MonoBehaviour {
 
      //Abstraction for destroying
     public IEnumerator DemolishBuilding () {
+        // Runs once: a second click, or a fire, while it sinks refunds nothing more.
+        if (isBeingDemolished) yield break;
+        isBeingDemolished = true;
 
         int timer = 400;
         bool toCreatePuff = true;

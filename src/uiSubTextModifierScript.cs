@@ -34,6 +34,8 @@ public class uiSubTextModifierScript : MonoBehaviour, IPointerEnterHandler, IPoi
 	public void OnPointerEnter(PointerEventData self)
 	{
 		toShowInfo = true;
+		mainInfoTitleTextBox.text = TitleHoverText;
+		mainInfoSubTextBox.text = SubHoverText;
 		if (updateSubTitleRoutine != null)
 		{
 			StopCoroutine(updateSubTitleRoutine);

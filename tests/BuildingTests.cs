@@ -203,7 +203,9 @@ namespace Game.Tests
         {
             string script = NewGame + RoadAndPlaza + Place("HousingButton", "HouseButton", 60) +
                 // At the start's zoom, where the clicks' ray 25 pixels below the cursor still meets the house.
-                "list Building\nshow\nscroll 0.5\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nmouse 640 360\nwait 0.5\nlist Building\nshow\n" +
+                "list Building\nshow\nscroll 0.5\nclick DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\n" +
+                // Demolish again on the house that is already sinking.
+                "click DemolishButton\npoint home3\npoint home2\npoint home1\npress 0\nmouse 640 360\nwait 0.5\nlist Building\nshow\n" +
                 // Then the build menu gives a ghost again, and behind the pause menu a click on a house selects nothing.
                 "wait 8\nlist Building\ninspect EntityManager\nscroll -0.5\n" + Place("HousingButton", "HouseButton", 60, 30) +
                 "scroll 0.5\nkey Escape\npoint home3\npoint home2\npoint home1\npress 0\ninspect home1\ninspect home2\ninspect home3\n";
@@ -221,7 +223,7 @@ namespace Game.Tests
             string name = Clicked(before);
             float[] house = Position(before, name);
             string at = $@"\n{name} \({house[0]:F2}, (-?[\d.]+), {house[2]:F2}\)";
-            // Sinking, and refunded once: a third of the house's 50 wood and 20 stone.
+            // Sinking, and refunded once, though clicked twice: a third of the house's 50 wood and 20 stone.
             Assert.InRange(float.Parse(Regex.Match(Section(output, "list Building", 1), at).Groups[1].Value, CultureInfo.InvariantCulture), -2f, -0.3f);
             Assert.Equal(Number(Section(output, "show"), "showWood") + 50f / 3, Number(Section(output, "show", 1), "showWood"), 1);
             Assert.Equal(Number(Section(output, "show"), "showStone") + 20f / 3, Number(Section(output, "show", 1), "showStone"), 1);

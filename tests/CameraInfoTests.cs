@@ -60,7 +60,7 @@ namespace Game.Tests
                 "mouse 640 360\nlist MainCamera\n" +
                 "hold W 1\nlist MainCamera\nhold D 0.5\nlist MainCamera\n" +
                 // The mouse at the bottom edge; then at the right edge with W held (+x twice, z still), up to the limit.
-                "mouse 640 50\nwait 0.5\nlist MainCamera\nmouse 1275 360\nhold W 2\nlist MainCamera\n");
+                "mouse 640 5\nwait 0.5\nlist MainCamera\nmouse 1275 360\nhold W 2\nlist MainCamera\n");
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(38.89f, Position(Section(output, "list Building"), "mainPlaza").z);

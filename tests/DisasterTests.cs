@@ -203,8 +203,8 @@ namespace Game.Tests
         [Fact]
         public void SwarmsFlyToTheFarmAndEatItsCrop_WithAFireToo_TheWarningSaysMultipleDisasters()
         {
-            // The swarms start up to 300 units out and fly about 4.4 units a second: of 40 starts,
-            // one is near enough to arrive within the 30 s.
+            // The swarms start up to 300 units out and fly 35 units a second, so they arrive within
+            // the 30 s.
             string output = Run(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") +
                 "list Building\ninspect farm1\n" + string.Concat(Enumerable.Repeat("key F9\n", 40)) +
                 "wait 0.5\nshow\ninspect locustSwarm(Clone)\nwait 5\ninspect locustSwarm(Clone)\nwait 25\ninspect farm1\n" +
@@ -230,13 +230,15 @@ namespace Game.Tests
         public void MeteorCosts2000AndFallsWhereItsTargetFollowsTheMouse_ItsBlastDamagesTheBuilding_WithLessNeitherPowerActs()
         {
             string output = Run(NewGame + PlacePlaza() + Place("ResourcesButton", "FarmButton") + "list Building\n" +
-                "mouse 640 360\nshow\nclick MeteorButton\nshow\nmouse 400 300\ninspect meteorTarget(Clone)\n" +
+                "mouse 640 360\nshow\nclick MeteorButton\nshow\nmouse 985 150\nwait 0.1\nmouse 1220 150\nwait 0.1\npress 0\ninspect meteor(Clone)\nmouse 400 300\ninspect meteorTarget(Clone)\n" +
                 "point farm1\ninspect meteorTarget(Clone)\npress 0\ninspect meteorTarget(Clone)\ninspect meteor(Clone)\n" +
                 "wait 8\ninspect meteorExplosion(Clone)\ninspect farm1\n" +
                 "mouse 640 360\nshow\nclick MeteorButton\nclick RainButton\nshow\ninspect meteorTarget(Clone)\ninspect rainTarget(Clone)\n", 1);
 
             Assert.DoesNotContain("Exception", output);
             Assert.Equal(Number(Section(output, "show"), "showInfluenceNumber") - 2000, Number(Section(output, "show", 1), "showInfluenceNumber"), 3f);
+            // From just inside the map edge to past it (129 units out): there a release drops nothing.
+            Assert.Contains("? no active object named meteor(Clone)", Section(output, "inspect meteor(Clone)"));
             // The target follows the mouse over the ground (a pixel is 2/9 of a unit at this zoom).
             string target = Section(output, "inspect meteorTarget(Clone)");
             Assert.Contains("meteorTargetIndicator.meteorToSpawn = meteor", target);
@@ -247,7 +249,7 @@ namespace Game.Tests
             Assert.True(Apart(farm, Position(Section(output, "inspect meteorTarget(Clone)", 1), "Transform.position = ")) < 0.1f);
             // The release drops the meteor from high above the target, which is gone.
             Assert.Contains("? no active object named meteorTarget(Clone)", Section(output, "inspect meteorTarget(Clone)", 2));
-            string meteor = Section(output, "inspect meteor(Clone)");
+            string meteor = Section(output, "inspect meteor(Clone)", 1);
             Assert.Contains("meteorScript.meteorExplosion = meteorExplosion", meteor);
             float[] drop = Position(meteor, "Transform.position = ");
             Assert.True(Apart(farm, drop) < 0.1f && drop[1] > 150, meteor);

@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.Contains("showWillpowerGain: 0.0", Section(output, "show"));
 
             // The ring turns red over the tree, and follows the mouse past the edge (620 pixels right
-            // of the camera at 200/720 units a pixel; a tree in the bottom 100 pixels, where the
+            // of the camera at 200/720 units a pixel; a tree in the bottom 10 pixels, where the
             // camera pans, may have moved it off x = z = -10), red there too.
             Assert.Contains("SpriteRenderer.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect mainPlazaCollisionChecker(Clone)", 1));
             string pastEdge = Section(output, "inspect mainPlazaCollisionChecker(Clone)", 2);
@@ -121,7 +121,7 @@ namespace Game.Tests
             string script = NewGame + "show\n" + PlacePlaza() + "press 1\n" +
                 "click HousingButton\nclick HouseButton\n" + PlaceGhost() +
                 "wait 95\nlist Building\nlist Person\nshow\ninspect settler1\nenter showFood\nshow\n" +
-                "wait 10\nlist Person\nshow\n";
+                "wait 10\nlist Person\nshow\ninspect settler1\nwait 0.1\ninspect settler1\n";
             // Deep in a forest every probe of the plaza may meet a tree for 95 s: then again on a new map.
             string output = "";
             for (int i = 0; i < 3 && Structures(output) < 2; i++) output = PlayerRun.Run(script);
@@ -164,6 +164,9 @@ namespace Game.Tests
             Assert.Contains("ChattingCode.chatIcon = chatIcon(Clone)", settler);
             List<string> after = Section(output, "list Person", 1).Split('\n').Where(l => l.StartsWith("settler1 (")).ToList();
             Assert.Contains(before.Zip(after), p => p.First != p.Second);
+            // It stands turned -90 about x, as spawned buildings are, and holds it frame after frame.
+            Assert.Contains("eulerAngles = (270.00, 0.00, 0.00)", Section(output, "inspect settler1", 1));
+            Assert.Contains("eulerAngles = (270.00, 0.00, 0.00)", Section(output, "inspect settler1", 2));
         }
     }
 }

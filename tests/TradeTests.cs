@@ -217,13 +217,17 @@ namespace Game.Tests
         {
             string output = RunWith("shop[12]", NewGame + Plaza + Build("CommerceButton", "ShopButton", 40) +
                 "point shop1\npoint shop2\npress 0\nclick tradeButton\nwait 0.1\ninspect TradeWoodCapacityText\n" +
-                "type WoodInputField 51\nclick WoodSellButton\ninspect TradeWoodCapacityText\nwait 0.3\ninspect TradeWoodCapacityText\n");
+                "type WoodInputField 51\nclick WoodSellButton\ninspect TradeWoodCapacityText\nwait 0.3\ninspect TradeWoodCapacityText\n" +
+                // No quantity typed: refused the same way.
+                "type WoodInputField\nclick WoodSellButton\ninspect TradeWoodCapacityText\n");
 
             Assert.DoesNotContain("Exception", output);
             Assert.Contains("[sound] jobsClosed", Section(output, "click WoodSellButton"));
             Assert.Contains("Text.color = RGBA(1.000, 1.000, 1.000, 1.000)", Section(output, "inspect TradeWoodCapacityText"));
             Assert.Contains("Text.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect TradeWoodCapacityText", 1));
             Assert.Contains("Text.color = RGBA(1.000, 1.000, 1.000, 1.000)", Section(output, "inspect TradeWoodCapacityText", 2));
+            Assert.Contains("[sound] jobsClosed", Section(output, "click WoodSellButton", 1));
+            Assert.Contains("Text.color = RGBA(1.000, 0.000, 0.000, 1.000)", Section(output, "inspect TradeWoodCapacityText", 3));
         }
     }
 }

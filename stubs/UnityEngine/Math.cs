@@ -214,11 +214,10 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
-    /// <summary>Unity's Random: one shared generator that InitState reseeds.</summary>
+    /// <summary>Unity's Random: one shared generator, seeded from the clock at start.</summary>
     public static class Random
     {
         static System.Random generator = new System.Random();
-        public static void InitState(int seed) { generator = new System.Random(seed); }
         /// <summary>Upper bound excluded (the int form, as in Unity).</summary>
         public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
         /// <summary>Both bounds included (the float form, as in Unity).</summary>
