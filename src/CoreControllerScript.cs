@@ -151,6 +151,8 @@ public class CoreControllerScript : MonoBehaviour {
     }
 
     public void PauseStartLoadGame (string saveSlotNum) {
+        // The pause's slow time would carry over into the loaded game, as in ReturnToMainMenu.
+        Time.timeScale = 1f;
         persDataScript.genNewMap = false;
         persDataScript.saveSlot = saveSlotNum;
         // genNewMap was set to false just above, so the scene always reloads and the static

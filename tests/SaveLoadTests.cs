@@ -60,7 +60,7 @@ namespace Game.Tests
             string output = PlayerRun.Run(NewGame + Grid(100) + "click HousingButton\nclick HouseButton\n" + Grid(100) +
                 "hold W 0.5\ninspect PersistentDataManager(Clone)\nshow\nlist Building\nlist MainCamera\n" +
                 "key Escape\nclick SaveGameButton\nwait 2\nclick LoadGameButton\nwait 0.2\nshow\n" +
-                "click LoadReturnButton\nwait 0.2\nshow\nclick LoadGameButton\nclick loadSlotButton(Clone)\nwait 1.5\n" +
+                "click LoadReturnButton\nwait 0.2\nshow\nclick LoadGameButton\nclick loadSlotButton(Clone)\nwait 0.5\n" +
                 "show\nlist Building\nlist MainCamera\n", data);
             Assert.Contains("TO SAVE WAS TRUE, SO SAVING", output);
             Assert.True(File.Exists(Path.Combine(data, "0", "Game Data Manager")), output);
