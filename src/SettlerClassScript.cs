@@ -430,6 +430,9 @@ public class SettlerClassScript : MonoBehaviour {
                 }
                 mainInfoTitleTextBox.text = settlerName;
                 mainInfoSubTextBox.text = "HP: " + Mathf.Round(hp) + " | " + currentJob + " | Believer of " + godForUI;
+                // Kept off while selected: a settler deselected by the click that selected this one
+                // turns it back on in the same frame.
+                GlobalResources.canInteractUI = false;
             }
             // Every frame, so a one-frame click is never missed.
             yield return null;
