@@ -89,14 +89,10 @@ public class meteorTargetIndicator : MonoBehaviour {
     void OnCollisionStay(Collision col)
     {
     }
-    //check if the object is on the edges of the map
+    //the edges are checked in Update; a collision exit only tints the marker
     void OnCollisionExit(Collision col)
     {
         gameObject.GetComponent<SpriteRenderer>().color = Color.red;
-
-        canPlace = true;
-
-        mapEdgeCheck();
     }
     //to deal with placing stuff beyond map borders
     void mapEdgeCheck()

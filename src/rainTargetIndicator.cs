@@ -91,16 +91,12 @@ public class rainTargetIndicator : MonoBehaviour
     {
     }
 
-    //check if the object is on the edges of the map
+    //the edges are checked in Update; a collision exit only tints the marker
     //used for rain
     void OnCollisionExit(Collision col)
     {
         // After the first collision exit the marker turns red instead of its starting cyan.
         gameObject.GetComponent<SpriteRenderer>().color = Color.red;
-
-        canPlace = true;
-
-        mapEdgeCheck();
     }
 
     //to deal with placing stuff beyond map borders
