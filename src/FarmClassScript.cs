@@ -65,8 +65,7 @@ public class FarmClassScript : MonoBehaviour {
     {
         // ChangeObjectModel copies mesh, collider and material from this loaded prefab, so it must
         // not be null when "farm1" is matched.
-        GameObject x1 = Resources.Load("Buildings/Raw Materials/Farms/farm1") as GameObject;
-        farm1 = x1;
+        farm1 = Resources.Load("Buildings/Raw Materials/Farms/farm1") as GameObject;
     }
     /// <summary>
     /// Returns a random multiplier from 0.50 to 1.10, so a harvest can give up to ten percent over

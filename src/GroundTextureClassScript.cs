@@ -29,14 +29,10 @@ public class GroundTextureClassScript : MonoBehaviour
     #region preload models
     void Init()
     {
-        GameObject gText_1 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture1");
-        GameObject gText_2 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture2");
-        GameObject gText_3 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture3");
-        GameObject gText_4 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture4");
-        gText1 = gText_1;
-        gText2 = gText_2;
-        gText3 = gText_3;
-        gText4 = gText_4;
+        gText1 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture1");
+        gText2 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture2");
+        gText3 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture3");
+        gText4 = (GameObject)Resources.Load("Scenery/Ground Texturing/groundTexture4");
     }
     #endregion
 

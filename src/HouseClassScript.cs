@@ -65,12 +65,9 @@ public class HouseClassScript : MonoBehaviour
     {
         // Each prefab backs one case in ChangeObjectModel, so it must load before a matching name
         // is used there.
-        GameObject x1 = Resources.Load("Buildings/Residential/home1") as GameObject;
-        GameObject x2 = Resources.Load("Buildings/Residential/home2") as GameObject;
-        GameObject x3 = Resources.Load("Buildings/Residential/home3") as GameObject;
-        house1 = x1;
-        house2 = x2;
-        house3 = x3;
+        house1 = Resources.Load("Buildings/Residential/home1") as GameObject;
+        house2 = Resources.Load("Buildings/Residential/home2") as GameObject;
+        house3 = Resources.Load("Buildings/Residential/home3") as GameObject;
     }
     void OnMouseDown()
     {

@@ -69,8 +69,7 @@ public class LumberyardClassScript : MonoBehaviour
     {
         // ChangeObjectModel reads mesh, obstacle and material from this prefab, so it must load
         // successfully.
-        GameObject x1 = Resources.Load("Buildings/Raw Materials/Lumberyard/lumberyard1") as GameObject;
-        lumberyard1 = x1;
+        lumberyard1 = Resources.Load("Buildings/Raw Materials/Lumberyard/lumberyard1") as GameObject;
     }
     //Destroying Building
     void OnMouseDown()

@@ -99,17 +99,9 @@ public class MarketClassScript : MonoBehaviour
 
     void Init()
     {
-        GameObject shop1Temp;
-        GameObject shop2Temp;
-        GameObject market1Temp;
-
-        shop1Temp = Resources.Load("Buildings/Commercial/shop1") as GameObject;
-        shop2Temp = Resources.Load("Buildings/Commercial/shop2") as GameObject;
-        market1Temp = Resources.Load("Buildings/Commercial/market1") as GameObject;
-
-        shop1 = shop1Temp;
-        shop2 = shop2Temp;
-        market1 = market1Temp;
+        shop1 = Resources.Load("Buildings/Commercial/shop1") as GameObject;
+        shop2 = Resources.Load("Buildings/Commercial/shop2") as GameObject;
+        market1 = Resources.Load("Buildings/Commercial/market1") as GameObject;
     }
 
     /// <summary>

@@ -80,11 +80,7 @@ public class MetalMineClassScript : MonoBehaviour {
 
     void Init()
     {
-        GameObject metalMine1Temp;
-
-        metalMine1Temp = Resources.Load("Buildings/Raw Materials/Metal Mine/metalMine1") as GameObject;
-
-        metalMine1 = metalMine1Temp;
+        metalMine1 = Resources.Load("Buildings/Raw Materials/Metal Mine/metalMine1") as GameObject;
     }
 
     void OnMouseDown()

@@ -35,13 +35,9 @@ public class MountainClassScript : MonoBehaviour {
 	}
 
 	void Init () {
-		GameObject mountain1Prefab = Resources.Load<GameObject> ("Scenery/Mountains/mountain1");
-		GameObject mountain2Prefab = Resources.Load<GameObject> ("Scenery/Mountains/mountain2");
-		GameObject mountain3Prefab = Resources.Load<GameObject> ("Scenery/Mountains/mountain3");
-
-		mount1 = mountain1Prefab;
-		mount2 = mountain2Prefab;
-		mount3 = mountain3Prefab;
+		mount1 = Resources.Load<GameObject> ("Scenery/Mountains/mountain1");
+		mount2 = Resources.Load<GameObject> ("Scenery/Mountains/mountain2");
+		mount3 = Resources.Load<GameObject> ("Scenery/Mountains/mountain3");
 	}
 
 	private void RandomizeSpawn() {

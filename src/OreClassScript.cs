@@ -39,11 +39,8 @@ public class OreClassScript : MonoBehaviour {
 	}
 
 	void Init () {
-		GameObject ore1Prefab = Resources.Load<GameObject> ("Scenery/Ore/ore1");
-		GameObject ore2Prefab = Resources.Load<GameObject> ("Scenery/Ore/ore2");
-
-		ore1 = ore1Prefab;
-		ore2 = ore2Prefab;
+		ore1 = Resources.Load<GameObject> ("Scenery/Ore/ore1");
+		ore2 = Resources.Load<GameObject> ("Scenery/Ore/ore2");
 	}
 
 	public void RandomizeScale() {

@@ -25,11 +25,7 @@ public class PlazaClassScript : MonoBehaviour
 
     void Init()
     {
-        GameObject mainPlazaTemp;
-
-        mainPlazaTemp = Resources.Load("Buildings/Infrastructure/Plazas/mainPlaza") as GameObject;
-
-        mainPlaza = mainPlazaTemp;
+        mainPlaza = Resources.Load("Buildings/Infrastructure/Plazas/mainPlaza") as GameObject;
     }
 
     void OnMouseDown()

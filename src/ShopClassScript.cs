@@ -99,14 +99,9 @@ public class ShopClassScript : MonoBehaviour {
     void Init() {
 
         //Shop Prefabs
-        GameObject shopRef1 = Resources.Load<GameObject>("Buildings/Commercial/shop1");
-        GameObject shopRef2 = Resources.Load<GameObject>("Buildings/Commercial/shop2");
-        GameObject marketRef1 = Resources.Load<GameObject>("Buildings/Commercial/market1");
-
-        shop1 = shopRef1;
-        shop2 = shopRef2;
-        market1 = marketRef1;
-
+        shop1 = Resources.Load<GameObject>("Buildings/Commercial/shop1");
+        shop2 = Resources.Load<GameObject>("Buildings/Commercial/shop2");
+        market1 = Resources.Load<GameObject>("Buildings/Commercial/market1");
     }
 
     void TradeValuesInit () {

@@ -36,15 +36,10 @@ public class StoneClassScript : MonoBehaviour {
 	}
 
 	void Init () {
-		GameObject stone1Prefab = Resources.Load<GameObject> ("Scenery/Stone/stone1");
-		GameObject stone2Prefab = Resources.Load<GameObject> ("Scenery/Stone/stone2");
-		GameObject stone3Prefab = Resources.Load<GameObject> ("Scenery/Stone/stone3");
-		GameObject stone4Prefab = Resources.Load<GameObject> ("Scenery/Stone/stone4");
-
-		stone1 = stone1Prefab;
-		stone2 = stone2Prefab;
-		stone3 = stone3Prefab;
-		stone4 = stone4Prefab;
+		stone1 = Resources.Load<GameObject> ("Scenery/Stone/stone1");
+		stone2 = Resources.Load<GameObject> ("Scenery/Stone/stone2");
+		stone3 = Resources.Load<GameObject> ("Scenery/Stone/stone3");
+		stone4 = Resources.Load<GameObject> ("Scenery/Stone/stone4");
 	}
 
 	public void RandomizeScale() {

@@ -94,9 +94,7 @@ public class StoneQuarryClassScript : MonoBehaviour {
     void Init() {
 
         //Loads all possible buildings.  
-        GameObject stoneRef = Resources.Load<GameObject>("Buildings/Raw Materials/Stone Quarry/StoneQuarry");
-
-        stoneQuarry1 = stoneRef;
+        stoneQuarry1 = Resources.Load<GameObject>("Buildings/Raw Materials/Stone Quarry/StoneQuarry");
     }
 
     /// <summary>

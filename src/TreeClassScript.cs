@@ -38,15 +38,10 @@ public class TreeClassScript : MonoBehaviour {
 	void Init () {
 		// The prefabs are named trees1 to trees4, so the switch in ChangeObjectModel uses those
 		// names.
-		GameObject tree1Prefab = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees1");
-		GameObject tree2Prefab = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees2");
-		GameObject tree3Prefab = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees3");
-		GameObject tree4Prefab = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees4");
-
-		tree1 = tree1Prefab;
-		tree2 = tree2Prefab;
-		tree3 = tree3Prefab;
-		tree4 = tree4Prefab;
+		tree1 = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees1");
+		tree2 = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees2");
+		tree3 = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees3");
+		tree4 = Resources.Load<GameObject> ("Scenery/Vegetation/Pine/trees4");
 	}
 
 	public void RandomizeScale() {

@@ -72,8 +72,7 @@ public class WellClassScript : MonoBehaviour
     public GameObject well1;
     void Init()
     {
-        GameObject well1Import = (GameObject)Resources.Load("Buildings/City Services/Wells/smallWell1");
-        well1 = well1Import;
+        well1 = (GameObject)Resources.Load("Buildings/City Services/Wells/smallWell1");
     }
     #endregion
 

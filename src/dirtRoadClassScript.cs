@@ -36,13 +36,9 @@ public class DirtRoadClassScript : MonoBehaviour
 	
 	void Init()
 	{
-		GameObject dirtRoadStraightDefinition = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadStraight");
-		GameObject dirtRoadLeftTurnDefinition = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadLeftTurn");
-		GameObject dirtRoadRightTurnDefinition = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadRightTurn");
-		
-		dirtRoadStraight = dirtRoadStraightDefinition;
-		dirtRoadLeftTurn = dirtRoadLeftTurnDefinition;
-		dirtRoadRightTurn = dirtRoadRightTurnDefinition;
+		dirtRoadStraight = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadStraight");
+		dirtRoadLeftTurn = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadLeftTurn");
+		dirtRoadRightTurn = (GameObject)Resources.Load("Buildings/Infrastructure/Dirt Roads/roadRightTurn");
 	}
 	
     void OnMouseDown()

@@ -80,9 +80,7 @@ public class TempleClassScript : MonoBehaviour {
     void Init() {
 
         //Loads all possible buildings.  
-        GameObject templeRef1 = Resources.Load<GameObject>("Buildings/Religious/smallTemple1");
-
-        smallTemple1 = templeRef1;
+        smallTemple1 = Resources.Load<GameObject>("Buildings/Religious/smallTemple1");
     }
 
     /// <summary>
