@@ -52,7 +52,7 @@ public class CoreControllerScript : MonoBehaviour {
         persistentDataManager = GameObject.Find("PersistentDataManager(Clone)");
         if(persistentDataManager == null) { //Creates an empty instance of "persistentDataManager" if not already present.
             GameObject persistentDataInstance = Resources.Load<GameObject>("Core/Data Management/PersistentDataManager");
-            GameObject persistentDataPrefab = Instantiate(persistentDataInstance) as GameObject;
+            GameObject persistentDataPrefab = Instantiate(persistentDataInstance);
             persDataScript = persistentDataPrefab.GetComponent<PersistentDataScript>();
         } else { //The "if" is there so that the script can find any changes to "persDataScript" itself and doesn't need to launch an instance of it.
             persDataScript = persistentDataManager.GetComponent<PersistentDataScript>();
@@ -111,7 +111,7 @@ public class CoreControllerScript : MonoBehaviour {
 
     public void GenStartIndicator() {
         GameObject ringLocationInstance = Resources.Load<GameObject>("Buildings/Starting Location/mainPlazaCollisionChecker");
-        GameObject ringLocationPrefab = Instantiate(ringLocationInstance) as GameObject;
+        GameObject ringLocationPrefab = Instantiate(ringLocationInstance);
     }
 
     public void PauseGame() {
@@ -209,7 +209,7 @@ public class CoreControllerScript : MonoBehaviour {
                 // Never used in this method.
                 float yPosForObject = i * 0.05f;
                 GameObject loadSlotPrefab = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
-                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform) as GameObject;
+                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
                 LoadSlotScript loadSlotRef = lsPrefab.GetComponent<LoadSlotScript>();
                 loadSlotRef.loadSlotNumber = i.ToString();
                 loadSlotRef.Init();
@@ -250,7 +250,7 @@ public class CoreControllerScript : MonoBehaviour {
             if (ES2.Exists(i.ToString() + "/")) {
                 float yPosForObject = i * 0.05f;
                 GameObject loadSlotPrefab = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
-                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform) as GameObject;
+                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
                 LoadSlotScript loadSlotRef = lsPrefab.GetComponent<LoadSlotScript>();
                 loadSlotRef.loadSlotNumber = i.ToString();
                 loadSlotRef.Init();

@@ -43,7 +43,7 @@ public class LoadSlotScript : MonoBehaviour, IPointerDownHandler {
                 break;
         }
         
-        saveSlotName = this.gameObject.GetComponentInChildren<Text>() as Text;
+        saveSlotName = this.gameObject.GetComponentInChildren<Text>();
 
         // Fields are read in write order: god, religion, region, city, difficulty, version.
         using (ES2Reader gameDataReader = ES2Reader.Create(loadSlotNumber + "/Game Data Manager"))
@@ -64,9 +64,9 @@ public class LoadSlotScript : MonoBehaviour, IPointerDownHandler {
     {
         // The whole slot folder is deleted, then the active scene's controller rebuilds the slot
         // buttons.
-        if (ES2.Exists(loadSlotNumber.ToString() + "/") == true)
+        if (ES2.Exists(loadSlotNumber + "/") == true)
         {
-            ES2.Delete(loadSlotNumber.ToString() + "/");
+            ES2.Delete(loadSlotNumber + "/");
             switch (currentScene)
             {
                 case "mainmenu":

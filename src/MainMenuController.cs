@@ -65,7 +65,7 @@ public class MainMenuController : MonoBehaviour
         if (persistentDataManager == null)
         {
             var persData = Resources.Load<GameObject>("Core/Data Management/PersistentDataManager");
-            GameObject go = (GameObject)Instantiate(persData);
+            GameObject go = Instantiate(persData);
             persDataScript = go.GetComponent<PersistentDataScript>();
         }
         else { persDataScript = persistentDataManager.GetComponent<PersistentDataScript>(); }

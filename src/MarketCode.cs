@@ -118,9 +118,9 @@ public class MarketCode : MarketClassScript {
 					jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
 					// Overwrites the prefab reference with the instance, so later code works on
 					// the spawned icon.
-					selectionIcon = (GameObject) Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + iconHeight, gameObject.transform.position.z), gameObject.transform.rotation);
+					selectionIcon = Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + iconHeight, gameObject.transform.position.z), gameObject.transform.rotation);
 					if(workRadiusAnimation != null){
-						workRadiusAnimation = (GameObject) Instantiate(workRadiusAnimation, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2, gameObject.transform.position.z), gameObject.transform.rotation);
+						workRadiusAnimation = Instantiate(workRadiusAnimation, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2, gameObject.transform.position.z), gameObject.transform.rotation);
 						// Parented to the building so the radius effect is removed with it.
 						workRadiusAnimation.transform.parent = gameObject.transform;
 					}

@@ -105,9 +105,9 @@ public class ShopCode : ShopClassScript {
 					selectionIconVisible = true;
 					jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);
 					// The prefab field is replaced by the spawned instance.
-					selectionIcon = (GameObject) Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + iconHeight, gameObject.transform.position.z), gameObject.transform.rotation);
+					selectionIcon = Instantiate(selectionIcon, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + iconHeight, gameObject.transform.position.z), gameObject.transform.rotation);
 					if(workRadiusAnimation != null){
-						workRadiusAnimation = (GameObject) Instantiate(workRadiusAnimation, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2, gameObject.transform.position.z), gameObject.transform.rotation);
+						workRadiusAnimation = Instantiate(workRadiusAnimation, new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 2, gameObject.transform.position.z), gameObject.transform.rotation);
 						workRadiusAnimation.transform.parent = gameObject.transform;
 					}
 				}

@@ -30,8 +30,7 @@ public class oreCode : OreClassScript {
             // The ore is removed from the AllOre list before destruction.
             if(oreStored <= 0)
             {
-                oreCode varOreClass = gameObject.GetComponent<oreCode>() as oreCode;
-                mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Remove(varOreClass);
+                mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Remove(gameObject.GetComponent<oreCode>());
                 Destroy(gameObject);
             }
         }

@@ -30,8 +30,7 @@ public class stoneCode : StoneClassScript {
             // The stone is removed from the AllStone list before destruction.
             if (stoneStored <= 0)
             {
-                stoneCode varStoneClass = gameObject.GetComponent<stoneCode>() as stoneCode;
-                mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Remove(varStoneClass);
+                mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Remove(gameObject.GetComponent<stoneCode>());
                 Destroy(gameObject);
             }
             yield return new WaitForSeconds(0.2f);

@@ -31,9 +31,8 @@ public class treeCode : TreeClassScript {
             transform.localScale = new Vector3(treeScale, treeScale, treeScale);
             if(woodStored <= 0)
             {
-                treeCode varTreeClass = gameObject.GetComponent<treeCode>() as treeCode;
                 // The tree is removed from the AllTrees list before destruction.
-                mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Remove(varTreeClass);
+                mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Remove(gameObject.GetComponent<treeCode>());
                 Destroy(gameObject);
             }
         }
