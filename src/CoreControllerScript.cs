@@ -51,9 +51,9 @@ public class CoreControllerScript : MonoBehaviour {
         //--An instance of the persistentManager is created before going into the scene.
         persistentDataManager = GameObject.Find("PersistentDataManager(Clone)");
         if(persistentDataManager == null) { //Creates an empty instance of "persistentDataManager" if not already present.
-            GameObject persistentDataInstance = Resources.Load<GameObject>("Core/Data Management/PersistentDataManager");
-            GameObject persistentDataPrefab = Instantiate(persistentDataInstance);
-            persDataScript = persistentDataPrefab.GetComponent<PersistentDataScript>();
+            GameObject persistentDataPrefab = Resources.Load<GameObject>("Core/Data Management/PersistentDataManager");
+            GameObject persistentDataInstance = Instantiate(persistentDataPrefab);
+            persDataScript = persistentDataInstance.GetComponent<PersistentDataScript>();
         } else { //The "if" is there so that the script can find any changes to "persDataScript" itself and doesn't need to launch an instance of it.
             persDataScript = persistentDataManager.GetComponent<PersistentDataScript>();
         }
@@ -110,8 +110,8 @@ public class CoreControllerScript : MonoBehaviour {
     }
 
     public void GenStartIndicator() {
-        GameObject ringLocationInstance = Resources.Load<GameObject>("Buildings/Starting Location/mainPlazaCollisionChecker");
-        GameObject ringLocationPrefab = Instantiate(ringLocationInstance);
+        GameObject ringLocationPrefab = Resources.Load<GameObject>("Buildings/Starting Location/mainPlazaCollisionChecker");
+        Instantiate(ringLocationPrefab);
     }
 
     public void PauseGame() {
@@ -206,14 +206,12 @@ public class CoreControllerScript : MonoBehaviour {
         //--Loading could probably be improved by loading from a search for the directory of saves directly instead of iterating through each file.
         for (int i = 0; i < 1000; i++) { //Fine, then there is just a limit of 1000 saveslots availablt... I don't think this will become a problem anytime soon.
             if (ES2.Exists(i.ToString() + "/")) {
-                // Never used in this method.
-                float yPosForObject = i * 0.05f;
                 GameObject loadSlotPrefab = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
-                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
-                LoadSlotScript loadSlotRef = lsPrefab.GetComponent<LoadSlotScript>();
+                GameObject newButton = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
+                LoadSlotScript loadSlotRef = newButton.GetComponent<LoadSlotScript>();
                 loadSlotRef.loadSlotNumber = i.ToString();
                 loadSlotRef.Init();
-                allLoadSlotButtons.Add(lsPrefab);
+                allLoadSlotButtons.Add(newButton);
             } else {
                 break;
             }
@@ -248,13 +246,12 @@ public class CoreControllerScript : MonoBehaviour {
         //--Loading could probably be improved by loading from a search for the directory of saves directly instead of iterating through each file.
         for (int i = 0; i < 1000; i++) { //Fine, then there is just a limit of 1000 saveslots availablt... I don't think this will become a problem anytime soon.
             if (ES2.Exists(i.ToString() + "/")) {
-                float yPosForObject = i * 0.05f;
                 GameObject loadSlotPrefab = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
-                GameObject lsPrefab = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
-                LoadSlotScript loadSlotRef = lsPrefab.GetComponent<LoadSlotScript>();
+                GameObject newButton = GameObject.Instantiate(loadSlotPrefab, scrollBarForLoadSlots.transform);
+                LoadSlotScript loadSlotRef = newButton.GetComponent<LoadSlotScript>();
                 loadSlotRef.loadSlotNumber = i.ToString();
                 loadSlotRef.Init();
-                allLoadSlotButtons.Add(lsPrefab);
+                allLoadSlotButtons.Add(newButton);
             }
         }
 

@@ -413,37 +413,32 @@ public class EntityManagementScript : MonoBehaviour
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Ground Texturing/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        GroundTextureClassScript instantiatedModelClass = instantiatedModel.GetComponent<GroundTextureClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<GroundTextureClassScript>();
     }
 
     public TreeClassScript CreateTree(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Vegetation/Pine/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        TreeClassScript instantiatedModelClass = instantiatedModel.GetComponent<TreeClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<TreeClassScript>();
     }
     public OreClassScript CreateOre(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Ore/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        OreClassScript instantiatedModelClass = instantiatedModel.GetComponent<OreClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<OreClassScript>();
     }
     public StoneClassScript CreateStone(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Stone/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        StoneClassScript instantiatedModelClass = instantiatedModel.GetComponent<StoneClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<StoneClassScript>();
     }
     public MountainClassScript CreateMountain(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Mountains/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        MountainClassScript instantiatedModelClass = instantiatedModel.GetComponent<MountainClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<MountainClassScript>();
     }
 
     /// <summary>
@@ -454,84 +449,73 @@ public class EntityManagementScript : MonoBehaviour
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Infrastructure/Dirt Roads/roadStraight");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        DirtRoadClassScript instantiatedModelClass = instantiatedModel.GetComponent<DirtRoadClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<DirtRoadClassScript>();
     }
     public PlazaClassScript CreatePlaza(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Infrastructure/Plazas/mainPlaza");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        PlazaClassScript instantiatedModelClass = instantiatedModel.GetComponent<PlazaClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<PlazaClassScript>();
     }
 
     public WellClassScript CreateWell(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/City Services/Wells/smallWell1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        WellClassScript instantiatedModelClass = instantiatedModel.GetComponent<WellClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<WellClassScript>();
     }
 
     public HouseClassScript CreateHouse(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Residential/home1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        HouseClassScript instantiatedModelClass = instantiatedModel.GetComponent<HouseClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<HouseClassScript>();
     }
 
     public FarmClassScript CreateFarm(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Raw Materials/Farms/farm1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        FarmClassScript instantiatedModelClass = instantiatedModel.GetComponent<FarmClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<FarmClassScript>();
     }
     public LumberyardClassScript CreateLumberyard(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Raw Materials/Lumberyard/lumberyard1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        LumberyardClassScript instantiatedModelClass = instantiatedModel.GetComponent<LumberyardClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<LumberyardClassScript>();
     }
     public MetalMineClassScript CreateMetalMine(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Raw Materials/Metal Mine/metalMine1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        MetalMineClassScript instantiatedModelClass = instantiatedModel.GetComponent<MetalMineClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<MetalMineClassScript>();
 
     }
     public StoneQuarryClassScript CreateStoneQuarry(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Raw Materials/Stone Quarry/StoneQuarry");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        StoneQuarryClassScript instantiatedModelClass = instantiatedModel.GetComponent<StoneQuarryClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<StoneQuarryClassScript>();
     }
 
     public ShopClassScript CreateShop(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Commercial/shop2");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        ShopClassScript instantiatedModelClass = instantiatedModel.GetComponent<ShopClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<ShopClassScript>();
     }
     public MarketClassScript CreateMarket(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Commercial/market1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        MarketClassScript instantiatedModelClass = instantiatedModel.GetComponent<MarketClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<MarketClassScript>();
     }
 
     public SmallTempleCode CreateSmallTemple(string modelName)
     {
         var loadedModel = Resources.Load<GameObject>("Buildings/Religious/smallTemple1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        SmallTempleCode instantiatedModelClass = instantiatedModel.GetComponent<SmallTempleCode>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<SmallTempleCode>();
     }
 
     /// <summary>
@@ -541,7 +525,6 @@ public class EntityManagementScript : MonoBehaviour
     {
         var loadedModel = Resources.Load<GameObject>("People/settler1");
         GameObject instantiatedModel = Instantiate(loadedModel);
-        SettlerClassScript instantiatedModelClass = instantiatedModel.GetComponent<SettlerClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<SettlerClassScript>();
     }
 }

@@ -277,10 +277,9 @@ public class EventGenerator : MonoBehaviour
         // building layer.
         RaycastHit hit = SpawnFire(Camera.main.transform.position, fireTargetBuilding.transform.position);
 
-        Vector3 RaycastPoint = new Vector3(hit.point.x, hit.point.y, hit.point.z);
         // If the linecast hits nothing, hit.point is the zero vector and the fire appears at the
         // world origin.
-        Instantiate(fireObject, RaycastPoint, Quaternion.identity);
+        Instantiate(fireObject, hit.point, Quaternion.identity);
     }
 
     public RaycastHit SpawnFire(Vector3 rayCastSpawnPoint, Vector3 targetPosition)
@@ -318,7 +317,7 @@ public class EventGenerator : MonoBehaviour
 
         for (int i = 0; i < swarmToSpawn; i++)
         {
-            GameObject swarm = Instantiate(swarmObject, new Vector3(xCoord, 0f, zCoord), Quaternion.identity);
+            Instantiate(swarmObject, new Vector3(xCoord, 0f, zCoord), Quaternion.identity);
         }
     }
 }

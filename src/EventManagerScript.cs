@@ -39,7 +39,6 @@ public class EventManagerScript : MonoBehaviour
     {
         var loadedModel = Resources.Load<GameObject>("Scenery/Ground Texturing/" + modelName);
         GameObject instantiatedModel = Instantiate(loadedModel);
-        GroundTextureClassScript instantiatedModelClass = instantiatedModel.GetComponent<GroundTextureClassScript>();
-        return instantiatedModelClass;
+        return instantiatedModel.GetComponent<GroundTextureClassScript>();
     }
 }

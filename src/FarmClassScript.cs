@@ -73,8 +73,7 @@ public class FarmClassScript : MonoBehaviour {
     /// </summary>
     public float CalcHarvestYieldPercent()
     {
-        float randomPercent = Random.Range(0.50f, 1.10f);
-        return randomPercent;
+        return Random.Range(0.50f, 1.10f);
     }
 
     void OnMouseDown()

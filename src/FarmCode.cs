@@ -80,9 +80,7 @@ public class FarmCode : FarmClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            GameObject selectionIconTEMP;
-                            selectionIconTEMP = selectionIcon;
-                            SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
 
                             Selectior.enabled = false;
                             selectionIconVisible = false;
@@ -118,9 +116,7 @@ public class FarmCode : FarmClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
 
-                    GameObject selectionIconTEMP;
-                    selectionIconTEMP = selectionIcon;
-                    SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
                     Selectior.enabled = true;
 
                     selectionIconVisible = true;

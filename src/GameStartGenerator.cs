@@ -97,9 +97,7 @@ public class GameStartGenerator : MonoBehaviour {
     namesDatabase.InitializeLists();
 
     // here is our religion name syntax: "{prefix}{god name}"
-    string religionName = namesDatabase.ENReligionNamesPrefix[UnityEngine.Random.Range(0, namesDatabase.ENReligionNamesPrefix.Count)] + godName;
-
-    return religionName;
+    return namesDatabase.ENReligionNamesPrefix[UnityEngine.Random.Range(0, namesDatabase.ENReligionNamesPrefix.Count)] + godName;
   }
 
   /// <summary>
@@ -115,8 +113,6 @@ public class GameStartGenerator : MonoBehaviour {
     namesDatabase.InitializeLists();
 
     // town names are initialized as a single list of canned responses alone.
-    string townName = namesDatabase.ENTownNames[UnityEngine.Random.Range(0, namesDatabase.ENTownNames.Count)];
-
-    return townName;
+    return namesDatabase.ENTownNames[UnityEngine.Random.Range(0, namesDatabase.ENTownNames.Count)];
   }
 }

@@ -19,8 +19,7 @@ public class GroundTextureClassScript : MonoBehaviour
     void Awake()
     {
         mainEntityManager = GameObject.Find("EntityManager");
-        groundTextureCode groundTextureCodeVar = GetComponent<groundTextureCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllGroundTextures.Add(groundTextureCodeVar);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllGroundTextures.Add(GetComponent<groundTextureCode>());
         RandomizeSpawn();
         Init();
         transform.name = transform.name.Replace("(Clone)", "");

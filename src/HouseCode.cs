@@ -48,7 +48,7 @@ public class HouseCode : HouseClassScript {
             zOffset = UnityEngine.Random.Range(-6, 6);
             spawnPosition = new Vector3(gameObject.transform.position.x + xOffset, 0, gameObject.transform.position.z + zOffset);
 
-            GameObject spawnedSettler = Instantiate(settlerToSpawn, spawnPosition, Quaternion.identity);
+            Instantiate(settlerToSpawn, spawnPosition, Quaternion.identity);
 
             spawnDelayTime = UnityEngine.Random.Range(2, 6);
             settlersSpawned++;

@@ -87,19 +87,12 @@ public class LumberyardCode : LumberyardClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            GameObject selectionIconTEMP;
-                            selectionIconTEMP = selectionIcon;
-                            SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
 
                             if (workRadiusAnimation != null)
                             {
                                 
-                                GameObject animationTemp;
-
-                                animationTemp = workRadiusAnimation;
-
-
-                                SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+                                SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
                                 workRadiusAnimator.enabled = false;
@@ -151,19 +144,12 @@ public class LumberyardCode : LumberyardClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
                    
-                    GameObject selectionIconTEMP;
-                    selectionIconTEMP = selectionIcon;
-                    SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
                     Selectior.enabled = true;
 
                     if (workRadiusAnimation != null)
                     {
-                        GameObject animationTemp;
-
-                        animationTemp = workRadiusAnimation;
-
-
-                        SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+                        SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
                         workRadiusAnimator.enabled = true;

@@ -360,7 +360,6 @@ public class MainMenuController : MonoBehaviour
             // The slot path is the number followed by a slash, for example "3/".
             if (ES2.Exists(slotNum + "/"))
             {
-                float posFromTop = (slotNum * 0.050f);
                 var loadSlot = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
                 GameObject newButton = Instantiate(loadSlot, scrollBarForLoadSlots.transform);
                 LoadSlotScript buttonScript = newButton.GetComponent<LoadSlotScript>();
@@ -390,7 +389,6 @@ public class MainMenuController : MonoBehaviour
         {
             if (ES2.Exists(slotNum + "/"))
             {
-                float posFromTop = (slotNum * 0.050f);
                 var loadSlot = Resources.Load<GameObject>("UI/GUI/Main Menu/loadSlotButton");
                 GameObject newButton = Instantiate(loadSlot, scrollBarForLoadSlots.transform);
                 LoadSlotScript buttonScript = newButton.GetComponent<LoadSlotScript>();

@@ -83,8 +83,7 @@ public class MarketClassScript : MonoBehaviour
     {
         mainEntityManager = GameObject.Find("EntityManager");
 
-        MarketCode thisMarketCodeScript = GetComponent<MarketCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllMarkets.Add(thisMarketCodeScript);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllMarkets.Add(GetComponent<MarketCode>());
 
         // Instantiated copies get "(Clone)" appended. The bare name must match the literals in
         // TradeValuesInit and ChangeObjectModel, and it is what Save writes out.

@@ -68,8 +68,7 @@ public class MetalMineClassScript : MonoBehaviour {
     {
         mainEntityManager = GameObject.Find("EntityManager");
 
-        MetalMineCode thisMetalMineCodeScript = GetComponent<MetalMineCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllMetalMines.Add(thisMetalMineCodeScript);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllMetalMines.Add(GetComponent<MetalMineCode>());
 
         // The bare name must equal "metalMine1" for ChangeObjectModel to apply the model, and it
         // is what Save writes.

@@ -21,8 +21,7 @@ public class MountainClassScript : MonoBehaviour {
 		// Awake fails with a null reference unless an object named "EntityManager" exists in the
 		// scene.
 		mainEntityManager = GameObject.Find("EntityManager");
-		mountainCode me = GetComponent<mountainCode>();
-		mainEntityManager.GetComponent<EntityManagementScript>().AllMountains.Add(me);
+		mainEntityManager.GetComponent<EntityManagementScript>().AllMountains.Add(GetComponent<mountainCode>());
 
 		// Dropping the clone suffix lets the name match the switch cases in RandomizeSpawn and
 		// ChangeObjectModel.

@@ -25,8 +25,7 @@ public class OreClassScript : MonoBehaviour {
 
 	void Awake() {
 		mainEntityManager = GameObject.Find("EntityManager");
-		oreCode me = GetComponent<oreCode>();
-		mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Add(me);
+		mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Add(GetComponent<oreCode>());
 
 		this.gameObject.transform.name = this.gameObject.transform.name.Replace("(Clone)", string.Empty);
 		
@@ -90,10 +89,9 @@ public class OreClassScript : MonoBehaviour {
 
 	void OnCollisionEnter (Collision col) {
 		if (col.gameObject.tag == "Mountain"){
-			oreCode _ore = GetComponent<oreCode>();
 			// The entry is removed from the list before Destroy so the list keeps no destroyed
 			// piece.
-			mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Remove(_ore);
+			mainEntityManager.GetComponent<EntityManagementScript>().AllOre.Remove(GetComponent<oreCode>());
 			Destroy(this.gameObject);
 		}
 	}

@@ -14,8 +14,7 @@ public class PlazaClassScript : MonoBehaviour
     {
         mainEntityManager = GameObject.Find("EntityManager");
 
-        plazaCode thisPlazaCodeScript = GetComponent<plazaCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllPlazas.Add(thisPlazaCodeScript);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllPlazas.Add(GetComponent<plazaCode>());
 
         // Stripping "(Clone)" lets the name match the "mainPlaza" case in ChangeObjectModel.
         transform.name = transform.name.Replace("(Clone)", "");

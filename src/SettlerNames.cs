@@ -23,9 +23,7 @@ public class SettlerNames : MonoBehaviour {
 		// surname" joined by a single space.
 		string surname = NamesEvilMale[Random.Range(0,NamesEvilMale.Length)];
 		
-		string combined =  name + " " + surname; 
-		
-		return combined;
+		return name + " " + surname;
 		
 	}
 	
@@ -41,9 +39,7 @@ public class SettlerNames : MonoBehaviour {
 		string name = NamesGoodFemale[Random.Range(0,NamesGoodFemale.Length)];
 		string surname = NamesEvilFemale[Random.Range(0,NamesEvilFemale.Length)];
 		
-		string combined =  name + " " + surname; 
-		
-		return combined;
+		return name + " " + surname;
 		
 	}
 	

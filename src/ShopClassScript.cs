@@ -77,10 +77,9 @@ public class ShopClassScript : MonoBehaviour {
         // lines throw and the shop is never registered.
         mainEntityManager = GameObject.Find("EntityManager");
 
-        ShopCode tempShopCode = GetComponent<ShopCode>();
         // Registers the sibling ShopCode component, so a ShopCode must sit on the same object;
         // demolition removes this same reference again.
-        mainEntityManager.GetComponent<EntityManagementScript>().AllShops.Add(tempShopCode);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllShops.Add(GetComponent<ShopCode>());
 
         //Renaming the game object so that it does not return (Clone) and is more readable
         gameObject.transform.name = gameObject.transform.name.Replace("(Clone)", "");
@@ -140,12 +139,9 @@ public class ShopClassScript : MonoBehaviour {
         // interaction is allowed.
         if (GlobalResources.canDemolish) {
             
-            IEnumerator demolishCoroutine;
-
             // Each click in demolish mode starts the coroutine; only the first one sinks and
             // refunds.
-            demolishCoroutine = DemolishBuilding();
-            StartCoroutine(demolishCoroutine);
+            StartCoroutine(DemolishBuilding());
 
         
         } else {

@@ -22,8 +22,7 @@ public class StoneClassScript : MonoBehaviour {
 
 	void Awake() {
 		mainEntityManager = GameObject.Find("EntityManager");
-		stoneCode me = GetComponent<stoneCode>();
-		mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Add(me);
+		mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Add(GetComponent<stoneCode>());
 
 		this.gameObject.transform.name = this.gameObject.transform.name.Replace("(Clone)", string.Empty);
 		
@@ -110,8 +109,7 @@ public class StoneClassScript : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter (Collision col) {
 		if (col.gameObject.tag == "Mountain"){
-			stoneCode _stone = GetComponent<stoneCode>();
-			mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Remove(_stone);
+			mainEntityManager.GetComponent<EntityManagementScript>().AllStone.Remove(GetComponent<stoneCode>());
 			Destroy(this.gameObject);
 		}
 	}

@@ -79,10 +79,9 @@ public class StoneQuarryClassScript : MonoBehaviour {
 
         mainEntityManager = GameObject.Find("EntityManager");
 
-        StoneQuarryCode tempShopCode = GetComponent<StoneQuarryCode>();
         // Needs an "EntityManager" object and a StoneQuarryCode on this same object; demolition
         // removes the same reference again.
-        mainEntityManager.GetComponent<EntityManagementScript>().AllStoneQuarries.Add(tempShopCode);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllStoneQuarries.Add(GetComponent<StoneQuarryCode>());
 
         //Renaming the game object so that it does not return (Clone) and is more readable
         gameObject.transform.name = gameObject.transform.name.Replace("(Clone)", "");
@@ -105,10 +104,7 @@ public class StoneQuarryClassScript : MonoBehaviour {
 
         if (GlobalResources.canDemolish) {
 
-            IEnumerator demolishCoroutine;
-
-            demolishCoroutine = DemolishBuilding();
-            StartCoroutine(demolishCoroutine);
+            StartCoroutine(DemolishBuilding());
         
         } else {
             if (GlobalResources.canInteractWithWorld) {

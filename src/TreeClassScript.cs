@@ -22,8 +22,7 @@ public class TreeClassScript : MonoBehaviour {
 
 	void Awake() {
 		mainEntityManager = GameObject.Find("EntityManager");
-		treeCode me = GetComponent<treeCode>();
-		mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Add(me);
+		mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Add(GetComponent<treeCode>());
 
 		this.gameObject.transform.name = this.gameObject.transform.name.Replace("(Clone)", string.Empty);
 		
@@ -111,8 +110,7 @@ public class TreeClassScript : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter (Collision col) {
 		if (col.gameObject.tag == "Mountain"){
-			treeCode _tree = GetComponent<treeCode>();
-			mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Remove(_tree);
+			mainEntityManager.GetComponent<EntityManagementScript>().AllTrees.Remove(GetComponent<treeCode>());
 			Destroy(this.gameObject);
 		}
 	}

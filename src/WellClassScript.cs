@@ -60,8 +60,7 @@ public class WellClassScript : MonoBehaviour
         // The manager is looked up by the object name "EntityManager", so renaming that object
         // breaks every well placed or loaded.
         mainEntityManager = GameObject.Find("EntityManager");
-        wellCode wellCodeVar = GetComponent<wellCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllWells.Add(wellCodeVar);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllWells.Add(GetComponent<wellCode>());
         // ChangeObjectModel switches on this name, so the "(Clone)" suffix Unity adds on
         // Instantiate must be stripped first or no case matches.
         transform.name = transform.name.Replace("(Clone)", "");

@@ -61,9 +61,7 @@ public class WellWorkerScript : MonoBehaviour {
 					// several fires.
 					fireTarget = mainEventManager.GetComponent<EventManagerScript>().AllFires[rand].gameObject;
 			
-					settlersCore.navMeshSelf.SetDestination(new Vector3(fireTarget.transform.position.x,
-																	fireTarget.transform.position.y, 
-																	fireTarget.transform.position.z));
+					settlersCore.navMeshSelf.SetDestination(fireTarget.transform.position);
 					
 					moveToFireTarget = false;
 					haveFireTarget = true;
@@ -94,9 +92,7 @@ public class WellWorkerScript : MonoBehaviour {
 					
 					}
 					
-				}else if (Vector3.Distance(this.transform.position, 
-				
-				new Vector3(fireTarget.transform.position.x,fireTarget.transform.position.y, fireTarget.transform.position.z)) < 10f) {
+				}else if (Vector3.Distance(this.transform.position, fireTarget.transform.position) < 10f) {
 				
 					// The spray is instantiated once and then only toggled and retargeted, so
 					// repeated fires reuse the same child object.

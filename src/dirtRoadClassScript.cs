@@ -23,8 +23,7 @@ public class DirtRoadClassScript : MonoBehaviour
 	void Awake()
 	{
 	    mainEntityManager = GameObject.Find("EntityManager");
-	    dirtRoadCode dirtRoad = GetComponent<dirtRoadCode>();
-        mainEntityManager.GetComponent<EntityManagementScript>().AllDirtRoads.Add(dirtRoad);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllDirtRoads.Add(GetComponent<dirtRoadCode>());
         
         // The "(Clone)" suffix is stripped so ChangeObjectModel can match the prefab name.
         transform.name = transform.name.Replace("(Clone)", string.Empty);

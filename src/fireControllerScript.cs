@@ -25,10 +25,9 @@ public class fireControllerScript : MonoBehaviour {
     void Start () {
         mainEventManager = GameObject.Find("EventManager");
 
-        fireControllerScript fireController = GetComponent<fireControllerScript>();
         // Registering with EventManagerScript drives the warning text; every destroy path also
         // removes it from the list.
-        mainEventManager.GetComponent<EventManagerScript>().AllFires.Add(fireController);
+        mainEventManager.GetComponent<EventManagerScript>().AllFires.Add(GetComponent<fireControllerScript>());
 
         coreController = GameObject.Find("Core Controller");
         fireHp = 100f;
@@ -71,8 +70,7 @@ public class fireControllerScript : MonoBehaviour {
             RaycastHit hit = coreController.GetComponent<EventGenerator>().SpawnFire(Camera.main.transform.position, 
                 targetBurnScript.gameObject.transform.position);
 
-            Vector3 RaycastPoint = new Vector3(hit.point.x, hit.point.y, hit.point.z);
-            Instantiate(fireObject, RaycastPoint, Quaternion.identity);
+            Instantiate(fireObject, hit.point, Quaternion.identity);
         }
     }
 

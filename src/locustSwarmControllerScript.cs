@@ -24,8 +24,7 @@ public class locustSwarmControllerScript : MonoBehaviour {
         mainEntityController = GameObject.Find("EntityManager");
         mainEventManager = GameObject.Find("EventManager");
 
-        locustSwarmControllerScript locustController = GetComponent<locustSwarmControllerScript>();
-        mainEventManager.GetComponent<EventManagerScript>().AllLocusts.Add(locustController);
+        mainEventManager.GetComponent<EventManagerScript>().AllLocusts.Add(GetComponent<locustSwarmControllerScript>());
 
         swarmHp = 100f;
         swarmSpeed = 35f;

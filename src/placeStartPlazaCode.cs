@@ -110,12 +110,12 @@ public class placeStartPlazaCode : MonoBehaviour
         if (groundPlane.Raycast(cameraRay, out rayLength))
         {
             mouseWorldPoint = cameraRay.GetPoint(rayLength);
-            transform.position = new Vector3(mouseWorldPoint.x, mouseWorldPoint.y, mouseWorldPoint.z);
+            transform.position = mouseWorldPoint;
         }
 
         if(Input.GetMouseButtonDown(0) && canPlace == true)
         {
-            GameObject buildParticles = Instantiate(buildPuffParticles, new Vector3(mouseWorldPoint.x, 0, mouseWorldPoint.z), transform.rotation);
+            Instantiate(buildPuffParticles, new Vector3(mouseWorldPoint.x, 0, mouseWorldPoint.z), transform.rotation);
             inGameSoundController.GetComponent<inGameSoundControllerScript>().BuildingPoofSoundEffect();
             Instantiate(buildingToPlace, new Vector3(transform.position.x, 0, transform.position.z), transform.rotation);
 

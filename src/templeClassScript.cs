@@ -65,10 +65,9 @@ public class TempleClassScript : MonoBehaviour {
 
         mainEntityManager = GameObject.Find("EntityManager");
 
-        SmallTempleCode tempShopCode = GetComponent<SmallTempleCode>();
         // Needs an "EntityManager" object and a SmallTempleCode on this same object; demolition
         // removes the same reference again.
-        mainEntityManager.GetComponent<EntityManagementScript>().AllSmallTemples.Add(tempShopCode);
+        mainEntityManager.GetComponent<EntityManagementScript>().AllSmallTemples.Add(GetComponent<SmallTempleCode>());
 
         //Renaming the game object so that it does not return (Clone) and is more readable
         gameObject.transform.name = gameObject.transform.name.Replace("(Clone)", "");
@@ -91,10 +90,7 @@ public class TempleClassScript : MonoBehaviour {
 
         if (GlobalResources.canDemolish) {
             
-            IEnumerator demolishCoroutine;
-
-            demolishCoroutine = DemolishBuilding();
-            StartCoroutine(demolishCoroutine);
+            StartCoroutine(DemolishBuilding());
         
         } else {
             if (GlobalResources.canInteractWithWorld) {

@@ -78,19 +78,12 @@ public class wellCode : WellClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            GameObject selectionIconTEMP;
-                            selectionIconTEMP = selectionIcon;
-                            SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
 
                             if (workRadiusAnimation != null)
                             {
 
-                                GameObject animationTemp;
-
-                                animationTemp = workRadiusAnimation;
-
-
-                                SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+                                SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
                                 workRadiusAnimator.enabled = false;
@@ -141,19 +134,12 @@ public class wellCode : WellClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
 
-                    GameObject selectionIconTEMP;
-                    selectionIconTEMP = selectionIcon;
-                    SpriteRenderer Selectior = selectionIconTEMP.GetComponent<SpriteRenderer>();
+                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
                     Selectior.enabled = true;
 
                     if (workRadiusAnimation != null)
                     {
-                        GameObject animationTemp;
-
-                        animationTemp = workRadiusAnimation;
-
-
-                        SpriteRenderer workRadiusAnimator = animationTemp.GetComponent<SpriteRenderer>();
+                        SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
                         workRadiusAnimator.enabled = true;
