@@ -83,9 +83,9 @@ public class ChattingCode : MonoBehaviour {
 				GameObject randomTarget = allPeople [UnityEngine.Random.Range(0,allPeople.Length)];
 			
 				// Values run 0.01–0.99, so about 19% of checks pass the 0.8 test.
-				float ch = UnityEngine.Random.Range(0.01f,0.99f);
+				float chance = UnityEngine.Random.Range(0.01f,0.99f);
 				
-				if (ch > 0.8f){
+				if (chance > 0.8f){
 					
 					SettlerCore targetCore = randomTarget.GetComponent<SettlerCore>();
 					

@@ -134,11 +134,11 @@ public class CityCore : MonoBehaviour
 			faithBuildProb = GlobalInfluenceController.globalFaithScore * faithBuildCap;
 			cultureBuildProb = GlobalInfluenceController.globalCultureScore * cultureBuildCap;
 			
-			float sumOfBUildTypeProbs = (industryBuildProb + scienceBuildProb + orderBuildProb + faithBuildProb + cultureBuildProb);
+			float sumOfBuildTypeProbs = (industryBuildProb + scienceBuildProb + orderBuildProb + faithBuildProb + cultureBuildProb);
 			// Residential gets whatever is left of 70 after the weighted influence shares; a roll
 			// of 0-99 against it means at least 30 percent of rolls fall to the influence branch
 			// when scores are zero.
-			float residentialBuildProb = 70-(sumOfBUildTypeProbs);
+			float residentialBuildProb = 70-(sumOfBuildTypeProbs);
 			
 			// Random.Range with two ints excludes the upper bound, so the roll is an integer 0 to
 			// 99.
@@ -154,7 +154,7 @@ public class CityCore : MonoBehaviour
 			{
 				// Picks a point along the stacked influence shares; e.g. industry 3, science 0.8,
 				// faith 1.5 puts industry at 0-3, science 3-3.8, faith beyond that.
-				whichToBuildValueCalculator = Random.Range(0.01f, sumOfBUildTypeProbs);
+				whichToBuildValueCalculator = Random.Range(0.01f, sumOfBuildTypeProbs);
 				
 				if(whichToBuildValueCalculator < industryBuildProb)
 				{

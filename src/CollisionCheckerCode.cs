@@ -59,8 +59,8 @@ public class CollisionCheckerCode : MonoBehaviour {
 
         if (buildingHasCollilded == false) {
             // The yaw is one of eight 45° steps; 360 is the same as 0.
-            float[] tempRotation = { 45, 90, 135, 180, 225, 270, 315, 360 };
-            Instantiate(structureToBuild, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.Euler(rotationCorrector, tempRotation[Random.Range(0, tempRotation.Length)], 0));
+            float[] rotationAngles = { 45, 90, 135, 180, 225, 270, 315, 360 };
+            Instantiate(structureToBuild, new Vector3(transform.position.x, 0, transform.position.z), Quaternion.Euler(rotationCorrector, rotationAngles[Random.Range(0, rotationAngles.Length)], 0));
             Destroy(gameObject);
         } else {
 
@@ -70,11 +70,11 @@ public class CollisionCheckerCode : MonoBehaviour {
 
             // The roll lies in 0.1..0.99, so a retry happens about 88% of the time. Otherwise
             // placement stops, so a chain of retries always ends.
-            float tempCollisionCheckSpawnChance = Random.Range(0.1f, 0.99f);
+            float collisionCheckSpawnChance = Random.Range(0.1f, 0.99f);
 
-            if (tempCollisionCheckSpawnChance >= 0.2f)  {
-                float[] tempRotation = { 45, 90, 135, 180, 225, 270, 315, 360 };
-                Instantiate(collisionChecker, new Vector3(spawnCoordX, 4, spawnCoordZ), Quaternion.Euler(0, tempRotation[Random.Range(0, tempRotation.Length)], 0));
+            if (collisionCheckSpawnChance >= 0.2f)  {
+                float[] rotationAngles = { 45, 90, 135, 180, 225, 270, 315, 360 };
+                Instantiate(collisionChecker, new Vector3(spawnCoordX, 4, spawnCoordZ), Quaternion.Euler(0, rotationAngles[Random.Range(0, rotationAngles.Length)], 0));
             }
 
             Destroy(gameObject);

@@ -288,8 +288,8 @@ public class EventGenerator : MonoBehaviour
         int hitLayer = 1 << 11;
 
         //--- Random Raycast Spawns ---
-        Vector3 raycast = Random.onUnitSphere;
-        Debug.Log("The ray is casting from " + rayCastSpawnPoint + "at an angle of " + raycast);
+        Vector3 rayDirection = Random.onUnitSphere;
+        Debug.Log("The ray is casting from " + rayCastSpawnPoint + "at an angle of " + rayDirection);
 
         RaycastHit hit;
 

@@ -80,9 +80,9 @@ public class FarmCode : FarmClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
+                            SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
-                            Selectior.enabled = false;
+                            iconRenderer.enabled = false;
                             selectionIconVisible = false;
 
                         }
@@ -116,8 +116,8 @@ public class FarmCode : FarmClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
 
-                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
-                    Selectior.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     selectionIconVisible = true;
                     jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1f);

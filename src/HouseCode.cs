@@ -94,8 +94,8 @@ public class HouseCode : HouseClassScript {
 
                     //selection Visual addition
                     if (createdSelectionIcon && selectionIconVisible) {
-                        SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
-                        tempRend.enabled = false;
+                        SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                        iconRenderer.enabled = false;
                         selectionIconVisible = false;
                     }
                 }
@@ -115,8 +115,8 @@ public class HouseCode : HouseClassScript {
                 }
 
                 if (createdSelectionIcon && !selectionIconVisible) {
-                    SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
-                    tempRend.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
                     selectionIconVisible = true;
                 }
             }

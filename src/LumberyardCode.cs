@@ -87,19 +87,19 @@ public class LumberyardCode : LumberyardClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
+                            SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
                             if (workRadiusAnimation != null)
                             {
                                 
-                                SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                                SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                                workRadiusAnimator.enabled = false;
+                                radiusRenderer.enabled = false;
                             }
                            
 
-                            Selectior.enabled = false;
+                            iconRenderer.enabled = false;
                             selectionIconVisible = false;
 
                         }
@@ -144,15 +144,15 @@ public class LumberyardCode : LumberyardClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
                    
-                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
-                    Selectior.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     if (workRadiusAnimation != null)
                     {
-                        SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                        SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                        workRadiusAnimator.enabled = true;
+                        radiusRenderer.enabled = true;
                     }
 
                     selectionIconVisible = true;

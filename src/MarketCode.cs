@@ -79,12 +79,12 @@ public class MarketCode : MarketClassScript {
 						// Only hides the icon if it was created and is showing; the icon is
 						// reused, not destroyed.
 						if(createdSelectionIcon == true) if (selectionIconVisible == true){
-							var newSelectionIcon = selectionIcon.GetComponent<SpriteRenderer>();
+							var iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 							if(workRadiusAnimation != null){
-								var newWorkRadiusAnimation = workRadiusAnimation.GetComponent<SpriteRenderer>();
-								newWorkRadiusAnimation.enabled = false;
+								var radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+								radiusRenderer.enabled = false;
 							}
-							newSelectionIcon.enabled = false;
+							iconRenderer.enabled = false;
 							selectionIconVisible = false;
 						}
 					}
@@ -128,11 +128,11 @@ public class MarketCode : MarketClassScript {
 
 				if(createdSelectionIcon == true)
 					if (selectionIconVisible == false){
-					var newSelectionIcon = selectionIcon.GetComponent<SpriteRenderer>();
-					newSelectionIcon.enabled = true;
+					var iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+					iconRenderer.enabled = true;
 					if(workRadiusAnimation != null){
-						var newWorkRadiusAnimation = workRadiusAnimation.GetComponent<SpriteRenderer>();
-						newWorkRadiusAnimation.enabled = true;
+						var radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+						radiusRenderer.enabled = true;
 					}
 					selectionIconVisible = true;
 					jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);

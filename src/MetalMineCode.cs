@@ -81,19 +81,19 @@ public class MetalMineCode : MetalMineClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
+                            SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
                             if (workRadiusAnimation != null)
                             {
                                 
-                                SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                                SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                                workRadiusAnimator.enabled = false;
+                                radiusRenderer.enabled = false;
                             }
                            
 
-                            Selectior.enabled = false;
+                            iconRenderer.enabled = false;
                             selectionIconVisible = false;
 
                         }
@@ -133,15 +133,15 @@ public class MetalMineCode : MetalMineClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
                    
-                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
-                    Selectior.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     if (workRadiusAnimation != null)
                     {
-                        SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                        SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                        workRadiusAnimator.enabled = true;
+                        radiusRenderer.enabled = true;
                     }
 
                     selectionIconVisible = true;
@@ -333,9 +333,9 @@ public class MetalMineCode : MetalMineClassScript
 
             if (hitColliders[i].gameObject.tag == "Ore")
             {
-                oreCode orecode;
-                orecode = hitColliders[i].gameObject.GetComponent<oreCode>();
-                orecode.oreStored -= workRate / 12;
+                oreCode currentOreCode;
+                currentOreCode = hitColliders[i].gameObject.GetComponent<oreCode>();
+                currentOreCode.oreStored -= workRate / 12;
                 GlobalResources.globalMetal += workRate / 12;
 
             }

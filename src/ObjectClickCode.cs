@@ -5,7 +5,7 @@ public class ObjectClickCode : MonoBehaviour
 	[SerializeField]
 	private LayerMask peopleClickableLayer;
 
-	private GameObject settlerTargetCode;
+	private GameObject clickedObject;
 
 	// Update is called once per frame
 	void Update()
@@ -22,37 +22,37 @@ public class ObjectClickCode : MonoBehaviour
 				RaycastHit hit;
 				if (Physics.Raycast(ray, out hit, 1000f, peopleClickableLayer))
 				{
-					settlerTargetCode = hit.collider.gameObject;
+					clickedObject = hit.collider.gameObject;
 
 					// People are told apart by tag, buildings by name text, checked in the order
 					// home, lumberyard, farm.
-					if (settlerTargetCode.tag == "Person")
+					if (clickedObject.tag == "Person")
 					{
-						settlerTargetCode.GetComponent<SettlerCore>().isSelected = true;
+						clickedObject.GetComponent<SettlerCore>().isSelected = true;
 						GlobalResources.canInteractUI = false;
 						print("Clicked on Person");
 					}
-					else if (settlerTargetCode.tag == "Building")
+					else if (clickedObject.tag == "Building")
 					{
 						// A name holding more than one of these words selects by the first match
 						// only.
-						if (settlerTargetCode.name.Contains("home"))
+						if (clickedObject.name.Contains("home"))
 						{
-							settlerTargetCode.GetComponent<HouseCode>().isSelected = true;
+							clickedObject.GetComponent<HouseCode>().isSelected = true;
 							GlobalResources.canInteractUI = false;
-							print("Clicked on" + settlerTargetCode.name);
+							print("Clicked on" + clickedObject.name);
 						}
-						else if (settlerTargetCode.name.Contains("lumberyard"))
+						else if (clickedObject.name.Contains("lumberyard"))
 						{
-							settlerTargetCode.GetComponent<LumberyardCode>().isSelected = true;
+							clickedObject.GetComponent<LumberyardCode>().isSelected = true;
 							GlobalResources.canInteractUI = false;
-							print("Clicked on" + settlerTargetCode.name);
+							print("Clicked on" + clickedObject.name);
 						}
-						else if (settlerTargetCode.name.Contains("farm"))
+						else if (clickedObject.name.Contains("farm"))
 						{
-							settlerTargetCode.GetComponent<FarmCode>().isSelected = true;
+							clickedObject.GetComponent<FarmCode>().isSelected = true;
 							GlobalResources.canInteractUI = false;
-							print("Clicked on" + settlerTargetCode.name);
+							print("Clicked on" + clickedObject.name);
 						}
 					}
 				}

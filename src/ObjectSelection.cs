@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ObjectSelection : MonoBehaviour
 {
-	private GameObject settlerTargetCode;
+	private GameObject selectedSettler;
 	public LayerMask layersToIgnore;
 		// Start is called before the first frame update
 	void Start()
@@ -33,8 +33,8 @@ public class ObjectSelection : MonoBehaviour
 			{
 				if (hit.collider.gameObject.tag == "Person")
 				{
-					settlerTargetCode = hit.collider.gameObject;
-					settlerTargetCode.GetComponent<SettlerCore>().isSelected = true;
+					selectedSettler = hit.collider.gameObject;
+					selectedSettler.GetComponent<SettlerCore>().isSelected = true;
 				}
 			}
 		}

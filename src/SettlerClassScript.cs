@@ -152,12 +152,12 @@ public class SettlerClassScript : MonoBehaviour {
     public void AssignHome() {
         // With no houses the home stays as it is (null at first); CheckIfWorkplaceStillExists
         // retries every 0.35 s while myHome is null.
-        int randomNumber = mainEntityManager.GetComponent<EntityManagementScript>().AllHouses.Count;
-        if (randomNumber > 0) {
+        int houseCount = mainEntityManager.GetComponent<EntityManagementScript>().AllHouses.Count;
+        if (houseCount > 0) {
             // The integer overload of Random.Range excludes the upper bound, so for 3 houses it
             // returns 0, 1 or 2.
-            int randomNumber2 = Random.Range(0, randomNumber);
-            myHome = mainEntityManager.GetComponent<EntityManagementScript>().AllHouses[randomNumber2].gameObject;
+            int houseIndex = Random.Range(0, houseCount);
+            myHome = mainEntityManager.GetComponent<EntityManagementScript>().AllHouses[houseIndex].gameObject;
         }
     }
 

@@ -11,17 +11,17 @@ public class SettlerNames : MonoBehaviour {
 	
 	public string ReturnMaleName(){
 		
-		string[] NamesGoodMale = {"Paulo","Johne","Talos","Todd","Raul","Apostolos","Esteban","Richardos","Ethan"};
+		string[] maleFirstNames = {"Paulo","Johne","Talos","Todd","Raul","Apostolos","Esteban","Richardos","Ethan"};
 
 		
-		string[] NamesEvilMale = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer","Westeen"};
+		string[] maleSurnames = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer","Westeen"};
 		
 		
 		
-		string name = NamesGoodMale[Random.Range(0,NamesGoodMale.Length)];
+		string name = maleFirstNames[Random.Range(0,maleFirstNames.Length)];
 		// The male surname list has 9 entries and the female one has 8. The result is "first
 		// surname" joined by a single space.
-		string surname = NamesEvilMale[Random.Range(0,NamesEvilMale.Length)];
+		string surname = maleSurnames[Random.Range(0,maleSurnames.Length)];
 		
 		return name + " " + surname;
 		
@@ -29,15 +29,15 @@ public class SettlerNames : MonoBehaviour {
 	
 	public string ReturnFemaleName(){
 		
-		string[] NamesGoodFemale = {"Stephania","Herodita","Rose","Rut","Balshi","Jannifer","Kortne","Benta"};
+		string[] femaleFirstNames = {"Stephania","Herodita","Rose","Rut","Balshi","Jannifer","Kortne","Benta"};
 
 		
-		string[] NamesEvilFemale = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer"};
+		string[] femaleSurnames = {"Stames","Guillarmes", "Jacobs", "Zamuur", "Musk", "Avila", "Rohbson", "Llamer"};
 		
 		
 		
-		string name = NamesGoodFemale[Random.Range(0,NamesGoodFemale.Length)];
-		string surname = NamesEvilFemale[Random.Range(0,NamesEvilFemale.Length)];
+		string name = femaleFirstNames[Random.Range(0,femaleFirstNames.Length)];
+		string surname = femaleSurnames[Random.Range(0,femaleSurnames.Length)];
 		
 		return name + " " + surname;
 		

@@ -71,12 +71,12 @@ public class ShopCode : ShopClassScript {
 						GlobalResources.canInteractUI = true;
 
 						if(createdSelectionIcon == true) if (selectionIconVisible == true){
-							var newSelectionIcon = selectionIcon.GetComponent<SpriteRenderer>();
+							var iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 							if(workRadiusAnimation != null){
-								var newWorkRadiusAnimation = workRadiusAnimation.GetComponent<SpriteRenderer>();
-								newWorkRadiusAnimation.enabled = false;
+								var radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+								radiusRenderer.enabled = false;
 							}
-							newSelectionIcon.enabled = false;
+							iconRenderer.enabled = false;
 							selectionIconVisible = false;
 						}
 					}
@@ -114,11 +114,11 @@ public class ShopCode : ShopClassScript {
 
 				if(createdSelectionIcon == true)
 					if (selectionIconVisible == false){
-					var newSelectionIcon = selectionIcon.GetComponent<SpriteRenderer>();
-					newSelectionIcon.enabled = true;
+					var iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+					iconRenderer.enabled = true;
 					if(workRadiusAnimation != null){
-						var newWorkRadiusAnimation = workRadiusAnimation.GetComponent<SpriteRenderer>();
-						newWorkRadiusAnimation.enabled = true;
+						var radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+						radiusRenderer.enabled = true;
 					}
 					selectionIconVisible = true;
 					jobCreationInfoText.color = new Color(jobCreationInfoText.color.r, jobCreationInfoText.color.g, jobCreationInfoText.color.b, 1);

@@ -58,15 +58,15 @@ public class SmallTempleCode : TempleClassScript {
 
                     //selection Visual addition
                     if (createdSelectionIcon && selectionIconVisible) {
-                        SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
+                        SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
                         if (workRadiusAnimation != null) {
 
-                            SpriteRenderer tempRend2 = workRadiusAnimation.GetComponent<SpriteRenderer>();
-                            tempRend2.enabled = false;
+                            SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                            radiusRenderer.enabled = false;
                         }
 
-                        tempRend.enabled = false;
+                        iconRenderer.enabled = false;
                         selectionIconVisible = false;
                     }
                 }
@@ -95,12 +95,12 @@ public class SmallTempleCode : TempleClassScript {
                 }
 
                 if (createdSelectionIcon && !selectionIconVisible) {
-                    SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
-                    tempRend.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     if (workRadiusAnimation != null) {
-                        SpriteRenderer tempRend2 = workRadiusAnimation.GetComponent<SpriteRenderer>();
-                        tempRend2.enabled = true;
+                        SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                        radiusRenderer.enabled = true;
                     }
 
                     selectionIconVisible = true;
@@ -151,14 +151,14 @@ public class SmallTempleCode : TempleClassScript {
             if (JobsOpen > 0) {
                 for (int i = 0; i < globalSettlers.Length; i++) {
                     if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Priest" && JobsFull < JobsOpen && globalSettlers[i].GetComponent<SettlerCore>().workPlace == null) {
-                        SettlerCore tempCore = globalSettlers[i].GetComponent<SettlerCore>();
-                        tempCore.workPlace = gameObject;
-                        tempCore.currentJob = "Priest";
+                        SettlerCore settlerCore = globalSettlers[i].GetComponent<SettlerCore>();
+                        settlerCore.workPlace = gameObject;
+                        settlerCore.currentJob = "Priest";
 
                         // Priests are taken out of talking while employed; the release branch
                         // below does not set this back.
-                        tempCore.toTalk = false;
-                        tempCore.ChangeMeshPriest();
+                        settlerCore.toTalk = false;
+                        settlerCore.ChangeMeshPriest();
                         // A priest taken back was saved with his faith already multiplied at his
                         // hire, so it is kept; the release below still divides it back.
 
@@ -168,13 +168,13 @@ public class SmallTempleCode : TempleClassScript {
                         JobsFull++;
                     } else if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Villager" && JobsFull < JobsOpen) {   
                         
-                        SettlerCore tempCore = globalSettlers[i].GetComponent<SettlerCore>();
-                        tempCore.workPlace = gameObject;
-                        tempCore.currentJob = "Priest";
+                        SettlerCore settlerCore = globalSettlers[i].GetComponent<SettlerCore>();
+                        settlerCore.workPlace = gameObject;
+                        settlerCore.currentJob = "Priest";
 
-                        tempCore.toTalk = false;
-                        tempCore.ChangeMeshPriest();    
-                        tempCore.faith *= faithModifier;
+                        settlerCore.toTalk = false;
+                        settlerCore.ChangeMeshPriest();    
+                        settlerCore.faith *= faithModifier;
 
                         workers.Add(globalSettlers[i]);
 

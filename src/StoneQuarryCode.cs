@@ -62,16 +62,16 @@ public class StoneQuarryCode : StoneQuarryClassScript {
 
                     //selection Visual addition
                     if (createdSelectionIcon && selectionIconVisible) {
-                        SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
+                        SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
                         // The radius sprite is optional; a building without one only toggles the
                         // icon.
                         if (workRadiusAnimation != null) {
-                            SpriteRenderer tempRend2 = workRadiusAnimation.GetComponent<SpriteRenderer>();
-                            tempRend2.enabled = false;
+                            SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                            radiusRenderer.enabled = false;
                         }
 
-                        tempRend.enabled = false;
+                        iconRenderer.enabled = false;
                         selectionIconVisible = false;
                     }
                 }
@@ -106,12 +106,12 @@ public class StoneQuarryCode : StoneQuarryClassScript {
                 }
 
                 if (createdSelectionIcon && !selectionIconVisible) {
-                    SpriteRenderer tempRend = selectionIcon.GetComponent<SpriteRenderer>();
-                    tempRend.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     if (workRadiusAnimation != null) {
-                        SpriteRenderer tempRend2 = workRadiusAnimation.GetComponent<SpriteRenderer>();
-                        tempRend2.enabled = true;
+                        SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                        radiusRenderer.enabled = true;
                     }
 
                     selectionIconVisible = true;
@@ -162,10 +162,10 @@ public class StoneQuarryCode : StoneQuarryClassScript {
                     // A Stonemason with no workplace is taken first in list order, ahead of
                     // Villagers further down; both checks stop at JobsFull < JobsOpen.
                     if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Stonemason" && JobsFull < JobsOpen && globalSettlers[i].GetComponent<SettlerCore>().workPlace == null) {
-                        SettlerCore tempCore = globalSettlers[i].GetComponent<SettlerCore>();
-                        tempCore.currentJob = "Stonemason";
-                        tempCore.ChangeMeshForester();
-                        tempCore.workPlace = gameObject;
+                        SettlerCore settlerCore = globalSettlers[i].GetComponent<SettlerCore>();
+                        settlerCore.currentJob = "Stonemason";
+                        settlerCore.ChangeMeshForester();
+                        settlerCore.workPlace = gameObject;
 
                         workers.Add(globalSettlers[i]);
 
@@ -173,10 +173,10 @@ public class StoneQuarryCode : StoneQuarryClassScript {
                         workRate += 0.1f;
                         JobsFull++;
                     } else if (globalSettlers[i].GetComponent<SettlerCore>().currentJob == "Villager" && JobsFull < JobsOpen) {
-                        SettlerCore tempCore = globalSettlers[i].GetComponent<SettlerCore>();
-                        tempCore.currentJob = "Stonemason";
-                        tempCore.ChangeMeshForester();
-                        tempCore.workPlace = gameObject;
+                        SettlerCore settlerCore = globalSettlers[i].GetComponent<SettlerCore>();
+                        settlerCore.currentJob = "Stonemason";
+                        settlerCore.ChangeMeshForester();
+                        settlerCore.workPlace = gameObject;
 
                         workers.Add(globalSettlers[i]);
 
@@ -253,11 +253,11 @@ public class StoneQuarryCode : StoneQuarryClassScript {
 
         for (int i = 0; i < inRange.Length; i++) {
             if (inRange[i].gameObject.tag == "Stone") {
-                stoneCode tempStone = inRange[i].gameObject.GetComponent<stoneCode>();
+                stoneCode currentStoneCode = inRange[i].gameObject.GetComponent<stoneCode>();
                 // Each deposit loses workRate/6 each tick and global stone gains the same amount.
                 // With 4 workers (0.4) that is about 0.067 per deposit per 0.3 s, and several
                 // deposits in range add up.
-                tempStone.stoneStored -= workRate / 6;
+                currentStoneCode.stoneStored -= workRate / 6;
                 GlobalResources.globalStone += (workRate / 6);
             }
         }

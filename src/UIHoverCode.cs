@@ -29,7 +29,7 @@ public class UIHoverCode : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         
     }
 
-	public void OnPointerEnter(PointerEventData self)
+	public void OnPointerEnter(PointerEventData eventData)
 	{
 		// Cleared even when the panel is locked, so a click over UI never reaches the world.
 		GlobalResources.canInteractWithWorld = false;
@@ -42,7 +42,7 @@ public class UIHoverCode : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 		}
 	}
 
-	public void OnPointerExit(PointerEventData self)
+	public void OnPointerExit(PointerEventData eventData)
 	{
 		GlobalResources.canInteractWithWorld = true;
 		if (GlobalResources.canInteractUI)

@@ -61,14 +61,14 @@ public class fireControllerScript : MonoBehaviour {
         // One random collider inside the sphere is picked; if it is not a building, nothing
         // spreads this time.
         int randomBuilding = Random.Range(0, colliders.Length);
-        Collider targetBurnScript = colliders[randomBuilding];
+        Collider targetCollider = colliders[randomBuilding];
 
         // The new fire is placed on the building surface using the same camera linecast as
         // EventGenerator.
-        if (targetBurnScript.gameObject.tag == "Building")
+        if (targetCollider.gameObject.tag == "Building")
         {
             RaycastHit hit = coreController.GetComponent<EventGenerator>().SpawnFire(Camera.main.transform.position, 
-                targetBurnScript.gameObject.transform.position);
+                targetCollider.gameObject.transform.position);
 
             Instantiate(fireObject, hit.point, Quaternion.identity);
         }

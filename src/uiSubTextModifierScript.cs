@@ -31,7 +31,7 @@ public class uiSubTextModifierScript : MonoBehaviour, IPointerEnterHandler, IPoi
         
     }
 
-	public void OnPointerEnter(PointerEventData self)
+	public void OnPointerEnter(PointerEventData eventData)
 	{
 		toShowInfo = true;
 		mainInfoTitleTextBox.text = TitleHoverText;
@@ -44,7 +44,7 @@ public class uiSubTextModifierScript : MonoBehaviour, IPointerEnterHandler, IPoi
 		updateSubTitleRoutine = StartCoroutine(UpdateSubTitle());
 	}
 
-	public void OnPointerExit(PointerEventData self)
+	public void OnPointerExit(PointerEventData eventData)
 	{
 		if (updateSubTitleRoutine != null)
 		{

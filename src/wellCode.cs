@@ -78,19 +78,19 @@ public class wellCode : WellClassScript
 
                         if (selectionIconVisible == true)
                         {
-                            SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
+                            SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
 
                             if (workRadiusAnimation != null)
                             {
 
-                                SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                                SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                                workRadiusAnimator.enabled = false;
+                                radiusRenderer.enabled = false;
                             }
 
 
-                            Selectior.enabled = false;
+                            iconRenderer.enabled = false;
                             selectionIconVisible = false;
 
                         }
@@ -134,15 +134,15 @@ public class wellCode : WellClassScript
                 if (createdSelectionIcon == true && selectionIconVisible == false)
                 {
 
-                    SpriteRenderer Selectior = selectionIcon.GetComponent<SpriteRenderer>();
-                    Selectior.enabled = true;
+                    SpriteRenderer iconRenderer = selectionIcon.GetComponent<SpriteRenderer>();
+                    iconRenderer.enabled = true;
 
                     if (workRadiusAnimation != null)
                     {
-                        SpriteRenderer workRadiusAnimator = workRadiusAnimation.GetComponent<SpriteRenderer>();
+                        SpriteRenderer radiusRenderer = workRadiusAnimation.GetComponent<SpriteRenderer>();
 
 
-                        workRadiusAnimator.enabled = true;
+                        radiusRenderer.enabled = true;
                     }
 
                     selectionIconVisible = true;
