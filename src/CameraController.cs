@@ -100,11 +100,11 @@ public class CameraController : MonoBehaviour
 		
 		//camera zoom check
 		float scroll = Input.GetAxis("Mouse ScrollWheel");
-		// Zoom is applied here and again below while inside 10-100, so within that range a scroll
-		// moves twice as far; the final clamp keeps it in minZoom-maxZoom.
+		// Zoom is applied here and again below while inside minZoom-maxZoom, so within that range a
+		// scroll moves twice as far; the final clamp keeps it in minZoom-maxZoom.
 		cam.orthographicSize -= scroll * scrollSpeed * 100f * Time.deltaTime;
 		
-		if(cam.orthographicSize > 10 && cam.orthographicSize < 100f)
+		if(cam.orthographicSize > minZoom && cam.orthographicSize < maxZoom)
 		{
 		    cam.orthographicSize -= scroll * scrollSpeed * 100f * Time.deltaTime;
 		}
