@@ -762,8 +762,8 @@ public class TradeMenuControllerScript : MonoBehaviour
             }
             else
             {
-                // The same parse as in SellFood, so text that is not a number throws inside the
-                // coroutine and ends the tooltip loop.
+                // Unlike SellFood, which reads such text as 0, text that is not a number throws
+                // inside the coroutine and ends the tooltip loop.
                 int foodTradeQty = System.Convert.ToInt32(foodInputText.GetComponentInChildren<InputField>().text);
 
                 mouseTextInfo.GetComponent<CanvasGroup>().alpha = 1;
